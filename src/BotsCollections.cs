@@ -1,0 +1,38 @@
+using UnityEngine;
+
+public class BotsCollections : MonoBehaviour {
+
+	public static BotsCollections Instance;
+	int number;
+
+    public Transform[] AllBots;
+
+	void Awake()
+	{
+		Instance = this;
+	}
+
+	void Start () 
+	{
+        Invoke("CheckTransforms", 0.2f);
+    }
+
+    void CheckTransforms()
+    {
+        AllBots = new Transform[GlobalStats.Instance.Enemys];
+    }
+
+    void Update () 
+	{
+	
+	}
+
+	/// <summary>
+	/// Valid only after CheckTransforms has sized the array, and at most Enemys times.
+	/// </summary>
+	public void AddTransform(Transform tPos)
+	{
+            AllBots[number] = tPos;
+            number++;
+    }
+}

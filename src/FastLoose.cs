@@ -1,0 +1,10 @@
+using UnityEngine;
+
+/// <summary>
+/// Has an empty Update and does no work per frame.
+/// </summary>
+public class FastLoose : MonoBehaviour {
+  void Update()
+  {
+  }
+}

@@ -1,0 +1,20 @@
+using UnityEngine;
+
+public class GunAudio : MonoBehaviour
+{
+    public AudioClip[] Shoot;
+    public AudioClip[] Rikoshet;
+
+    /// <summary>
+    /// Picks a random clip; both arrays must have at least one clip.
+    /// </summary>
+    public void PlayAttack(float volume)
+    {
+        MySoundPlayer.Play(Shoot[Random.Range(0, Shoot.Length)], volume);
+    }
+
+    public void PlayRikoshet(float volume)
+    {
+        MySoundPlayer.Play(Rikoshet[Random.Range(0, Rikoshet.Length)], volume);
+    }
+}

@@ -1,0 +1,14 @@
+using System;
+
+/// <summary>
+/// Connect never invokes the callback. A caller waiting on it never continues.
+/// </summary>
+public class InitIOS : ISocialInitializator
+{
+    public void Connect(Action<bool, string> callback)
+    {
+
+    }
+
+    public string PlayerName { get { return string.Empty; } }
+}

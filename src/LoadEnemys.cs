@@ -1,0 +1,117 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Spawns one opponent per entry of enemysLevels at the matching SpawnPosition, or a single debug
+/// bot when the balancer debug flag is set.
+/// </summary>
+public class LoadEnemys : MonoBehaviour
+{
+    public static LoadEnemys Instance;
+
+    public GameObject TutorBot;
+
+    public int SelectedLevel;
+
+    /// <summary>
+    /// Three slots, so SpawnPosition needs at least three entries outside debug mode.
+    /// </summary>
+    private int[] enemysLevels = new int[3];
+
+    public List<LevelVariants> Levels = new List<LevelVariants>();
+
+    [System.Serializable]
+	public class LevelVariants {
+		public GameObject[] Bot;
+	}
+
+	public Transform[] SpawnPosition;
+	public GameObject[] DebugEnemyBots;
+
+	void Awake()
+	{
+		Instance = this;
+		if (PlayerPrefsHelper.GetBool ("IS_BALANCER_DEBUG_ACTIVE")) {
+			// The stored debug index must be within DebugEnemyBots; there is no range check.
+			Instantiate(DebugEnemyBots[PlayerPrefsHelper.GetInt("ENEMY_BOT_DEBUG_PREFS_KEY", 0)], SpawnPosition[0].position, Quaternion.identity);
+		} else {
+
+		// Reset on every load so a vip flag from an earlier match does not carry over; only the
+		// per-slot "VipEnemy" + i keys can set it again.
+		PlayerPrefsHelper.SetBool("VipEnemy",false);
+
+		if (PlayerPrefsHelper.GetBool ("GameTutorial")) {
+			Voronki.Instance.StartTutorial ();
+		} else {
+            // About a 30% chance (values 0 to 29 of 0 to 99) that the greeting and threat emotes
+            // are scheduled.
+            if (UnityEngine.Random.Range(0, 100) < 30)
+            {
+                // Greeting fires 3 to 7 seconds in; the threat fires 9 to 34 seconds in, so it can
+                // come before the greeting.
+                Invoke("DelayForGreetings", 3 + Random.Range(0, 5));
+				Invoke("DelayForThreat", Random.Range(9, 35));
+			}
+
+            for (int i = 0; i < enemysLevels.Length; i++) {
+				
+					// A stored negative level skips this slot entirely, so no bot spawns there.
+					if (PlayerPrefsHelper.GetInt ("EnemysLevel"+i, 0) >= 0) {
+
+                    enemysLevels[i] = PlayerPrefsHelper.GetInt("EnemysLevel"+i, 0);
+
+                        // SelectedLevel sums the three stored levels, e.g. levels 1, 2 and 0 give
+                        // 3.
+                        LoadEnemys.Instance.SelectedLevel += enemysLevels[i];
+
+                    // A level past the end of Levels falls back to the Levels[0] pool, which also
+                    // avoids indexing out of range.
+                    if (enemysLevels[i] >= Levels.Count) {
+                        int rand = Random.Range(0, Levels[0].Bot.Length);
+                        Instantiate(Levels[0].Bot[rand], SpawnPosition[i].position, Quaternion.identity);
+                        print("vip");
+                        Voronki.Instance.EnabledEnemys(Levels[0].Bot[rand].name);
+                    }
+                    else if (PlayerPrefsHelper.GetBool("VipEnemy" + i))
+                    {
+                        int rand = Random.Range(0, Levels[0].Bot.Length);
+                        print("vip active");
+                        PlayerPrefsHelper.SetBool("VipEnemy", true);
+                        Instantiate(Levels[0].Bot[rand], SpawnPosition[i].position, Quaternion.identity);
+                        Voronki.Instance.EnabledEnemys(Levels[0].Bot[rand].name);
+                        print("vip2");
+                    }
+                    else
+                    {
+                        // Picks a random prefab from this level's pool; the same prefab's name is
+                        // passed to EnabledEnemys so the two always match.
+                        int rand = Random.Range(0, Levels[enemysLevels[i]].Bot.Length);
+                        Instantiate(Levels[enemysLevels[i]].Bot[rand], SpawnPosition[i].position, Quaternion.identity);
+
+                        Voronki.Instance.EnabledEnemys(Levels[enemysLevels[i]].Bot[rand].name);
+                        UnityEngine.Debug.Log("ne vip" + i);
+                    }
+                }  
+			}
+		}
+		}
+	}
+	/// <summary>
+	/// Rotated -90 degrees on Y after spawning at the first spawn position.
+	/// </summary>
+	public void SpawnTutorBot()
+	{
+		GameObject curbot = Instantiate (TutorBot, SpawnPosition[0].position, Quaternion.identity) as GameObject;
+		curbot.transform.Rotate (new Vector3(0, -90, 0));
+	}
+	void DelayForGreetings(){
+		if (LoginToServer.GameMode.Equals (LoginToServer.GameModeEnum.Championship)) {
+			PlayerEmotions.Instance.GreetingsClick (false);
+		}
+	}
+	void DelayForThreat(){
+		if (LoginToServer.GameMode.Equals (LoginToServer.GameModeEnum.Championship)) {
+			PlayerEmotions.Instance.ThreatClick (false);
+		}
+	}
+}

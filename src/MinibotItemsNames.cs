@@ -1,0 +1,9 @@
+using UnityEngine;
+
+[CreateAssetMenu(fileName = "MinibotItemsNames", menuName = "ScriptableObject/MinibotItemsNames")]
+public class MinibotItemsNames : ScriptableObject
+{
+    public string[] ArmorsNames;
+
+    public string[] WeaponsNames;
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace ProfileServises
+{
+    public class LeaderboadInfo : MonoBehaviour
+    {
+
+    }
+}
