@@ -1,0 +1,107 @@
+// Stand-in for UnityEngine.Transform, hierarchy half: parent, children, sibling order and Find.
+// The spatial half (positions, rotations, scales and their maths) is in Transform.Space.cs.
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public partial class Transform : Component, IEnumerable
+    {
+        internal readonly List<Transform> m_Children = new List<Transform>();
+        private Transform m_Parent;
+
+        public Transform parent
+        {
+            get => m_Parent;
+            set => SetParent(value, true);
+        }
+
+        public Transform root
+        {
+            get
+            {
+                var t = this;
+                while (t.m_Parent != null) t = t.m_Parent;
+                return t;
+            }
+        }
+
+        public int childCount => m_Children.Count;
+        public bool hasChanged { get; set; }
+
+        public Transform GetChild(int index) => m_Children[index];
+
+        public void SetParent(Transform p) => SetParent(p, true);
+
+        public void SetParent(Transform p, bool worldPositionStays)
+        {
+            if (p == m_Parent) return;
+            bool was = gameObject.activeInHierarchy;
+            Vector3 wp = position;
+            Quaternion wr = rotation;
+            Vector3 ws = lossyScale;
+            SetParentRaw(p);
+            if (worldPositionStays)
+            {
+                position = wp;
+                rotation = wr;
+                var ps = p != null ? p.lossyScale : Vector3.one;
+                localScale = new Vector3(ps.x != 0 ? ws.x / ps.x : 0, ps.y != 0 ? ws.y / ps.y : 0, ps.z != 0 ? ws.z / ps.z : 0);
+            }
+            bool now = gameObject.activeInHierarchy;
+            if (!was && now) gameObject.OnBecameActive();
+            else if (was && !now) gameObject.OnBecameInactive();
+        }
+
+        internal void SetParentRaw(Transform p)
+        {
+            m_Parent?.m_Children.Remove(this);
+            m_Parent = p;
+            p?.m_Children.Add(this);
+        }
+
+        public Transform Find(string n)
+        {
+            if (string.IsNullOrEmpty(n)) return this;
+            var parts = n.Split('/');
+            Transform cur = this;
+            foreach (var part in parts)
+            {
+                Transform next = null;
+                foreach (var c in cur.m_Children)
+                    if (c && c.name == part) { next = c; break; }
+                if (next == null) return null;
+                cur = next;
+            }
+            return cur;
+        }
+
+        public Transform FindChild(string n) => Find(n);
+
+        public bool IsChildOf(Transform p)
+        {
+            for (var t = this; t != null; t = t.m_Parent)
+                if (t == p) return true;
+            return false;
+        }
+
+        public int GetSiblingIndex() => m_Parent != null ? m_Parent.m_Children.IndexOf(this) : 0;
+
+        public void SetSiblingIndex(int index)
+        {
+            if (m_Parent == null) return;
+            m_Parent.m_Children.Remove(this);
+            m_Parent.m_Children.Insert(Mathf.Clamp(index, 0, m_Parent.m_Children.Count), this);
+        }
+
+        public void SetAsFirstSibling() => SetSiblingIndex(0);
+        public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
+
+        public void DetachChildren()
+        {
+            foreach (var c in m_Children.ToArray()) c.SetParent(null, true);
+        }
+
+        public IEnumerator GetEnumerator() => m_Children.ToArray().GetEnumerator();
+    }
+}
