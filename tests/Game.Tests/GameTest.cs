@@ -1,0 +1,44 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Game.Tests
+{
+    /// <summary>Each test starts on an empty engine with empty PlayerPrefs and records the scenes loaded.</summary>
+    public abstract class GameTest : IDisposable
+    {
+        protected readonly List<string> LoadedScenes = new List<string>();
+
+        protected GameTest()
+        {
+            Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", Path.Combine(Path.GetTempPath(), "game-tests"));
+            Engine.Reset();
+            PlayerPrefs.DeleteAll();
+            SceneManager.sceneLoaded += OnSceneLoaded;
+        }
+
+        private void OnSceneLoaded(Scene scene, LoadSceneMode mode) => LoadedScenes.Add(scene.name);
+
+        /// <summary>Builds an inactive object with one component, sets its fields as a scene would, then activates it.</summary>
+        protected static T Spawn<T>(params (string field, object value)[] fields) where T : Component
+        {
+            var go = new GameObject(typeof(T).Name);
+            go.SetActive(false);
+            var c = go.AddComponent<T>();
+            foreach (var (field, value) in fields) c.Set(field, value);
+            go.SetActive(true);
+            return c;
+        }
+
+        public virtual void Dispose()
+        {
+            SceneManager.sceneLoaded -= OnSceneLoaded;
+            Engine.Reset();
+        }
+    }
+}
