@@ -45,6 +45,106 @@ public class GlobalStats : MonoBehaviour {
 
     public Sprite[] AllAvatars;
 
+    public enum AllControls
+    {
+        buttons,
+        single_joystick,
+        multi_joystick,
+        tank_control
+    }
+
+    public static Action VipGaragePurchase;
+
+    public static bool IsTutorEnabled
+    {
+        get { return PlayerPrefsHelper.GetBool(GAME_TUTOR_PREFS_KEY); }
+    }
+
+    public static AllControls SelectedControl
+    {
+        get { return (AllControls)Settings.Controls.Value; }
+        set
+        {
+            Settings.Controls.Value = (int)value;
+            Settings.Controls.Save();
+        }
+    }
+
+    public static int WinStreak
+    {
+        get { return PlayerPrefsHelper.GetInt("WinStreak", 0); }
+        set { PlayerPrefsHelper.SetInt("WinStreak", value); }
+    }
+
+    public static int LoseStreak
+    {
+        get { return PlayerPrefsHelper.GetInt("LoseStreak", 0); }
+        set { PlayerPrefsHelper.SetInt("LoseStreak", value); }
+    }
+
+    public static int IncHealthStats
+    {
+        get { return PlayerPrefsHelper.GetInt("IncHealthStats", 0); }
+        set { PlayerPrefsHelper.SetInt("IncHealthStats", value); }
+    }
+
+    public static int IncArmorStats
+    {
+        get { return PlayerPrefsHelper.GetInt("IncArmorStats", 0); }
+        set { PlayerPrefsHelper.SetInt("IncArmorStats", value); }
+    }
+
+    public static int IncWeaponStats
+    {
+        get { return PlayerPrefsHelper.GetInt("IncWeaponStats", 0); }
+        set { PlayerPrefsHelper.SetInt("IncWeaponStats", value); }
+    }
+
+    public static int IncStatsBattlesLeft
+    {
+        get { return PlayerPrefsHelper.GetInt("IncStatsBattlesLeft", 0); }
+        set { PlayerPrefsHelper.SetInt("IncStatsBattlesLeft", value); }
+    }
+
+    public static bool HasVipGarage
+    {
+        get { return PELLATORStoreManager.Instance.FindItemByID("arsenal").bought; }
+    }
+
+    public static int LeagueLeaderboardRank
+    {
+        get { return PlayerPrefsHelper.GetInt("LeagueLeaderboardRank", 1); }
+        set { PlayerPrefsHelper.SetInt("LeagueLeaderboardRank", value); }
+    }
+
+    public static int PlayerRate
+    {
+        get
+        {
+            var rate = ProfileServises.ProfileServicesDataHandler.JSONData["PlayerRateMobile"];
+            return rate == null ? 0 : rate.AsInt;
+        }
+    }
+
+    public static int PlayerLeaderboardPosition
+    {
+        get { return PlayerPrefsHelper.GetInt("PlayerLeaderboardPosition", -1); }
+        set { PlayerPrefsHelper.SetInt("PlayerLeaderboardPosition", value); }
+    }
+
+    public static int EnemysOnStart
+    {
+        get { return Instance.maxEnemys; }
+    }
+
+    /// <summary>
+    /// Random enemies come from the player's league: league 1 fights group 0.
+    /// </summary>
+    public static int ChooseEnemyGroup()
+    {
+        return Mathf.Max(0, LeagueLeaderboardRank - 1);
+    }
+
     void Awake() {
         Instance = this;
         Enemys = 0;
@@ -120,6 +220,11 @@ public class GlobalStats : MonoBehaviour {
         JoystickState = joystic;
     }
 
+    public void SetControl(int control)
+    {
+        SetJoystickControl(control != (int)AllControls.buttons);
+    }
+
     public void SetAvatar(int avatar)
     {
         PlayerPrefsHelper.SetInt("PlayerAvatar", avatar);
@@ -160,12 +265,16 @@ public class GlobalStats : MonoBehaviour {
     {
         PlayerPrefsHelper.SetInt("Wins", PlayerPrefsHelper.GetInt("Wins",0) + 1);
         Wins++;
+        WinStreak++;
+        LoseStreak = 0;
     }
 
     public void SetLose()
     {
         PlayerPrefsHelper.SetInt("Loses", PlayerPrefsHelper.GetInt("Loses", 0) + 1);
         Lose++;
+        LoseStreak++;
+        WinStreak = 0;
     }
 
     public void SetLevel()
