@@ -103,6 +103,7 @@ namespace UnityEngine
         internal static GameObject CloneHierarchy(GameObject src, Dictionary<object, object> map)
         {
             var copy = new GameObject(src.name, false);
+            if (src.transform is RectTransform) copy.AddComponent<RectTransform>();
             copy.tag = src.tag;
             copy.layer = src.layer;
             copy.m_ActiveSelf = src.m_ActiveSelf;
@@ -134,6 +135,19 @@ namespace UnityEngine
                     if (rt != null && GetComponent(rt) == null) AddComponent(rt);
             var c = (Component)Activator.CreateInstance(componentType, true);
             c.gameObject = this;
+            if (c is Transform newTransform)
+            {
+                // A RectTransform replaces the plain Transform, keeping its place in the hierarchy.
+                if (m_Components[0] is RectTransform) return m_Components[0];
+                var old = transform;
+                newTransform.CopyLocalFrom(old);
+                newTransform.SetParentRaw(old.parent);
+                foreach (var child in old.m_Children.ToArray()) child.SetParentRaw(newTransform);
+                old.SetParentRaw(null);
+                old.m_Destroyed = true;
+                m_Components[0] = newTransform;
+                return newTransform;
+            }
             m_Components.Add(c);
             if (activeInHierarchy) c.OnOwnerActivated();
             return c;

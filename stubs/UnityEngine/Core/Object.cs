@@ -136,13 +136,19 @@ namespace UnityEngine
                     yield return f;
         }
 
+        /// <summary>What Unity serializes: public or [SerializeField] fields, not [NonSerialized], no delegates.</summary>
+        internal static bool IsSerialized(FieldInfo f) =>
+            !f.IsStatic && !f.IsNotSerialized && !typeof(Delegate).IsAssignableFrom(f.FieldType)
+            && (f.IsPublic || f.GetCustomAttributes(true).Any(a => a.GetType().Name == "SerializeField"));
+
         private static void CopyFields(Component src, Component dst, Dictionary<object, object> map)
         {
             foreach (var f in AllFields(src.GetType()))
             {
-                if (f.IsInitOnly && f.DeclaringType.Assembly == typeof(Object).Assembly) continue;
-                if (f.DeclaringType == typeof(Component) || f.DeclaringType == typeof(Behaviour)
-                    || f.DeclaringType == typeof(MonoBehaviour) || f.DeclaringType == typeof(Transform)) continue;
+                if (f.DeclaringType.Assembly == typeof(Object).Assembly && f.DeclaringType.Namespace == "UnityEngine"
+                    && (f.DeclaringType == typeof(Component) || f.DeclaringType == typeof(Behaviour)
+                        || f.DeclaringType == typeof(MonoBehaviour) || typeof(Transform).IsAssignableFrom(f.DeclaringType))) continue;
+                if (!IsSerialized(f) && !(f.DeclaringType.Assembly == typeof(Object).Assembly && !f.IsNotSerialized && !typeof(Delegate).IsAssignableFrom(f.FieldType))) continue;
                 f.SetValue(dst, CopyValue(f.GetValue(src), map));
             }
         }
@@ -171,7 +177,8 @@ namespace UnityEngine
                 var copy = Activator.CreateInstance(t, true);
                 for (var bt = t; bt != null && bt != typeof(object); bt = bt.BaseType)
                     foreach (var f in bt.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                        f.SetValue(copy, CopyValue(f.GetValue(v), map));
+                        if (IsSerialized(f) || (bt.Assembly == typeof(Object).Assembly && !f.IsNotSerialized && !typeof(Delegate).IsAssignableFrom(f.FieldType)))
+                            f.SetValue(copy, CopyValue(f.GetValue(v), map));
                 return copy;
             }
             return v;
