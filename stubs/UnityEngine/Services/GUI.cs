@@ -1,0 +1,9 @@
+// Stand-in for UnityEngine.GUI (immediate-mode GUI): nothing is drawn and no button is ever clicked.
+namespace UnityEngine
+{
+    public static class GUI
+    {
+        public static void Box(Rect position, string text) { }
+        public static bool Button(Rect position, string text) => false;
+    }
+}
