@@ -31,7 +31,7 @@ namespace UnityEngine
             foreach (var t in components) AddComponent(t);
         }
 
-        private GameObject(string name, bool activateNow)
+        internal GameObject(string name, bool activateNow)
         {
             this.name = name;
             m_Scene = Engine.ActiveSceneName;

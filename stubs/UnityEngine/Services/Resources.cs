@@ -75,8 +75,7 @@ namespace UnityEngine
             {
                 // A GameObject built but never activated: not found, not updated, kept across scene loads;
                 // Instantiate copies it as an active, live object.
-                var go = (GameObject)typeof(GameObject).GetConstructor(BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { typeof(string), typeof(bool) }, null)
-                    .Invoke(new object[] { name, false });
+                var go = new GameObject(name, false);
                 Object.DontDestroyOnLoad(go);
                 return go;
             }
