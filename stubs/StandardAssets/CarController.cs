@@ -1,0 +1,47 @@
+// Stand-in for Standard Assets' CarController (global namespace, as this game's copy): Move sets the
+// Rigidbody's velocity along the car's forward from the pedals, capped at MaxSpeed, and steering turns
+// the car. Speeds are in metres per second.
+using System.Collections;
+using UnityEngine;
+
+[RequireComponent(typeof(Rigidbody))]
+public class CarController : MonoBehaviour
+{
+    [SerializeField] private float m_Topspeed = 20f;
+    [SerializeField] private float m_TurnSpeed = 120f;   // degrees per second at full steering
+    [SerializeField] private float m_FreezeYTime = 1f;   // seconds FreezeYPos holds the height
+
+    private Rigidbody m_Rigidbody;
+
+    private Rigidbody Body => m_Rigidbody ? m_Rigidbody : (m_Rigidbody = GetComponent<Rigidbody>());
+
+    public float CurrentSpeed => Body.velocity.magnitude;
+
+    public float MaxSpeed => m_Topspeed;
+
+    /// <summary>steering −1..1, accel 0..1, footbrake −1..0 (reverse), handbrake 0..1 (stops).</summary>
+    public void Move(float steering, float accel, float footbrake, float handbrake)
+    {
+        steering = Mathf.Clamp(steering, -1f, 1f);
+        accel = Mathf.Clamp(accel, 0f, 1f);
+        footbrake = -Mathf.Clamp(footbrake, -1f, 0f);
+        float throttle = handbrake > 0f ? 0f : accel - footbrake;
+
+        transform.Rotate(Vector3.up, steering * m_TurnSpeed * Time.deltaTime);
+        float fall = Body.velocity.y;
+        Body.velocity = transform.forward * (throttle * m_Topspeed) + Vector3.up * fall;
+    }
+
+    /// <summary>Holds the car at its height for a moment (after it is put back on the track).</summary>
+    public IEnumerator FreezeYPos()
+    {
+        float end = Time.time + m_FreezeYTime;
+        while (Time.time < end)
+        {
+            var v = Body.velocity;
+            v.y = 0f;
+            Body.velocity = v;
+            yield return new WaitForFixedUpdate();
+        }
+    }
+}
