@@ -37,6 +37,7 @@ public static class AchivData
     public static AchievementData Kill_it_with_Fire = new AchievementData("CgkIspL97MEGEAIQJA", 1, 0);
     public static AchievementData Absolute_Champion = new AchievementData("CgkIspL97MEGEAIQJQ", 1, 0);
     public static AchievementData achievement_happy_halloween = new AchievementData("CgkIspL97MEGEAIQDA", 1, 0);
+    public static AchievementData Socializer = new AchievementData(GPGSIds.achievement_socializer, 1, 0);
 
     private static AchievementData[] _alla;
 

@@ -26,6 +26,16 @@ public class ArmorStateGui : MonoBehaviour
 
     public Slider PlayerHealthSlider;
 
+    [System.Serializable]
+    public class HudBar
+    {
+        public Slider m_Slider;
+        public Text m_Text;
+    }
+
+    public HudBar m_PlayerArmor;
+    public HudBar m_PlayerHealth;
+
     public Color32 GreenColor;
     public Color32 YellowColor;
     public Color32 RedColor;

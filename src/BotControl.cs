@@ -8,6 +8,7 @@ using SimpleJSON;
 public class BotControl : MonoBehaviour {
 
 	private CarController m_Car;
+	[HideInInspector] public BotFrontController botFC;
 	public float v;
 	public float h;
 
@@ -31,6 +32,7 @@ public class BotControl : MonoBehaviour {
 	// Use this for initialization
 	void Awake () {
 		m_Car = GetComponent<CarController> ();
+		botFC = GetComponent<BotFrontController> ();
 
 	}
 

@@ -30,6 +30,17 @@ public class BotsCollections : MonoBehaviour {
 	/// <summary>
 	/// Valid only after CheckTransforms has sized the array, and at most Enemys times.
 	/// </summary>
+	public void AddBot(BotControl bot)
+	{
+		AddTransform(bot.transform);
+	}
+
+	public void ClearBotData()
+	{
+		number = 0;
+		AllBots = new Transform[GlobalStats.Instance.Enemys];
+	}
+
 	public void AddTransform(Transform tPos)
 	{
             AllBots[number] = tPos;

@@ -7,6 +7,16 @@ using UnityEngine.UI;
 /// </summary>
 public class FirstPlayerSettings : MonoBehaviour{
 
+    public static FirstPlayerSettings Instance;
+
+    /// <summary>The avatar the player chose, kept where GlobalStats.SetAvatar saves it.</summary>
+    public static int SelectedAvatar
+    {
+        get { return PlayerPrefs.GetInt("PlayerAvatar", 0); }
+    }
+
+    public PlayerAvatars AvatarsData;
+
     public enum enMenuType
     {
         selectName,
@@ -41,6 +51,10 @@ public class FirstPlayerSettings : MonoBehaviour{
     public Image[] AllAvatars;
 
     public string[] RandomNicks;
+
+    void Awake(){
+        Instance = this;
+    }
 
     void Start(){
         MenuController.Instance.MenuType = MenuController.enMenuType.firstPlayerSettings;

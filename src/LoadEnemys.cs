@@ -9,6 +9,10 @@ public class LoadEnemys : MonoBehaviour
 {
     public static LoadEnemys Instance;
 
+    /// <summary>The listed player to fight next, and how many enemies the coming battle loads.</summary>
+    public static ProfileServises.UserGarage m_UserInfo;
+    public static int NeedEnemysToLoad = 3;
+
     public GameObject TutorBot;
 
     public int SelectedLevel;

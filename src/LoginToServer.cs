@@ -31,6 +31,8 @@ public class LoginToServer : MonoBehaviour
 
     public static GameModes GameMode;
 
+    public static System.Action ConnectDone = delegate { };
+
     private WWWForm form;
     private string serverURL = "http://stats-server.example:8010/";
 

@@ -10,6 +10,15 @@ public class PlayerCharacterSwitcher : MonoBehaviour
 
     public AutoCam CameraFollower;
 
+    /// <summary>The robot offered for a test drive, and whether the coming battle is that test drive.</summary>
+    public static int TrialBotId;
+    public static bool TrialBattle;
+
+    public GameObject Player
+    {
+        get { return AllCharacters[SelectedCharacter]; }
+    }
+
 	void Awake ()
 	{
 		Instance = this;

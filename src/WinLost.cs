@@ -23,6 +23,7 @@ public class WinLost : MonoBehaviour
 
     private bool stop = false;
     public static bool StartBattle;
+    public static bool rewardShown;
     public float TimeToStart;
 
     public Text TimeTostartLabel;
