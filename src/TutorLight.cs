@@ -1,0 +1,53 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// Tutorial spotlight: it hangs Height above the tutorial's box until the box is smashed, then
+/// above the balloon. Each smash raises its event once. Outside the tutorial it removes itself.
+/// </summary>
+public class TutorLight : MonoBehaviour
+{
+    public static event Action firstBoxSmashed = delegate { };
+    public static event Action firstBalloonSmashed = delegate { };
+
+    [SerializeField]
+    private GameObject Box;
+    [SerializeField]
+    private GameObject Balloon;
+    [SerializeField]
+    private float Height = 3f;
+
+    private bool boxSmashed;
+    private bool balloonSmashed;
+
+    void Awake()
+    {
+        if (!PlayerPrefsHelper.GetBool("GameTutorial"))
+        {
+            Destroy(gameObject);
+        }
+    }
+
+    /// <summary>
+    /// A smashed box or balloon destroys itself, so a destroyed object counts as smashed.
+    /// </summary>
+    void Update()
+    {
+        if (!boxSmashed && Box == null)
+        {
+            boxSmashed = true;
+            firstBoxSmashed();
+        }
+        if (!balloonSmashed && Balloon == null)
+        {
+            balloonSmashed = true;
+            firstBalloonSmashed();
+        }
+
+        GameObject target = Box != null ? Box : Balloon;
+        if (target != null)
+        {
+            transform.position = target.transform.position + Vector3.up * Height;
+        }
+    }
+}
