@@ -8,14 +8,14 @@ public class AchivLeaderboardButtonController : MonoBehaviour
     public void ShowAchivWindow()
     {
         Voronki.Button_achiv();
-        MySoundPlayer.Play("buttons_tap", 0.5f);
+        MySoundPlayer.Instance.Play("buttons_tap", 0.5f);
         UnityEngine.Social.ShowAchievementsUI();
     }
 
     public void ShowLeaderBoardWindow()
     {
         Voronki.Button_leaderboard();
-        MySoundPlayer.Play("buttons_tap", 0.5f);
+        MySoundPlayer.Instance.Play("buttons_tap", 0.5f);
         LeaderBoardController.ShowLeaderBoardWindow();
     }
 

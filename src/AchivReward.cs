@@ -65,7 +65,7 @@ public class AchivReward : MonoBehaviour
             this.AchivTitle.text = title;
             int goldReward = BalanceJsonParser.AchivReward.GoldReward;
             this.RewardText.text = Localizator.GetString("reward") + ": " + goldReward;
-            GlobalStats.Gold += goldReward;
+            GlobalStats.Instance.GetGold(goldReward);
             if (!this.Anim.GetCurrentAnimatorStateInfo(0).IsName("ShowWindow"))
             {
                 this.Anim.SetTrigger("show");

@@ -1,4 +1,3 @@
-using BridgeAPI;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 

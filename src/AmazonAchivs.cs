@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using Intel.KF;
 
 /// <summary>
 /// Achievement back end that keeps progress only in the local AchievementData and reports

@@ -11,17 +11,17 @@ public class ArmorAudio : MonoBehaviour
 
     public void PlayDie()
     {
-        MySoundPlayer.Play(DieSound, 1.5f);
+        SoundPlayer.Instance.Play(DieSound, 1.5f);
     }
 
     public void PlayCrash()
     {
         // The int overload of Random.Range excludes its maximum, so every index is in bounds.
-        MySoundPlayer.Play(CrashSounds[Random.Range(0, CrashSounds.Length)], 1.2f);
+        SoundPlayer.Instance.Play(CrashSounds[Random.Range(0, CrashSounds.Length)], 1.2f);
     }
 
     public void PlayOskolki()
     {
-        MySoundPlayer.Play(OskolkiSound[Random.Range(0, OskolkiSound.Length)], 1f);
+        SoundPlayer.Instance.Play(OskolkiSound[Random.Range(0, OskolkiSound.Length)], 1f);
     }
 }

@@ -122,20 +122,20 @@ public sealed class ArmorBalloon : MonoBehaviour, IArmor
             weaponSound.PlayAttack(3f);
 
         if (UnityEngine.Random.Range(0, 100) < 35)
-            MySoundPlayer.Play("Amazing", 2f);
+            MySoundPlayer.Instance.Play("Amazing", 2f);
         // Takes a snapshot of all bots into an array of the same length. Null bots leave null
         // slots, which are skipped below.
-        nearObj = new GameObject[BotsCollections.Instance.AllBots.Count];
+        nearObj = new GameObject[BotsCollections.Instance.AllBots.Length];
         for (int i = 0; i < nearObj.Length; i++)
         {
-            BotControl b = BotsCollections.Instance.AllBots[i];
+            BotControl b = BotsCollections.Instance.AllBots[i]?.GetComponent<BotControl>();
             if (b)
             {
                 nearObj[i] = b.gameObject;
             }
         }
-        if (MonoSingleton<PlayerCharacterSwitcher>.Instance)
-            Player = MonoSingleton<PlayerCharacterSwitcher>.Instance.Player;
+        if (PlayerCharacterSwitcher.Instance)
+            Player = PlayerCharacterSwitcher.Instance.Player;
         if (Player)
         {
             // The player and bots use the same radius check, force and damage.

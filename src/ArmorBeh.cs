@@ -307,7 +307,7 @@ public class ArmorBeh : MonoBehaviour {
                     
                 } else {
 
-                    if (Random.Range(0, 100) < 30 && LoginToServer.GameMode==GameModeTypes.solo) {
+                    if (Random.Range(0, 100) < 30 && LoginToServer.GameMode==LoginToServer.GameModes.Offline) {
                         PlayerEmotions.Instance.ggClick(false);
                     }
                 }

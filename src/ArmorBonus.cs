@@ -108,7 +108,7 @@ public class ArmorBonus : MonoBehaviour
                 // applied and runs no countdown.
                 if(BonusEnabled != null)
                 {
-                    if (frontController.BotType == BotTypes.PlayerBot)
+                    if (frontController.BotType == BotFrontController.enBotType.Player)
                     {
                         // Only the player's bot gets a bar. BonusSpawner's handler returns null
                         // for heals and money, and then the crate goes at once.

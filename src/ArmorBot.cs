@@ -380,9 +380,9 @@ public sealed class ArmorBot : MonoBehaviour, IArmor
         if (UnityEngine.Random.Range(0, 100) < 25)
         {
             if (UnityEngine.Random.Range(0, 100) < 30)
-                MySoundPlayer.Play("Ah", 2f);
+                MySoundPlayer.Instance.Play("Ah", 2f);
             else
-                MySoundPlayer.Play("What", 2f);
+                MySoundPlayer.Instance.Play("What", 2f);
         }
     }
 }

@@ -23,7 +23,7 @@ public class ArmorPump : MonoBehaviour, IArmor
         Destroy(gameObject);
     }
 
-    public void TakeDamage(float damage, Vector3 contactPos, BotFrontController.enBotType BotType = BotFrontController.enBotType.Trap, bool isFire = false)
+    public void TakeDamage(float damage, Vector3 contactPos, BotFrontController.enBotType BotType = BotFrontController.enBotType.Trap, weaponEffect curEffect = weaponEffect.none)
     {
         curHp -= damage;
         // The attacker is stored before the HP check so that DestroyArmor can credit the

@@ -21,7 +21,7 @@ public class ArmorSlider : MonoBehaviour
         BotFC = GetComponent<BotFrontController>();
         // Only non-player bots look up their own sliders; the player branch always goes through
         // ArmorStateGui, so armorSlider and hpSlider stay null for the player.
-        if (BotFC.BotType != EnTypeUnit.PLAYER)
+        if (BotFC.BotType != BotFrontController.enBotType.Player)
         {
             // Expects child 1 of EnemiesArmorSlider to hold the armour slider at index 0 and the
             // health slider at index 1.
@@ -47,9 +47,9 @@ public class ArmorSlider : MonoBehaviour
     public void ArmorSliderDisable(){
         if(sumArmor <= 0)
         {
-            if(BotFC.BotType == EnTypeUnit.PLAYER){
-                MonoSingleton<ArmorStateGui>.Instance.m_PlayerArmor.m_Slider.gameObject.SetActive(false);
-                MonoSingleton<ArmorStateGui>.Instance.m_PlayerArmor.m_Slider.GetComponentInParent<Text>().enabled = false;
+            if(BotFC.BotType == BotFrontController.enBotType.Player){
+                ArmorStateGui.Instance.m_PlayerArmor.m_Slider.gameObject.SetActive(false);
+                ArmorStateGui.Instance.m_PlayerArmor.m_Slider.GetComponentInParent<Text>().enabled = false;
             }
             else{
                 armorSlider.gameObject.SetActive(false);
@@ -60,14 +60,14 @@ public class ArmorSlider : MonoBehaviour
         }
         else
         {
-            if(BotFC.BotType == EnTypeUnit.PLAYER){
-                if(MonoSingleton<ArmorStateGui>.Instance != null && MonoSingleton<ArmorStateGui>.Instance.m_PlayerArmor.m_Slider != null){
-                    MonoSingleton<ArmorStateGui>.Instance.m_PlayerArmor.m_Slider.maxValue = sumArmor;
+            if(BotFC.BotType == BotFrontController.enBotType.Player){
+                if(ArmorStateGui.Instance != null && ArmorStateGui.Instance.m_PlayerArmor.m_Slider != null){
+                    ArmorStateGui.Instance.m_PlayerArmor.m_Slider.maxValue = sumArmor;
                     // Displayed numbers are divided by hpMultiplier, so with 300 armour and a
                     // multiplier of 3 the text reads 100.
-                    MonoSingleton<ArmorStateGui>.Instance.m_PlayerArmor.m_Text.text = Mathf.RoundToInt(sumArmor / BotFC.hpMultiplier).ToString();
-                    MonoSingleton<ArmorStateGui>.Instance.m_PlayerHealth.m_Slider.maxValue = BotFC.MaxHp;
-                    MonoSingleton<ArmorStateGui>.Instance.m_PlayerHealth.m_Text.text = Mathf.RoundToInt(BotFC.BotBodyHp / BotFC.hpMultiplier).ToString();
+                    ArmorStateGui.Instance.m_PlayerArmor.m_Text.text = Mathf.RoundToInt(sumArmor / BotFC.hpMultiplier).ToString();
+                    ArmorStateGui.Instance.m_PlayerHealth.m_Slider.maxValue = BotFC.MaxHp;
+                    ArmorStateGui.Instance.m_PlayerHealth.m_Text.text = Mathf.RoundToInt(BotFC.BotBodyHp / BotFC.hpMultiplier).ToString();
                 }
             }
             else{
@@ -102,12 +102,12 @@ public class ArmorSlider : MonoBehaviour
         {
             curSumHp = armors.CurHp;
         }
-        if(BotFC.BotType == EnTypeUnit.PLAYER){
-            if(MonoSingleton<ArmorStateGui>.Instance != null && MonoSingleton<ArmorStateGui>.Instance.m_PlayerArmor.m_Slider != null){
-                MonoSingleton<ArmorStateGui>.Instance.m_PlayerArmor.m_Slider.value = curSumHp;
-                MonoSingleton<ArmorStateGui>.Instance.m_PlayerArmor.m_Text.text = Mathf.RoundToInt(curSumHp / BotFC.hpMultiplier).ToString();
-                MonoSingleton<ArmorStateGui>.Instance.m_PlayerHealth.m_Slider.value = BotFC.BotBodyHp;
-                MonoSingleton<ArmorStateGui>.Instance.m_PlayerHealth.m_Text.text = Mathf.RoundToInt(BotFC.BotBodyHp / BotFC.hpMultiplier).ToString();
+        if(BotFC.BotType == BotFrontController.enBotType.Player){
+            if(ArmorStateGui.Instance != null && ArmorStateGui.Instance.m_PlayerArmor.m_Slider != null){
+                ArmorStateGui.Instance.m_PlayerArmor.m_Slider.value = curSumHp;
+                ArmorStateGui.Instance.m_PlayerArmor.m_Text.text = Mathf.RoundToInt(curSumHp / BotFC.hpMultiplier).ToString();
+                ArmorStateGui.Instance.m_PlayerHealth.m_Slider.value = BotFC.BotBodyHp;
+                ArmorStateGui.Instance.m_PlayerHealth.m_Text.text = Mathf.RoundToInt(BotFC.BotBodyHp / BotFC.hpMultiplier).ToString();
             }
         }
         else{
@@ -119,10 +119,10 @@ public class ArmorSlider : MonoBehaviour
     private void OnDisable()
     {
         if(BotFC != null){
-            if(BotFC.BotType == EnTypeUnit.PLAYER){
-                if(MonoSingleton<ArmorStateGui>.Instance != null && MonoSingleton<ArmorStateGui>.Instance.m_PlayerArmor.m_Slider != null){
-                    MonoSingleton<ArmorStateGui>.Instance.m_PlayerArmor.m_Slider.value = 0;
-                    MonoSingleton<ArmorStateGui>.Instance.m_PlayerHealth.m_Slider.value = 0;
+            if(BotFC.BotType == BotFrontController.enBotType.Player){
+                if(ArmorStateGui.Instance != null && ArmorStateGui.Instance.m_PlayerArmor.m_Slider != null){
+                    ArmorStateGui.Instance.m_PlayerArmor.m_Slider.value = 0;
+                    ArmorStateGui.Instance.m_PlayerHealth.m_Slider.value = 0;
                 }
             }
             else{

@@ -84,7 +84,7 @@ public class BotBeh : MonoBehaviour
 
     private void AddThisEnemy()
     {
-        if (GetComponent<BotFrontController>().BotType != EnTypeUnit.PLAYER)
+        if (GetComponent<BotFrontController>().BotType != BotFrontController.enBotType.Player)
         {
             BotsCollections.Instance.AddBot(BCScript);
         }
@@ -270,16 +270,16 @@ public class BotBeh : MonoBehaviour
                 break;
 
             case enBehVariants.attack_target_close:
-                if (GlobalStats.Enemys > 1)
+                if (GlobalStats.Instance.Enemys > 1)
                 {
                     // Slot 0 is the player and slots 1..n mirror AllBots; empty slots stay null
                     // and are skipped below.
-                    Transform[] t = new Transform[BotsCollections.Instance.AllBots.Count + 1];
+                    Transform[] t = new Transform[BotsCollections.Instance.AllBots.Length + 1];
 
                     GameObject player = null;
-                    if (MonoSingleton<PlayerCharacterSwitcher>.Instance)
+                    if (PlayerCharacterSwitcher.Instance)
                     {
-                        player = MonoSingleton<PlayerCharacterSwitcher>.Instance.Player;
+                        player = PlayerCharacterSwitcher.Instance.Player;
                     }
 
                     if (player)
@@ -288,7 +288,7 @@ public class BotBeh : MonoBehaviour
                     }
                     for (int i = 1; i < t.Length; i++)
                     {
-                        BotControl k = BotsCollections.Instance.AllBots[i - 1];
+                        BotControl k = BotsCollections.Instance.AllBots[i - 1]?.GetComponent<BotControl>();
                         if (k)
                         {
                             t[i] = k.transform;
@@ -307,10 +307,10 @@ public class BotBeh : MonoBehaviour
                 }
                 else
                 {
-                    if (MonoSingleton<PlayerCharacterSwitcher>.Instance && MonoSingleton<PlayerCharacterSwitcher>.Instance.Player != null)
+                    if (PlayerCharacterSwitcher.Instance && PlayerCharacterSwitcher.Instance.Player != null)
                     {
-                        FollowToSpot(MonoSingleton<PlayerCharacterSwitcher>.Instance.Player.transform.position);
-                        MainTarget = MonoSingleton<PlayerCharacterSwitcher>.Instance.Player.transform;
+                        FollowToSpot(PlayerCharacterSwitcher.Instance.Player.transform.position);
+                        MainTarget = PlayerCharacterSwitcher.Instance.Player.transform;
                     }                    
                 }
                                    
@@ -374,10 +374,10 @@ public class BotBeh : MonoBehaviour
                 FollowToSpot(MonoSingleton<JudgeDelegate>.Instance.transform.position);
                 break;
             case enBehVariants.attack_player:
-                if (MonoSingleton<PlayerCharacterSwitcher>.Instance.Player != null)
+                if (PlayerCharacterSwitcher.Instance.Player != null)
                 {
-                    FollowToSpot(MonoSingleton<PlayerCharacterSwitcher>.Instance.Player.transform.position);
-                    MainTarget = MonoSingleton<PlayerCharacterSwitcher>.Instance.Player.transform;
+                    FollowToSpot(PlayerCharacterSwitcher.Instance.Player.transform.position);
+                    MainTarget = PlayerCharacterSwitcher.Instance.Player.transform;
                 }
                 break;
             case enBehVariants.shooting:
@@ -568,11 +568,11 @@ public class BotBeh : MonoBehaviour
     private void RandomEnemy()
     {
         // Takes the first other live bot in list order; MainTarget is unchanged if none exists.
-        for (int i = 0; i < BotsCollections.Instance.AllBots.Count; i++)
+        for (int i = 0; i < BotsCollections.Instance.AllBots.Length; i++)
         {
             if (BotsCollections.Instance.AllBots[i] != BCScript)
             {
-                BotControl k = BotsCollections.Instance.AllBots[i];               
+                BotControl k = BotsCollections.Instance.AllBots[i]?.GetComponent<BotControl>();               
                 if (k && k.transform != transform)
                 {
                     MainTarget = k.transform;
@@ -588,17 +588,17 @@ public class BotBeh : MonoBehaviour
     private void ChangeTarget()
     {
         // Without a player switcher only other bots can be targets.
-        if(MonoSingleton<PlayerCharacterSwitcher>.Instance == null)
+        if(PlayerCharacterSwitcher.Instance == null)
         {
             RandomEnemy();
             return;
         }
         // 15% chance to target the player; in a tournament always the player.
-        if((Random.Range(0, 100) < 15 && MonoSingleton<PlayerCharacterSwitcher>.Instance.Player) || TournamentController.isTournament)
+        if((Random.Range(0, 100) < 15 && PlayerCharacterSwitcher.Instance.Player) || TournamentController.isTournament)
         {
-            if (MonoSingleton<PlayerCharacterSwitcher>.Instance.Player)
+            if (PlayerCharacterSwitcher.Instance.Player)
             {
-                MainTarget = MonoSingleton<PlayerCharacterSwitcher>.Instance.Player.transform;
+                MainTarget = PlayerCharacterSwitcher.Instance.Player.transform;
             }                 
         }
         else

@@ -98,7 +98,7 @@ public class BotFrontController : MonoBehaviour
 				m_BotBodyHp = 0f;
 				// The wreck is skipped for the last enemy, so the final kill spawns no
 				// destroyed-bot prefab.
-				if ((bool)DestroyedBot && (BotType != enBotType.Enemy || GlobalStats.Enemys > 1))
+				if ((bool)DestroyedBot && (BotType != enBotType.Enemy || GlobalStats.Instance.Enemys > 1))
 				{
 					UnityEngine.Object.Instantiate(DestroyedBot, base.transform.position, Quaternion.identity);
 				}
@@ -106,9 +106,9 @@ public class BotFrontController : MonoBehaviour
 				{
 					// Decremented before botDie fires, so listeners already see the reduced enemy
 					// count.
-					GlobalStats.Enemys--;
+					GlobalStats.Instance.Enemys--;
 				}
-				else if (BotType == enBotType.Player && GlobalStats.Enemys > 0 && GameGuiEventAggregator.Lose != null)
+				else if (BotType == enBotType.Player && GlobalStats.Instance.Enemys > 0 && GameGuiEventAggregator.Lose != null)
 				{
 					// Win is replaced with an empty delegate after a loss so a later win in the
 					// same battle does nothing.
@@ -138,7 +138,7 @@ public class BotFrontController : MonoBehaviour
 				}
 				// The last enemy is not destroyed here; in tutorial mode objects carrying
 				// TutorBotHP are kept alive.
-				if (BotType != enBotType.Enemy || GlobalStats.Enemys != 0)
+				if (BotType != enBotType.Enemy || GlobalStats.Instance.Enemys != 0)
 				{
 					if (!GlobalStats.IsTutorEnabled)
 					{
@@ -324,9 +324,9 @@ public class BotFrontController : MonoBehaviour
 		}
 		else if (m_BotBodyHp >= lowHp && m_BotBodyHp < medHp)
 		{
-			if (BotType == enBotType.Player && (bool)MonoSingleton<ArmorStateGui>.Instance)
+			if (BotType == enBotType.Player && (bool)ArmorStateGui.Instance)
 			{
-				MonoSingleton<ArmorStateGui>.Instance.EnableCameraError(true);
+				ArmorStateGui.Instance.EnableCameraError(true);
 			}
 			if ((bool)m_BodyParticles[0] && m_BodyParticles[0].isPlaying)
 			{
@@ -347,9 +347,9 @@ public class BotFrontController : MonoBehaviour
 		}
 		else if (m_BotBodyHp < lowHp)
 		{
-			if (BotType == enBotType.Player && (bool)MonoSingleton<ArmorStateGui>.Instance)
+			if (BotType == enBotType.Player && (bool)ArmorStateGui.Instance)
 			{
-				MonoSingleton<ArmorStateGui>.Instance.EnableCameraError(false);
+				ArmorStateGui.Instance.EnableCameraError(false);
 			}
 			if ((bool)m_BodyParticles[0] && m_BodyParticles[0].isPlaying)
 			{

@@ -213,7 +213,7 @@ public class BotsShopController : MonoBehaviour
                 Viewer.ViewBot(selected, Data.Items[selected].IsSilverPrice, selected + 1);
             }
         }
-        MySoundPlayer.PlayClickSound();
+        MySoundPlayer.Instance.Play("click");
         if (botChanged!= null) {
             botChanged(Data.Items[selected].id);
         }
@@ -225,15 +225,15 @@ public class BotsShopController : MonoBehaviour
         // Order: pay in silver or gold if enough, else offer gold-to-silver exchange if any gold
         // exists, else open the in-app shop.
         BotsShopData.t_Item selected = Data.Items[Data.selectedItem];
-        if (selected.IsSilverPrice && GlobalStats.Silver >= selected.Price)
+        if (selected.IsSilverPrice && GlobalStats.Instance.Silver >= selected.Price)
         {
             buyItem(true, (int)selected.Price, selected.id);
         }
-        else if (!selected.IsSilverPrice && GlobalStats.Gold >= selected.Price)
+        else if (!selected.IsSilverPrice && GlobalStats.Instance.Gold >= selected.Price)
         {
             buyItem(false, (int)selected.Price, selected.id);
         }
-        else if (selected.IsSilverPrice && GlobalStats.Silver < selected.Price && GlobalStats.Gold > 0)
+        else if (selected.IsSilverPrice && GlobalStats.Instance.Silver < selected.Price && GlobalStats.Instance.Gold > 0)
         {
             // For example, price 500 with 300 silver asks the exchange window for 200 silver.
             Viewer.ShowSilverExchangePanel(selected.Price);
@@ -242,7 +242,7 @@ public class BotsShopController : MonoBehaviour
         {
             Viewer.ShowInappShop();
         }
-        MySoundPlayer.PlayClickSound();
+        MySoundPlayer.Instance.Play("click");
     }
 
     void buyItem(bool isSilver, int price, int id)
@@ -259,7 +259,7 @@ public class BotsShopController : MonoBehaviour
         {
             GlobalStats.Instance.GetGold(-price);
         }
-        MySoundPlayer.Play("buy", 0.7f);
+        MySoundPlayer.Instance.Play("buy", 0.7f);
         // The name lookup uses the id that OpenSelectedItem has just equipped; First throws if the
         // balance data has no entry for that id.
         Voronki.Buy_bot(id, BalanceJsonParser.RobotsStats.First(robot => robot.Id == BotsShopData.SelectedItemId).Name);

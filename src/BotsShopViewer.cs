@@ -96,7 +96,7 @@ public class BotsShopViewer : MonoBehaviour {
 
     internal void ShowSilverExchangePanel(ProtectedInt price)
     {
-        CurrencyExchanger.ShowSilverChangeWindow(price - (ProtectedInt)GlobalStats.Silver);
+        CurrencyExchanger.ShowSilverChangeWindow(price - (ProtectedInt)GlobalStats.Instance.Silver);
     }
 
     internal void ShowInappShop()

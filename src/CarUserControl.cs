@@ -39,7 +39,7 @@ public class CarUserControl : MonoBehaviour
     {
         if (WinLost.StartBattle)
         {
-            if (NGameMenu.Instance.State == NGameMenu.NGameState.InGame)
+            if (NGameMenu.Instance.State == NGameMenu.NGameMenuState.Normal)
             {
                 if (Mobile == true)
                 {

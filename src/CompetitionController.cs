@@ -290,7 +290,7 @@ public class CompetitionController : MonoBehaviour
     void SpawnPlayer()
     {
         Player = Instantiate(GUIPlayer, PanelForSpawn);
-        Player.transform.GetChild(0).GetComponent<Text>().text = GlobalStats.PlayerName;
+        Player.transform.GetChild(0).GetComponent<Text>().text = GlobalStats.Instance.PlayerName;
         Player.transform.GetChild(1).GetComponent<Image>().sprite = Avatars.AllAvatars[FirstPlayerSettings.SelectedAvatar];
         Player.transform.GetChild(2).GetComponent<Text>().text = CompetitionStats.CompetitionBotHp < 0 ? string.Empty : CompetitionStats.CompetitionBotHp + "HP";
         // Battles as a fraction of 20, scaled to the track length: 10 battles put the bar at 800.
@@ -368,10 +368,10 @@ public class CompetitionController : MonoBehaviour
 
     public void HealHp()
     {
-        if (GlobalStats.Gold >= HealPrice)
+        if (GlobalStats.Instance.Gold >= HealPrice)
         {
             Voronki.SurvivalHealthBot();
-            GlobalStats.Gold -= HealPrice;
+            GlobalStats.Instance.GetGold(-HealPrice);
             // Deleting the stored hp keys makes the next battle start at full health; the battle
             // count is kept.
             CompetitionStats.CompetitionHasHpData = false;
@@ -387,10 +387,10 @@ public class CompetitionController : MonoBehaviour
 
     public void RestartCompetition()
     {
-        if (GlobalStats.Gold >= RestartPrice)
+        if (GlobalStats.Instance.Gold >= RestartPrice)
         {
             Voronki.SurvivalRestart();
-            GlobalStats.Gold -= RestartPrice;
+            GlobalStats.Instance.GetGold(-RestartPrice);
             // Same setup as StartCompetition, plus the gold charge. The battle count is not reset
             // here.
             CompetitionStats.InCompetition = true;

@@ -59,7 +59,7 @@ public class ControlSelectInGame : MonoBehaviour
         }
 
         GlobalStats.SelectedControl = controlType;
-        MonoSingleton<GlobalStats>.Instance.SetControl((int)controlType);
+        GlobalStats.Instance.SetControl((int)controlType);
         ControlSettings.SetOtherContols();
     }
 }

@@ -95,7 +95,7 @@ public class CustomMusicSource : MonoBehaviour
 		// Without a menu, every resume event resumes.
 		if(NGameMenu.Instance!=null)
 		{
-			if(NGameMenu.Instance.State == NGameMenu.NGameMenuState.Play)
+			if(NGameMenu.Instance.State == NGameMenu.NGameMenuState.Normal)
 			{ 			
 				s.volume = MaxVolume = UserSettings.MusicVolume * MusicPlayer.Instance.Volume;
 				if(Wait)Resume();

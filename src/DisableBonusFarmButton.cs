@@ -17,7 +17,7 @@ public class DisableBonusFarmButton : MonoBehaviour
 
 	private void Start()
 	{
-		if (GlobalStats.VipStatus)
+		if (GlobalStats.Instance.VipStatus)
 		{
 			base.gameObject.SetActive(false);
 		}

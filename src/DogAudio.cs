@@ -18,6 +18,6 @@ public class DogAudio : MonoBehaviour
 		}
 		stepCounter++;
 
-		MySoundPlayer.Play(Step[stepCounter], 0.5f);
+		SoundPlayer.Instance.Play(Step[stepCounter], 0.5f);
 	}
 }

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using Intel.KF;
 
 /// <summary>
 /// Back end for editor runs that tracks progress locally and reports the achievement id through the

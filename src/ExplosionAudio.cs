@@ -9,6 +9,6 @@ public class ExplosionAudio : MonoBehaviour
     /// </summary>
     public void PlayAttack(float volume)
     {
-        MySoundPlayer.Play(Explosion[Random.Range(0, Explosion.Length)], volume);
+        SoundPlayer.Instance.Play(Explosion[Random.Range(0, Explosion.Length)], volume);
     }
 }

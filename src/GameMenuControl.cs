@@ -11,6 +11,15 @@ public class GameMenuControl : MonoBehaviour{
     
 
     public static GameMenuControl Instance;
+
+    public const string BATTLE_NUMBER_PREFS_KEY = "BATTLE_NUMBER_PREFS_KEY";
+
+    /// <summary>Battles started so far, this one included; kept in the cloud profile.</summary>
+    public static int BattleNumber
+    {
+        get { return ProfileServises.ProfileServicesDataHandler.GetInt(BATTLE_NUMBER_PREFS_KEY); }
+        private set { ProfileServises.ProfileServicesDataHandler.SetInt(BATTLE_NUMBER_PREFS_KEY, value); }
+    }
     
     public GameObject PausePanel;
     public GameObject UserControll;
@@ -57,6 +66,7 @@ public class GameMenuControl : MonoBehaviour{
 
     void Start()
     {
+        BattleNumber++;
         delay = new WaitForSeconds(0.01f);
 
         if (PlayerPrefsHelper.GetBool("GameTutorial"))

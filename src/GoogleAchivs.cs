@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using Intel.KF;
 using GooglePlayGames;
 
 /// <summary>

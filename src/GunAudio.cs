@@ -10,11 +10,11 @@ public class GunAudio : MonoBehaviour
     /// </summary>
     public void PlayAttack(float volume)
     {
-        MySoundPlayer.Play(Shoot[Random.Range(0, Shoot.Length)], volume);
+        SoundPlayer.Instance.Play(Shoot[Random.Range(0, Shoot.Length)], volume);
     }
 
     public void PlayRikoshet(float volume)
     {
-        MySoundPlayer.Play(Rikoshet[Random.Range(0, Rikoshet.Length)], volume);
+        SoundPlayer.Instance.Play(Rikoshet[Random.Range(0, Rikoshet.Length)], volume);
     }
 }

@@ -16,7 +16,7 @@ public class HideBannerOnStart : MonoBehaviour
 			start = false;
 			BannerController.SetActive(false);
 		}
-		else if (LoginToServer.GameMode == GameMode.Normal)
+		else if (LoginToServer.GameMode == LoginToServer.GameModes.Online)
 		{
 			BannerController.SetActive(true);
 		}

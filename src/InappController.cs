@@ -140,7 +140,7 @@ public class InappController : MonoBehaviour
 			}
 			else
 			{
-				AdController.Instance.ShowAd();
+				ShowAdController.Instance.ForceShowAd();
 			}
 			PlayerPrefsHelper.DeleteKey("fail_inapp");
 			Debug.Log("show fake ad");
@@ -263,7 +263,7 @@ public class InappController : MonoBehaviour
 		if(!UnityEngine.SceneManagement.SceneManager.GetActiveScene().name.Equals("game2"))
 		{
 			//show Ad
-			AdController.Instance.ShowAd();
+			ShowAdController.Instance.ForceShowAd();
 		}
 	}
 

@@ -82,11 +82,11 @@ public class InitGooglePlayGames : MonoBehaviour
         // Social.localUser on every other store.
         if (UnityEngine.Purchasing.StandardPurchasingModule.Instance().appStore == AppStore.GooglePlay)
         {
-            MonoSingleton<GlobalStats>.Instance.SetPlayerName(PlayGamesPlatform.Instance.GetUserDisplayName());
+            GlobalStats.Instance.SetPlayerName(PlayGamesPlatform.Instance.GetUserDisplayName());
         }
         else
         {
-            MonoSingleton<GlobalStats>.Instance.SetPlayerName(Social.localUser.userName);
+            GlobalStats.Instance.SetPlayerName(Social.localUser.userName);
         }
     }
 }

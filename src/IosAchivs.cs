@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-using Intel.KF;
 using UnityEngine.SocialPlatforms;
 
 /// <summary>

@@ -127,7 +127,7 @@ public class ItemsShopController : MonoBehaviour
     {
         Data.SelectItem(id);
         Viewer.SelectItem(id);
-        MySoundPlayer.Play("click", 0.5f);
+        MySoundPlayer.Instance.Play("click", 0.5f);
         BuyButton.onClick.RemoveAllListeners();
         // An owned item that is already equipped gets no buy-button action. An owned one gets
         // Equip, an unowned one gets Buy.
@@ -164,17 +164,17 @@ public class ItemsShopController : MonoBehaviour
     {
         // selectedItem is a position in the sorted list of the current bot.
         var item = Data.Items[BotsShopData.PrevEquippedBotIdx][Data.selectedItem];
-        if (item.IsSilverPrice && GlobalStats.Silver >= item.Price)
+        if (item.IsSilverPrice && GlobalStats.Instance.Silver >= item.Price)
         {
             buyItem(true, item.Price, item.id);
             OnEquipButtonClick();
         }
-        else if (!item.IsSilverPrice && GlobalStats.Gold >= item.Price)
+        else if (!item.IsSilverPrice && GlobalStats.Instance.Gold >= item.Price)
         {
             buyItem(false, item.Price, item.id);
             OnEquipButtonClick();
         }
-        else if (item.IsSilverPrice && GlobalStats.Silver < item.Price && GlobalStats.Gold > 0)
+        else if (item.IsSilverPrice && GlobalStats.Instance.Silver < item.Price && GlobalStats.Instance.Gold > 0)
             Viewer.ShowSilverExchangePanel(item.Price);
         else
         {
@@ -183,7 +183,7 @@ public class ItemsShopController : MonoBehaviour
         // Raised on every press, including when nothing was bought.
         if (itemBuyed != null)
             itemBuyed();
-        MySoundPlayer.PlayClickSound();
+        MySoundPlayer.Instance.Play("click");
     }
 
     private void buyItem(bool isSilver, int price, int id)
@@ -196,7 +196,7 @@ public class ItemsShopController : MonoBehaviour
             GlobalStats.Instance.GetGold(-price);
         var armor = Data.ShopType == enShopType.Armor;
         var wepon = Data.ShopType == enShopType.Weapon;
-        MySoundPlayer.Play("buy", 0.7f);
+        MySoundPlayer.Instance.Play("buy", 0.7f);
         Voronki.BuyItem(Data.Items[BotsShopData.PrevEquippedBotIdx][Data.selectedItem].id, Data.Items[BotsShopData.PrevEquippedBotIdx][Data.selectedItem].Name, Data.ShopType.ToString().ToLower());
 
         // Achievements only count while BotsShopData.SelectedItemId is 0. Royal Arsenal needs both

@@ -433,7 +433,7 @@ public class ItemsShopViewer : MonoBehaviour
     internal void ShowSilverExchangePanel(int price)
     {
         // Asks the exchanger for only the shortfall, e.g. price 500 with 320 silver requests 180.
-        CurrencyExchanger.ShowSilverChangeWindow(price - GlobalStats.Silver);
+        CurrencyExchanger.ShowSilverChangeWindow(price - GlobalStats.Instance.Silver);
     }
     #endregion
     internal void ShowInappShop()

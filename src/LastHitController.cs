@@ -28,7 +28,7 @@ public class LastHitController : MonoSingleton<LastHitController>
     {
         // Either VIP status or an active bonus event applies the same multiplier; the two never
         // stack.
-        bool isBonus = GlobalStats.VipStatus || BonusFarm.IsBonuseActive;
+        bool isBonus = GlobalStats.Instance.VipStatus || BonusFarm.IsBonuseActive;
         // Boosted amounts are truncated toward zero by the int cast, e.g. 15 gold with a 1.5
         // multiplier gives 22, not 23.
         float boost = BalanceJsonParser.Booster.Multiplier;

@@ -109,12 +109,12 @@ public class LoadEnemys : MonoBehaviour
 		curbot.transform.Rotate (new Vector3(0, -90, 0));
 	}
 	void DelayForGreetings(){
-		if (LoginToServer.GameMode.Equals (LoginToServer.GameModeEnum.Championship)) {
+		if (LoginToServer.GameMode.Equals (LoginToServer.GameModes.Online)) {
 			PlayerEmotions.Instance.GreetingsClick (false);
 		}
 	}
 	void DelayForThreat(){
-		if (LoginToServer.GameMode.Equals (LoginToServer.GameModeEnum.Championship)) {
+		if (LoginToServer.GameMode.Equals (LoginToServer.GameModes.Online)) {
 			PlayerEmotions.Instance.ThreatClick (false);
 		}
 	}

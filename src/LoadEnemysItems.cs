@@ -90,7 +90,7 @@ public class LoadEnemysItems : MonoBehaviour
         if (TournamentController.isTournament)
         {
             // Enemys is used 1-based, so 1 selects Bots[0] of the chosen tournament level.
-            RandomArmor = BalanceJsonParser.Tournament.Tournaments[TournamentController.selectedStage].Levels[TournamentController.selectedLevel].Bots[GlobalStats.Enemys - 1].ArmorId;
+            RandomArmor = BalanceJsonParser.Tournament.Tournaments[TournamentController.selectedStage].Levels[TournamentController.selectedLevel].Bots[GlobalStats.Instance.Enemys - 1].ArmorId;
         }
         else if (GameMenuControl.BattleNumber < 5)
         {
@@ -109,7 +109,7 @@ public class LoadEnemysItems : MonoBehaviour
     {
         if (TournamentController.isTournament)
         {
-            RandomWeapon = BalanceJsonParser.Tournament.Tournaments[TournamentController.selectedStage].Levels[TournamentController.selectedLevel].Bots[GlobalStats.Enemys - 1].WeaponId;
+            RandomWeapon = BalanceJsonParser.Tournament.Tournaments[TournamentController.selectedStage].Levels[TournamentController.selectedLevel].Bots[GlobalStats.Instance.Enemys - 1].WeaponId;
         }
         else if (GameMenuControl.BattleNumber < 5)
         {

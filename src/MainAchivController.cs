@@ -1,5 +1,4 @@
 using UnityEngine;
-using Intel.KF;
 
 using System;
 

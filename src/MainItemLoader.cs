@@ -262,12 +262,12 @@ public class MainItemLoader : MonoBehaviour
         if (TournamentController.isTournament)
         {
             // The tournament level stores an index into this robot's Armors list, not an armor id;
-            // GlobalStats.Enemys is 1-based for the current opponent.
+            // GlobalStats.Instance.Enemys is 1-based for the current opponent.
             RandomArmor = BalanceJsonParser.RobotsStats
                 .First(r => r.Id == botFC.BotId)
                 .Armors[
                     BalanceJsonParser.Tournament.Tournaments[TournamentController.selectedStage]
-                    .Levels[TournamentController.selectedLevel].Bots[GlobalStats.Enemys - 1].ArmorId
+                    .Levels[TournamentController.selectedLevel].Bots[GlobalStats.Instance.Enemys - 1].ArmorId
                 ].Id;
 
             if (BotName == 11 || BotName == 17)
@@ -367,7 +367,7 @@ public class MainItemLoader : MonoBehaviour
                 .First(r => r.Id == botFC.BotId)
                 .Weapons[
                     BalanceJsonParser.Tournament.Tournaments[TournamentController.selectedStage]
-                    .Levels[TournamentController.selectedLevel].Bots[GlobalStats.Enemys - 1].WeaponId
+                    .Levels[TournamentController.selectedLevel].Bots[GlobalStats.Instance.Enemys - 1].WeaponId
                 ].Id;
 
             if (BotName == 11 || BotName == 17)

@@ -29,6 +29,7 @@ public class MenuController : MonoBehaviour {
 	public GameObject InappButton;
 	public GameObject RewardVideoPanel;
 	public GameObject DailyRewardPanel;
+	public CurrencyExchange CurrencyExchanger;
 
 
 	public Toggle JoystickToggle;
@@ -260,6 +261,11 @@ public class MenuController : MonoBehaviour {
 		MenuType=enMenuType.multiplayer;
 		MySoundPlayer.Instance.Play ("click");
 		ChangeMenuType ();
+	}
+
+	public void ShowSilverChangeWindow(int silver)
+	{
+		CurrencyExchanger.ShowSilverChangeWindow(silver);
 	}
 
 	public void SetTutorComplete()

@@ -36,7 +36,7 @@ public class MyWeaponSoundControl : MonoBehaviour {
             return;
         }
 
-        if (NGameMenu.Instance.State == NGameMenu.NGameMenuState.Playing)
+        if (NGameMenu.Instance.State == NGameMenu.NGameMenuState.Normal)
         {
             // Volume is a per-weapon factor; for example, SoundVolume 0.8 × Volume 0.5 gives 0.4.
             thisAS.volume = UserSettings.SoundVolume * Volume;

@@ -314,7 +314,7 @@ public class NGameMenu : MonoBehaviour
     {
         if(state != NGameMenuState.Pause)
         {
-            if (LoginToServer.GameMode == LoginToServer.EGameMode.SingleplayerStart)
+            if (LoginToServer.GameMode == LoginToServer.GameModes.Offline)
             {
                 state = NGameMenuState.Pause;
             }

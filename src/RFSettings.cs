@@ -345,7 +345,7 @@ public class RFSettings : MonoBehaviour
     {
         // Control is reset to 0 before the new one is picked. SwitchValue then applies the final
         // choice.
-        MonoSingleton<GlobalStats>.Instance.SetControl(0);
+        GlobalStats.Instance.SetControl(0);
 
         GlobalStats.AllControls m_NewControl;
         if (isNextControls)
@@ -410,7 +410,7 @@ public class RFSettings : MonoBehaviour
         // This updates both the static selection and the GlobalStats instance, so the two stay in
         // agreement.
         GlobalStats.SelectedControl = controlType;
-        MonoSingleton<GlobalStats>.Instance.SetControl((int)controlType);
+        GlobalStats.Instance.SetControl((int)controlType);
     }
 
     #endregion

@@ -19,7 +19,7 @@ public class RandomTrack : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        if (NGameMenu.Instance.State == NGameMenu.NGameMenuState.Playing)
+        if (NGameMenu.Instance.State == NGameMenu.NGameMenuState.Normal)
         {
             // Play after Pause resumes the clip; when a non-looping clip ends, it starts again
             // from the beginning.

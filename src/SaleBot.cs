@@ -108,7 +108,7 @@ public class SaleBot : MonoBehaviour
 
     private void BuyBot()
     {
-        if (GlobalStats.Gold >= newPrice)
+        if (GlobalStats.Instance.Gold >= newPrice)
         {
             buyItem(newPrice, PlayerCharacterSwitcher.TrialBotId);
         }
@@ -127,7 +127,7 @@ public class SaleBot : MonoBehaviour
 
         }
 
-        MySoundPlayer.PlayClickSound();
+        MySoundPlayer.Instance.Play("click");
     }
 
     private void buyItem(int price, int id)
@@ -139,10 +139,10 @@ public class SaleBot : MonoBehaviour
         ProfileServicesDataHandler.SetInt("OpenedBotsMaskPrefsKey", mask);
         BotsShopData.SelectedItemId = PlayerCharacterSwitcher.TrialBotId;
 
-        if (MonoSingleton<GlobalStats>.Instance != null)
+        if (GlobalStats.Instance != null)
         {
-            MonoSingleton<GlobalStats>.Instance.GetGold(-price);
-            MySoundPlayer.Play("buy", 0.7f);
+            GlobalStats.Instance.GetGold(-price);
+            MySoundPlayer.Instance.Play("buy", 0.7f);
         }
 
         // Relies on SelectedItemId set above; First throws if no robot matches.

@@ -88,15 +88,15 @@ public class SettingsGUI : MonoBehaviour
         // also sets the engine quality level and the shadow mode.
         switch ((RFQualityLevels)Settings.Quality.Value)
         {
-            case RFQualityLevels.verylow:
+            case RFQualityLevels.VeryLow:
                 QualitySettings.shadows = ShadowQuality.Disable;
                 QualitySettings.SetQualityLevel(1);
                 break;
-            case RFQualityLevels.low:
+            case RFQualityLevels.Low:
                 QualitySettings.SetQualityLevel(2);
                 QualitySettings.shadows = ShadowQuality.Disable;
                 break;
-            case RFQualityLevels.normal:
+            case RFQualityLevels.Med:
                 QualitySettings.SetQualityLevel(3);
                 QualitySettings.shadows = ShadowQuality.Disable;
                 break;

@@ -15,7 +15,7 @@ public class SilverShop : MonoBehaviour
 
     private void Start()
     {
-        gold = GlobalStats.Gold;
+        gold = GlobalStats.Instance.Gold;
         GoldText.text = gold.ToString();
     }
 
@@ -34,9 +34,9 @@ public class SilverShop : MonoBehaviour
         // Typed amounts outside zero to the current gold are replaced by all available gold.
         if (!string.IsNullOrEmpty(GoldText.text) && int.TryParse(GoldText.text, out gold))
         {
-            if (gold > GlobalStats.Gold || gold < 0)
+            if (gold > GlobalStats.Instance.Gold || gold < 0)
             {
-                gold = GlobalStats.Gold;
+                gold = GlobalStats.Instance.Gold;
             }
             Refresh();
         }
@@ -57,11 +57,11 @@ public class SilverShop : MonoBehaviour
     public void OnApplyButtonClick()
     {
         // Silver comes from the last Refresh, so it matches the gold shown.
-        if (gold <= GlobalStats.Gold && gold > 0)
+        if (gold <= GlobalStats.Instance.Gold && gold > 0)
         {
-            GlobalStats.Gold -= gold;
-            GlobalStats.Silver += silver;
-            MySoundPlayer.Play("buy", 1f);
+            GlobalStats.Instance.GetGold(-gold);
+            GlobalStats.Instance.GetSilver(silver);
+            MySoundPlayer.Instance.Play("buy", 1f);
            // Rewrites the field and clamps it to the new smaller balance.
            OnChangeValue();
         }

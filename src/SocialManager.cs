@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System;
 using UnityEngine.SocialPlatforms;
-using OneSignalPush.MiniJSON;
 using ProfileServises;
 
 public class SocialManager : MonoBehaviour
@@ -161,7 +160,7 @@ public class SocialManager : MonoBehaviour
             if (done)
             {
                 if (!DeviceInfo.Amazon && done && !string.IsNullOrEmpty(m_initializator.PlayerName))
-                    GlobalStats.PlayerName = m_initializator.PlayerName;
+                    GlobalStats.Instance.PlayerName = m_initializator.PlayerName;
                 OnConnectDone();
             }
             else

@@ -20,12 +20,12 @@ public class SpidersAudio : MonoBehaviour
 		}
 		stepCounter++;
 
-		MySoundPlayer.Play(Step[stepCounter], stepVolume);
+		SoundPlayer.Instance.Play(Step[stepCounter], stepVolume);
 	}
 
 	public void PlayUltimateAttack()
 	{
 		// Volume above 1 makes this louder than the default steps.
-		MySoundPlayer.Play(UltimateAttack, 1.3f);
+		SoundPlayer.Instance.Play(UltimateAttack, 1.3f);
 	}
 }

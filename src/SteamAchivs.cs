@@ -1,7 +1,5 @@
 using UnityEngine;
-using Steamworks;
 
-using Intel.KF;
 
 /// <summary>
 /// Steam back end. Both calls only look for a matching id in AchivData._achievements.

@@ -52,7 +52,7 @@ public class TestDriveController : MonoBehaviour
            
             ShowSaleWindow();
         }
-        else if (GlobalStats.Lose%3==0 && GlobalStats.Lose != 0)
+        else if (GlobalStats.Instance.Lose%3==0 && GlobalStats.Instance.Lose != 0)
         {
             // Waits until the shop data is filled so the random unowned robot can be picked.
             while (!BotsShopData.Init)

@@ -191,7 +191,7 @@ public class TestStatistic : MonoBehaviour
             randomizedGroup = GlobalStats.ChooseEnemyGroup();
             bots = BalanceJsonParser.RobotsStats.Where(r =>
                 r.Armors
-                    .Join(r.Weapons, a => a.Group, w => w.Group, (a,w) => new ir<int>(a.Group))
+                    .Join(r.Weapons, a => a.Group, w => w.Group, (a,w) => new { a.Group })
                     .Where(obj => obj.Group == randomizedGroup)
                     .Count() != 0
             ).Select(r => r.Id).ToList();

@@ -12,7 +12,7 @@ public class VipGarageController : MonoBehaviour
     /// </summary>
     void Awake()
     {
-        if (GlobalStats.VipStatus)
+        if (GlobalStats.Instance.VipStatus)
             GetVipGarage();
         GlobalStats.VipGaragePurchase += GetVipGarage;
         BonusFarm.BonusFarmActive += GetVipGarage;

@@ -155,7 +155,7 @@ public abstract class Weapon : MonoBehaviour
     {
         // Damage only counts while enemies remain or in the tutorial. A bot without
         // BotFrontController reports the hit as a Trap.
-        if (GlobalStats.Enemys > 0 || isTutor)
+        if (GlobalStats.Instance.Enemys > 0 || isTutor)
         {
             if (botFC)
             {
@@ -173,7 +173,7 @@ public abstract class Weapon : MonoBehaviour
     }
     public virtual void Damage (float damage, Vector3 hitPoint, Rigidbody MainRB)
     {
-        if (GlobalStats.Enemys > 0 || isTutor)
+        if (GlobalStats.Instance.Enemys > 0 || isTutor)
         {
             if (botFC)
             {

@@ -9,6 +9,6 @@ public class WeaponAudio : MonoBehaviour
     /// </summary>
     public void PlayAttack(float volume)
     {
-		MySoundPlayer.Play(Attack, volume);
+		SoundPlayer.Instance.Play(Attack, volume);
     }
 }

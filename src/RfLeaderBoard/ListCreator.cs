@@ -126,7 +126,7 @@ namespace RfLeaderBoard
                 yield return ProfileServises.ProfileServicesClient.GetMyPosition("main", (pos) =>
                 {
                     mainPlayer.Position = pos;
-                    mainPlayer.Name = GlobalStats.PlayerName;
+                    mainPlayer.Name = GlobalStats.Instance.PlayerName;
                     mainPlayer.Id = ProfileServises.ProfileServicesClient.MyId;
                     AllUsers = new List<ProfileServises.UserInfo>();
                     AllUsers.Add(mainPlayer);
@@ -153,7 +153,7 @@ namespace RfLeaderBoard
                 ProfileServises.UserInfo mainPlayer = new ProfileServises.UserInfo();
                 yield return ProfileServises.ProfileServicesClient.GetRankPosition(rankId, ProfileServises.ProfileServicesClient.MyId, (pos) =>
                 {
-                    mainPlayer.Name = GlobalStats.PlayerName;
+                    mainPlayer.Name = GlobalStats.Instance.PlayerName;
                     mainPlayer.Id = ProfileServises.ProfileServicesClient.MyId;
 
                     mainPlayer.Position = pos;

@@ -10,7 +10,7 @@ namespace VipPurchaseButton
         /// </summary>
         void Awake()
         {
-            if (GlobalStats.VipStatus || PELLATORStoreManager.Instance.FindItemByID("vip").bought || PELLATORStoreManager.Instance.FindItemByID("luxury").bought)
+            if (GlobalStats.Instance.VipStatus || PELLATORStoreManager.Instance.FindItemByID("vip").bought || PELLATORStoreManager.Instance.FindItemByID("luxury").bought)
             {
                 Destroy(gameObject);
             }

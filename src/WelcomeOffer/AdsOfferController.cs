@@ -86,7 +86,7 @@ namespace WelcomeOffer
                             SideMenuController.Instance.SetNextWindow(GoogleOfferSettings.AdsOfferWindow);
                         }
                     }             
-                    else if(!GlobalStats.VipStatus && !VipOffer.alreadyShow)
+                    else if(!GlobalStats.Instance.VipStatus && !VipOffer.alreadyShow)
                     {
                         // Static flag, so the VIP offer appears at most once per app session.
                         VipOffer.alreadyShow = true;

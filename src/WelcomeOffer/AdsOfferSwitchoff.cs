@@ -42,7 +42,7 @@ namespace WelcomeOffer
             else if (PELLATORStoreManager.Instance.FindItemByID("vip").bought ||
                  PELLATORStoreManager.Instance.FindItemByID("offer_sunrise").bought ||
                  PELLATORStoreManager.Instance.FindItemByID("luxury").bought ||
-                 GlobalStats.VipStatus)
+                 GlobalStats.Instance.VipStatus)
                 gameObject.SetActive(false);
         }
 

@@ -20,6 +20,12 @@ namespace UnityEngine
         public float mass { get; set; } = 1f;
         public bool isKinematic { get; set; }
         public RigidbodyConstraints constraints { get; set; }
+
+        public bool freezeRotation
+        {
+            get => (constraints & RigidbodyConstraints.FreezeRotation) == RigidbodyConstraints.FreezeRotation;
+            set => constraints = value ? constraints | RigidbodyConstraints.FreezeRotation : constraints & ~RigidbodyConstraints.FreezeRotation;
+        }
         public Vector3 velocity { get; set; }
         /// <summary>Radians per second about each world axis.</summary>
         public Vector3 angularVelocity { get; set; }

@@ -7,3 +7,20 @@ namespace UnityEngine
         public static bool Button(Rect position, string text) => false;
     }
 }
+
+namespace UnityEngine
+{
+    public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
+
+    public class GUIStyleState
+    {
+        public Color textColor;
+    }
+
+    public class GUIStyle
+    {
+        public GUIStyleState normal = new GUIStyleState();
+        public int fontSize;
+        public FontStyle fontStyle;
+    }
+}
