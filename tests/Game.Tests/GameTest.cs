@@ -14,12 +14,21 @@ namespace Game.Tests
     {
         protected readonly List<string> LoadedScenes = new List<string>();
 
+        /// <summary>Exceptions the game's code threw (the engine logs them and goes on, as Unity does).</summary>
+        protected readonly List<string> Exceptions = new List<string>();
+
         protected GameTest()
         {
             Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", Path.Combine(Path.GetTempPath(), "game-tests"));
             Engine.Reset();
             PlayerPrefs.DeleteAll();
             SceneManager.sceneLoaded += OnSceneLoaded;
+            Application.logMessageReceived += OnLog;
+        }
+
+        private void OnLog(string condition, string stackTrace, LogType type)
+        {
+            if (type == LogType.Exception) Exceptions.Add(condition + "\n" + stackTrace);
         }
 
         private void OnSceneLoaded(Scene scene, LoadSceneMode mode) => LoadedScenes.Add(scene.name);
@@ -38,6 +47,7 @@ namespace Game.Tests
         public virtual void Dispose()
         {
             SceneManager.sceneLoaded -= OnSceneLoaded;
+            Application.logMessageReceived -= OnLog;
             Engine.Reset();
         }
     }

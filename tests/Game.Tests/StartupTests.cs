@@ -16,6 +16,7 @@ namespace Game.Tests
             Assert.Empty(LoadedScenes);
             Engine.Run(0.2f);
             Assert.Equal(new[] { "loading" }, LoadedScenes);
+            Assert.Empty(Exceptions);
         }
 
         [Fact]
