@@ -14,6 +14,7 @@ namespace UnityEngine
         internal readonly Stack<IEnumerator> m_Stack = new Stack<IEnumerator>();
         internal object m_Wait;
         internal float m_WaitUntil;
+        internal int m_WaitFrame, m_WaitFixedStep;
         internal bool m_Stopped, m_Done;
         internal string m_MethodName;
 

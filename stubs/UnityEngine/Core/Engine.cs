@@ -22,6 +22,7 @@ namespace UnityEngine
         private static readonly List<(Object obj, float due)> s_Destroys = new List<(Object, float)>();
         private static readonly HashSet<MonoBehaviour> s_Invokers = new HashSet<MonoBehaviour>();
         private static string s_PendingScene;
+        private static int s_FixedSteps;
         internal static string ActiveSceneName = "";
 
         /// <summary>The frame length Run uses.</summary>
@@ -64,6 +65,7 @@ namespace UnityEngine
                 float dt = Time.deltaTime;
                 Time.deltaTime = Time.fixedDeltaTime;
                 Time.inFixedTimeStep = true;
+                s_FixedSteps++;
                 Call("FixedUpdate");
                 Physics.Step(Time.fixedDeltaTime);
                 RunCoroutines(Phase.Fixed);
@@ -148,16 +150,18 @@ namespace UnityEngine
 
         private static bool Ready(Coroutine co, Phase phase)
         {
+            // A yield waits at least until the next frame (or the next fixed step), as in Unity.
+            bool nextFrame = Time.frameCount > co.m_WaitFrame;
             switch (co.m_Wait)
             {
-                case null: return phase == Phase.Update;
-                case WaitForSeconds _: return phase == Phase.Update && Time.time >= co.m_WaitUntil - 1e-5f;
+                case null: return phase == Phase.Update && nextFrame;
+                case WaitForSeconds _: return phase == Phase.Update && nextFrame && Time.time >= co.m_WaitUntil - 1e-5f;
                 case WaitForEndOfFrame _: return phase == Phase.EndOfFrame;
-                case WaitForFixedUpdate _: return phase == Phase.Fixed;
+                case WaitForFixedUpdate _: return phase == Phase.Fixed && s_FixedSteps > co.m_WaitFixedStep;
                 case Coroutine other: return phase == Phase.Update && (other.m_Done || other.m_Stopped);
                 case AsyncOperation op: return phase == Phase.Update && op.isDone;
                 case IEnumerator _: return true;
-                default: return phase == Phase.Update;
+                default: return phase == Phase.Update && nextFrame;
             }
         }
 
@@ -187,6 +191,7 @@ namespace UnityEngine
                     if (!cy.keepWaiting) continue;
                     co.m_Stack.Push(cy);
                     co.m_Wait = null;
+                    co.m_WaitFrame = Time.frameCount;
                     return;
                 }
                 if (y is IEnumerator nested)
@@ -195,6 +200,8 @@ namespace UnityEngine
                     continue;
                 }
                 co.m_Wait = y;
+                co.m_WaitFrame = Time.frameCount;
+                co.m_WaitFixedStep = s_FixedSteps;
                 if (y is WaitForSeconds w) co.m_WaitUntil = Time.time + w.m_Seconds;
                 return;
             }
