@@ -269,8 +269,7 @@ public class InappController : MonoBehaviour
 
 	public void RestreClick() {
 		UnityIAPShop.Instance.RestorePurchases();
-		// Re-runs Start after four seconds to pick up restored items; each run also adds more
-		// repeating invokes.
-		Invoke ("Start", 4f);
+		// Refreshes prices and owned state after four seconds to pick up restored items.
+		Invoke ("GetPriceAndLabels", 4f);
 	}
 }

@@ -23,6 +23,12 @@ public class ShowAdController : MonoSingleton<ShowAdController>
         Chance_Show_In_Start = BalanceJsonParser.Adverstie.StartChance;
         GameObject.Find("CustomResourcesManager").GetComponent<CustomResourcesManager>().alraTecInterstitialDelay =
             BalanceJsonParser.Adverstie.Delay;
+        // An ad flagged after the last battle shows once the menu has started.
+        if (ShowAd)
+        {
+            ShowAd = false;
+            ForceShowAd();
+        }
     }
 
     public void ShowMyMandatory()
@@ -62,8 +68,8 @@ public class ShowAdController : MonoSingleton<ShowAdController>
 
         if (win)
         {
-            // Winning never flags an ad once a reward was shown. ShowAd only flags an ad; the menu
-            // is loaded either way.
+            // Winning never flags an ad once a reward was shown. ShowAd only flags an ad for the
+            // menu's Start; the menu is loaded either way.
             if (!WinLost.rewardShown && Random.Range(0, 100) < Chance_Show_After_win)
             {
                 ShowAd = true;

@@ -77,9 +77,21 @@ public class UnityIAPShop : IStoreListener
         m_Controller.InitiatePurchase(item.id);
     }
 
+    /// <summary>The waiting window shows until the store answers (or its own timeout).</summary>
     public void RestorePurchases()
     {
-        m_Extensions.GetExtension<IAppleExtensions>().RestoreTransactions(result => Debug.Log("Restore purchases: " + result));
+        if (CallbackRestore.Instance != null)
+        {
+            CallbackRestore.Instance.ShowWaitingWindow();
+        }
+        m_Extensions.GetExtension<IAppleExtensions>().RestoreTransactions(result =>
+        {
+            Debug.Log("Restore purchases: " + result);
+            if (CallbackRestore.Instance != null)
+            {
+                CallbackRestore.Instance.CloseWaitingWindow();
+            }
+        });
     }
 
     /// <summary>
