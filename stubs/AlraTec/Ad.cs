@@ -19,16 +19,14 @@ namespace AlraTec
 
         public static class Banner
         {
-            private static bool s_AdDisabled;
-
             public static event Action Click;
 
-            public static bool IsAdDisabled() => s_AdDisabled;
+            public static bool IsAdDisabled() => PlayerPrefs.GetInt("AlraTec.AdDisabled", 0) != 0;
 
-            /// <summary>Turns ads off for good (the game calls it after a purchase it granted).</summary>
+            /// <summary>Turns ads off for good, remembered across runs (the game calls it after a purchase it granted).</summary>
             public static void DisableAd()
             {
-                s_AdDisabled = true;
+                PlayerPrefs.SetInt("AlraTec.AdDisabled", 1);
                 Debug.Log("[Ad] ads disabled");
             }
 

@@ -230,7 +230,8 @@ namespace UnityEngine
 
         internal static void ResetClock()
         {
-            time = deltaTime = unscaledTime = unscaledDeltaTime = fixedTime = realtimeSinceStartup = s_LevelLoadTime = 0f;
+            // realtimeSinceStartup keeps running: it counts since the process started.
+            time = deltaTime = unscaledTime = unscaledDeltaTime = fixedTime = s_LevelLoadTime = 0f;
             timeScale = 1f;
             fixedDeltaTime = 0.02f;
             frameCount = 0;
