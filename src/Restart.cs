@@ -30,7 +30,7 @@ public class Restart : MonoBehaviour
         }
         pos = transform.position;
         rot = transform.rotation;
-        // y is read again every frame, so in race scenes SetRestart keeps the current height.
+        // The start height, which SetRestart gives back in race scenes.
         y = transform.localPosition.y;
 
         if (RaySpot != null)
@@ -47,14 +47,14 @@ public class Restart : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        y = transform.localPosition.y;
+        float height = transform.localPosition.y;
         // The band is yRestartPoint ± 0.75. With the default 1.5, that is 0.75 to 2.25 in local Y.
-        if (y<yRestartPoint-0.75f)
+        if (height<yRestartPoint-0.75f)
         {
             SetRestart();
         }
 
-        if (y > yRestartPoint+0.75f)
+        if (height > yRestartPoint+0.75f)
         {
             SetRestart();
         }
@@ -86,8 +86,8 @@ public class Restart : MonoBehaviour
     public void SetRestart()
     {
         StartCoroutine(m_CarController.FreezeYPos());
-        // Race scenes keep the current X/Z and only fix rotation. Other scenes return to the spawn
-        // pose saved in Start.
+        // Race scenes keep the current X/Z and fix height and rotation. Other scenes return to the
+        // spawn pose saved in Start.
         if (SceneManager.GetActiveScene().name == "race" || SceneManager.GetActiveScene().name == "race2")
         {
             transform.position = new Vector3(transform.position.x, y, transform.position.z);

@@ -17,6 +17,12 @@ public class WinLost : MonoBehaviour
         // statics outlive the scene.
         Instance = this;
         achivTimer = 20;
+        // The player's robot raises Lose when it dies.
+        GameGuiEventAggregator.Lose += OnLose;
+    }
+    private void OnDestroy()
+    {
+        GameGuiEventAggregator.Lose -= OnLose;
     }
     public int[] AchivmentsReleased = new int[6];
     public GameObject[] Achivments = new GameObject[6];

@@ -1,0 +1,324 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+namespace Game.Tests
+{
+    public partial class BattleSetupTests : GameTest
+    {
+        public BattleSetupTests()
+        {
+            LoginToServer.GameMode = LoginToServer.GameModes.Offline;
+            Kept();
+        }
+
+        public override void Dispose()
+        {
+            Input.SetAxis("Vertical", 0);
+            Input.SetAxis("Horizontal", 0);
+            base.Dispose();
+        }
+
+        private static BotControl[] Enemies() => Object.FindObjectsOfType<BotControl>();
+
+        // B1: enemies at the spawn points of the saved levels (a skipped slot, a VIP slot), the selected robot with its loadout.
+        [Fact]
+        public void BattleLoadsTheSavedEnemiesAndTheSelectedRobotWithItsLoadout()
+        {
+            Garage(3, 15, 15);
+            ItemPrefabs(3, 15, 15);
+            PlayerPrefsHelper.SetInt("EnemysLevel0", 2);
+            PlayerPrefsHelper.SetInt("EnemysLevel1", -10);
+            PlayerPrefsHelper.SetInt("EnemysLevel2", 1);
+            PlayerPrefsHelper.SetBool("VipEnemy2", true);
+            Battle();
+            Engine.Step(0.02f);
+
+            var enemies = Enemies();
+            Assert.Equal(2, GlobalStats.Instance.Enemys);
+            Assert.Equal("Level2(Clone)", enemies.Single(e => e.transform.position == Spawns[0].position).name);
+            Assert.Equal("Level0(Clone)", enemies.Single(e => e.transform.position == Spawns[2].position).name);
+            Assert.Equal(3, LoadEnemys.Instance.SelectedLevel);
+            Assert.True(PlayerPrefsHelper.GetBool("VipEnemy"));
+
+            Assert.Equal(new[] { false, false, false, true }, Robots.Select(r => r.activeSelf));
+            var player = Robots[3].GetComponent<BotFrontController>();
+            Assert.Equal(15, player.Armor.ArmorId);
+            Assert.Equal(15, player.Weapon.WeaponId);
+            Assert.Same(Robots[3].transform, player.Armor.transform.parent);
+            Assert.Equal(400 + 30, player.BotBodyHp);    // Driller's body plus armour 15's extra HP
+            Assert.Empty(Exceptions);
+        }
+
+        // B1: the tutorial loads no enemies and robot 0 with its first items; the tutorial bot comes 3 s after the first touch.
+        [Fact]
+        public void TutorialSpawnsTheTutorBotAfterTheFirstTouch()
+        {
+            PlayerPrefsHelper.SetBool("GameTutorial", true);
+            PlayerPrefsHelper.SetInt("selectedBot", 2);
+            Battle();
+            Engine.Step(0.02f);
+
+            Assert.Empty(Enemies());
+            Assert.True(Robots[0].activeSelf);
+            Assert.True(Robots[0].GetComponent<MainItemLoader>().transform.Find("armor").gameObject.activeSelf);
+            Pedals.OnLeft();
+            Engine.Run(2.9f);
+            Assert.Null(GameObject.Find("TutorBot(Clone)"));
+            Engine.Run(0.2f);
+            var bot = GameObject.Find("TutorBot(Clone)");
+            Assert.Equal(Spawns[0].position, bot.transform.position);
+            Assert.Equal(270f, bot.transform.eulerAngles.y, 2);
+            Assert.Empty(Exceptions);
+        }
+
+        // B1: the tutorial keeps the default arena; otherwise the second arena comes by chance with one weapon set.
+        [Fact]
+        public void ArenaVariantIsDrawnOutsideTheTutorial()
+        {
+            bool Draw(int seed, out GameObject[] sets)
+            {
+                Random.InitState(seed);
+                var arena = Go("arena2", false);
+                sets = new[] { Go("set a"), Go("set b"), Go("set c") };
+                Spawn<ArenasSwitcher>(("Arena2", arena), ("WeaponsSets", sets));
+                Engine.Step(0.02f);
+                return arena.activeSelf;
+            }
+            var drawn = Enumerable.Range(0, 12).Select(seed => (arena: Draw(seed, out var sets), sets: sets.Count(s => s.activeSelf))).ToList();
+            Assert.Contains(drawn, d => d.arena);
+            Assert.Contains(drawn, d => !d.arena);
+            Assert.All(drawn.Where(d => d.arena), d => Assert.Equal(1, d.sets));
+
+            PlayerPrefsHelper.SetBool("GameTutorial", true);
+            Assert.All(Enumerable.Range(0, 6), seed => Assert.False(Draw(seed, out _)));
+        }
+
+        // B2: countdown, then the last enemy down wins once with the config rewards; the VIP enemy pays more; levels rise.
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void LastEnemyDownWinsOnceWithTheConfigRewards(bool vip)
+        {
+            SceneManager.LoadScene("game2");
+            Engine.Step(0.02f);
+            PlayerPrefsHelper.SetInt("EnemysLevel0", 1);
+            PlayerPrefsHelper.SetInt("EnemysLevel1", -10);
+            PlayerPrefsHelper.SetInt("EnemysLevel2", 2);
+            PlayerPrefsHelper.SetBool("VipEnemy0", vip);
+            PlayerPrefsHelper.SetInt("CurXp", 280);
+            Battle();
+            Engine.Run(3.4f);
+            Assert.False(WinLost.StartBattle);
+            Engine.Run(0.2f);
+            Assert.True(WinLost.StartBattle);
+
+            var enemies = Enemies().Select(e => e.GetComponent<BotFrontController>()).ToArray();
+            enemies[0].BotBodyHp = 0;
+            Engine.Step(0.02f);
+            Assert.Equal(0, GlobalStats.Instance.Wins);
+            enemies[1].BotBodyHp = 0;
+            Engine.Run(5f);                              // the win window comes 2 s of slow motion later
+
+            var stats = GlobalStats.Instance;
+            int xp = vip ? 100 : 20 * 3;                 // XpForWinVip, or XpForWin times the summed levels
+            Assert.Equal((1, 1), (stats.Wins, GlobalStats.WinStreak));
+            Assert.Equal((2, 280 + xp - 300, 1200), (stats.Level, stats.CurXp, stats.MaxXp));
+            Assert.Equal(vip ? 1000 : 200, stats.Silver);
+            if (vip) Assert.Equal(20, stats.Gold);
+            else Assert.Contains(stats.Gold, new[] { 0, 5 });
+            Assert.Equal(stats.Gold, PlayerPrefsHelper.GetInt("GoldMoney", 0));
+            Assert.Equal(stats.Gold != 0, GoldLabel.gameObject.activeSelf);
+            Assert.Equal("+" + xp + " XP", XpLabel.text);
+            Assert.StartsWith("+" + stats.Silver + " ", SilverLabel.text);
+            Assert.Equal(NGameMenu.NGameMenuState.Win, NGameMenu.Instance.State);
+            Assert.True(WinContainer.activeSelf && WinWindow.activeSelf && !UserControl.activeSelf);
+
+            Engine.Run(2f);
+            Assert.Equal(1, stats.Wins);
+            Result.OnEnterBattleClick();
+            Engine.Step(0.02f);
+            Assert.Equal(new[] { "game2", "game2" }, LoadedScenes);
+            Assert.Empty(Exceptions);
+        }
+
+        // B2: the player's robot dying loses: 50 XP, 25 HP off, the loss screen, and no win after it.
+        [Fact]
+        public void PlayerDeathLosesWithItsXpAndHp()
+        {
+            PlayerPrefsHelper.SetInt("EnemysLevel1", -10);
+            PlayerPrefsHelper.SetInt("EnemysLevel2", -10);
+            Battle();
+            Engine.Run(3.6f);
+
+            Robots[0].GetComponent<BotFrontController>().BotBodyHp = 0;
+            Engine.Step(0.02f);
+            var stats = GlobalStats.Instance;
+            Assert.Equal((1, 1, 0), (stats.Lose, GlobalStats.LoseStreak, GlobalStats.WinStreak));
+            Assert.Equal((50, 75), (stats.CurXp, stats.PlayerHp));
+            Assert.Equal(75, PlayerPrefsHelper.GetInt("PlayerHp", 0));
+            Assert.False(Robots[0]);
+            Engine.Run(1.6f);
+            Assert.Equal(NGameMenu.NGameMenuState.Loss, NGameMenu.Instance.State);
+            Assert.True(LoseContainer.activeSelf && LoseWindow.activeSelf && !UserControl.activeSelf);
+
+            Enemies().Single().GetComponent<BotFrontController>().BotBodyHp = 0;
+            Engine.Run(1f);
+            Assert.Equal((0, 1), (stats.Wins, stats.Lose));
+            Assert.False(WinContainer.activeSelf);
+            Assert.Empty(Exceptions);
+        }
+
+        // B3: pause freezes game time and shows the pause window; resume brings both back.
+        [Fact]
+        public void PauseStopsGameTimeAndResumeRestoresIt()
+        {
+            LoginToServer.GameMode = LoginToServer.GameModes.Online;
+            Battle();
+            Engine.Run(1f);
+
+            NGameMenu.Instance.OnPauseButton_Click();
+            Engine.Step(0.02f);
+            float countdown = Result.TimeToStart, time = Time.time;
+            Engine.Run(5f);
+            Assert.Equal(0f, Time.timeScale);
+            Assert.Equal((countdown, time), (Result.TimeToStart, Time.time));
+            Assert.True(PausePanel.activeSelf);
+            Assert.False(UserControl.activeSelf);
+            Assert.False(WinLost.StartBattle);
+
+            NGameMenu.Instance.OnPlayBackButton_Click();
+            Engine.Step(0.02f);
+            Assert.Equal(1f, Time.timeScale);
+            Assert.False(PausePanel.activeSelf);
+            Assert.True(UserControl.activeSelf);
+            Engine.Run(0.5f);
+            Assert.True(Result.TimeToStart < countdown - 0.4f);
+            Assert.Empty(Exceptions);
+        }
+
+        // B3: restart reloads the battle scene; the menu button loads "menu".
+        [Fact]
+        public void RestartReloadsTheBattleAndMenuLeavesForTheMenu()
+        {
+            SceneManager.LoadScene("game2");
+            Engine.Step(0.02f);
+            Battle();
+            Engine.Run(1f);
+            NGameMenu.Instance.OnPauseButton_Click();
+            NGameMenu.Instance.OnRestartButton_Click();
+            Engine.Step(0.02f);
+            Assert.Equal(new[] { "game2", "game2" }, LoadedScenes);
+            Assert.False(Result);
+
+            Battle();
+            Engine.Run(1f);
+            Assert.Equal(1f, Time.timeScale);
+            NGameMenu.Instance.OnMenuButton_Click();
+            Engine.Step(0.02f);
+            Assert.Equal("menu", LoadedScenes.Last());
+            Assert.Empty(Exceptions);
+        }
+
+        // B4: the pedal buttons drive, turn and reverse the robot once the countdown is over, not before and not in pause.
+        [Fact]
+        public void PedalButtonsDriveTheRobotOnlyWhileTheBattleRuns()
+        {
+            Battle();
+            var robot = Robots[0].transform;
+            Engine.Run(3.4f);
+            Assert.Equal(new Vector3(0, 1.5f, 0), robot.position);
+
+            Engine.Run(0.5f);
+            Assert.True(robot.position.z > 5);
+            Pedals.OnLeft();
+            Engine.Run(0.5f);
+            Pedals.ReleaseLeft();
+            float yaw = robot.eulerAngles.y;
+            Assert.InRange(yaw, 270f, 330f);
+            Pedals.OnBack();
+            var before = robot.position;
+            Engine.Run(0.3f);
+            Assert.True(Vector3.Dot(robot.position - before, robot.forward) < -3);
+            Assert.Equal(yaw, robot.eulerAngles.y, 2);
+
+            NGameMenu.Instance.OnPauseButton_Click();    // offline: the menu pauses, game time runs on
+            before = robot.position;
+            Engine.Run(0.3f);
+            Assert.Equal(before, robot.position);
+            Assert.Empty(Exceptions);
+        }
+
+        // B4: the joystick (and the keyboard's axes behind it) drives and steers.
+        [Fact]
+        public void JoystickDrivesAndSteersTheRobot()
+        {
+            PlayerPrefsHelper.SetBool("JoystickState", true);
+            Battle();
+            var robot = Robots[0].transform;
+            Input.SetAxis("Vertical", 1);
+            Input.SetAxis("Horizontal", 1);
+            Engine.Run(3.4f);
+            Assert.Equal(new Vector3(0, 1.5f, 0), robot.position);
+            Engine.Run(0.5f);
+            Assert.InRange(robot.eulerAngles.y, 20f, 70f);
+            Assert.True(robot.position.magnitude > 5);
+
+            Input.SetAxis("Horizontal", 0);
+            Input.SetAxis("Vertical", -1);
+            var before = robot.position;
+            Engine.Run(0.3f);
+            Assert.True(Vector3.Dot(robot.position - before, robot.forward) < -3);
+            Assert.Empty(Exceptions);
+        }
+
+        private static Restart ParkedRobot(Vector3 at)
+        {
+            var robot = Go("robot", false);
+            robot.transform.position = at;
+            robot.AddComponent<CarController>();
+            var restart = robot.AddComponent<Restart>();
+            var rays = Child(robot, "rays", true);
+            rays.transform.localPosition = new Vector3(0, 0, 0.5f);
+            restart.RaySpot = rays.transform;
+            robot.SetActive(true);
+            Engine.Step(0.02f);
+            return restart;
+        }
+
+        // B4: a robot pressed against a wall for 5 s, or thrown out of the height band, is put back at its spawn pose.
+        [Fact]
+        public void StuckOrThrownRobotIsPutBack()
+        {
+            var spawn = new Vector3(0, 1.5f, 0);
+            var robot = ParkedRobot(spawn).transform;
+            robot.position = new Vector3(10, 1.5f, 0);
+            robot.rotation = Quaternion.Euler(0, 90, 0);
+            Ui<BoxCollider>("wall").transform.position = new Vector3(11.5f, 1.5f, 0);
+            Engine.Run(4.9f);
+            Assert.Equal(new Vector3(10, 1.5f, 0), robot.position);
+            Engine.Run(0.2f);
+            Assert.Equal(spawn, robot.position);
+            Assert.Equal(0f, robot.eulerAngles.y, 2);
+
+            robot.position = new Vector3(3, 4f, 3);
+            robot.rotation = Quaternion.Euler(0, 0, 180);
+            Engine.Step(0.02f);
+            Assert.Equal(spawn, robot.position);
+            Assert.Equal(Quaternion.identity, robot.rotation);
+        }
+
+        // B4: on a race track the robot keeps its place on the track and gets its start height back.
+        [Fact]
+        public void RaceRestartGivesBackTheStartHeight()
+        {
+            SceneManager.LoadScene("race");
+            Engine.Step(0.02f);
+            var robot = ParkedRobot(new Vector3(0, 1.5f, 0)).transform;
+            robot.position = new Vector3(5, 4f, 7);
+            Engine.Step(0.02f);
+            Assert.Equal(new Vector3(5, 1.5f, 7), robot.position);
+        }
+    }
+}
