@@ -24,7 +24,7 @@ public static class AchivController
     {
         // The tutorial check is absent here, so the window opens during the tutorial.
         if (!DeviceInfo.Amazon) {
-            Voronki.Button_leaderboard();
+            Voronki.Button_achiv();
             Social.ShowAchievementsUI();
         }
     }

@@ -14,7 +14,6 @@ public class AchivLeaderboardButtonController : MonoBehaviour
 
     public void ShowLeaderBoardWindow()
     {
-        Voronki.Button_leaderboard();
         MySoundPlayer.Instance.Play("buttons_tap", 0.5f);
         LeaderBoardController.ShowLeaderBoardWindow();
     }

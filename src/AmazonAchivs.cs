@@ -29,7 +29,7 @@ public class AmazonAchivs : IAchivContol
 		if (!GlobalStats.IsTutorEnabled)
 		{
 			if (!achiv.complate) {
-				achiv.current_progress += incremental_points;
+				achiv.current_progress = incremental_points; // the setter adds to the saved total
 				CheckAchiv(achiv);
 			}
 		}

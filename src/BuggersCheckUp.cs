@@ -33,10 +33,9 @@ public class BuggersCheckUp
 
     static bool Done()
     {
-        // NextTime is built from the previous LastTime before it is overwritten, so the 6-second
-        // gap counts from the prior check.
-        NextTime = LastTime.Add(new TimeSpan(0,0, TimeBetweenSetGold));
+        // The next score is taken 6 seconds after this one.
         LastTime = DateTime.Now;
+        NextTime = LastTime.Add(new TimeSpan(0,0, TimeBetweenSetGold));
         
         
         

@@ -211,15 +211,14 @@ public class CompetitionController : MonoBehaviour
     {
         int usersNum = 0;
         int startUsersPosition = 0;
-        // Ten pages of 50 with an offset step of 49, so each page repeats one entry of the page
-        // before; the counter grows only when the callback runs.
+        // Ten pages of 50; the counter grows only when the callback runs.
         while (usersNum <10)
         {
             yield return (ProfileServicesClient.GetPositions("main", 50, startUsersPosition,  (List<UserInfo> allUsers_info, int userCount) =>
             {
                 AllUsersInfo = AllUsersInfo.Concat(allUsers_info).ToList();
                 usersNum++;
-                startUsersPosition += 49;
+                startUsersPosition += 50;
             }));
         }
         // Friends and the player himself are added by id only, so their competition info is
@@ -273,7 +272,8 @@ public class CompetitionController : MonoBehaviour
 
     void SortAllUsersCompetitions()
     {
-        // Sorted by battles descending, so playerPosition is a zero-based index in that order.
+        // Sorted by battles descending, so playerPosition is a zero-based index in that order (shown
+        // one-based).
         AllUsersCompetitions = AllUsersCompetitions.OrderByDescending(item => item.Battle).ToList();
         UserCompetitionInfo MainPlayer = AllUsersCompetitions.Find(id=> id.id == ProfileServicesClient.MyId);
         // The full list for the window keeps everyone still below MAX_BATTLES, plus the player
@@ -320,7 +320,7 @@ public class CompetitionController : MonoBehaviour
                 else
                 {
                     Player.transform.GetChild(3).GetComponent<Text>().enabled = true;
-                    Player.transform.GetChild(3).GetComponent<Text>().text = "#" + playerPosition;
+                    Player.transform.GetChild(3).GetComponent<Text>().text = "#" + (playerPosition + 1);
                 }
                 if (PlayerBar != null)
                 {

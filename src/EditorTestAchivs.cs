@@ -27,7 +27,7 @@ public class EditorTestAchivs : IAchivContol
 		if (!GlobalStats.IsTutorEnabled)
 		{
 			if (!achiv.complate) {
-				achiv.current_progress += incremental_points;
+				achiv.current_progress = incremental_points; // the setter adds to the saved total
 				CheckAchiv(achiv);
 			}
 		}

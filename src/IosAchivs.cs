@@ -87,7 +87,7 @@ public class IosAchivs : IAchivContol
 				}
 				else
 				{
-					achiv.current_progress += incremental_points;
+					achiv.current_progress = incremental_points; // the setter adds to the saved total
 				}
 			}
 		}

@@ -44,7 +44,7 @@ public static class LeaderBoardController {
 
     /// <summary>
     /// Adds score to the saved total for leaderboardId and returns the new total. For example, a
-    /// saved 120 plus 30 stores and returns 150. Both branches do the same thing.
+    /// saved 120 plus 30 stores and returns 150. Gold that BuggersCheckUp refuses is not added.
     /// </summary>
     static int GetCurUserScore(string leaderboardId, int score)
     {
@@ -53,7 +53,7 @@ public static class LeaderBoardController {
         {
             if (leaderboardId == leaderboard_gold_currency_champions)
             {
-                int curScoresCount = PlayerPrefsHelper.GetInt(leaderboardId, 0) + score;
+                int curScoresCount = PlayerPrefsHelper.GetInt(leaderboardId, 0) + (BuggersCheckUp.Check(leaderboardId, score) ? score : 0);
                 PlayerPrefsHelper.SetInt(leaderboardId, curScoresCount);
 
                 return curScoresCount;

@@ -18,8 +18,8 @@ public class LoadBattleWindow : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Counts from the start even before StartLoadTrigger, and calls LoadLevel every step once 2.5
-	/// seconds have passed.
+	/// Counts from the start; once 2.5 seconds have passed, the battle triggered by
+	/// StartLoadTrigger is loaded once.
 	/// </summary>
 	void FixedUpdate () {
 	    if (curLoadTime <loadTime)
@@ -29,8 +29,9 @@ public class LoadBattleWindow : MonoBehaviour {
             LoadSlider.value = curLoadTime / loadTime;
 
         }
-        else
+        else if (startLoad)
         {
+            startLoad = false;
             LoadLevel();
         }
 	}

@@ -50,9 +50,7 @@ public class RandomizeFindPlayers : MonoBehaviour {
         StartButtleText.text = Localizator.GetString("ready").ToUpper();
         startLoad = false;
         StartButtleReadyButton.sprite = GameReadySprite;
-        // Passing a new RandomUser() does not stop the running coroutine; it ends by checking
-        // startLoad instead.
-        StopCoroutine(RandomUser());
+        StopAllCoroutines();
         Invoke("OnReadyButtonClick", 1);
     }
 

@@ -27,11 +27,11 @@ public class TestBattleTimer
     public IEnumerator Timer()
     {
 		BattleCount--;
-		// Pre-decrement means one fewer wait than TotalSeconds. For example, 5 gives 4 one-second
-		// waits.
-		while ((--TimeToDeath) > 0)
+		// One wait per second of TotalSeconds; TimeToDeath is the whole seconds left.
+		while (TimeToDeath > 0)
 		{
 			yield return new WaitForSeconds(1f);
+			TimeToDeath--;
 		}
 		if (TimeOut != null)
 			TimeOut();

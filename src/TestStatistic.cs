@@ -26,6 +26,7 @@ public class TestStatistic : MonoBehaviour
     private int battlesOverTimer;
     private List<int> battlesTimes;
     private TestBattleTimer timer;
+    private Coroutine timerRoutine;
     private int randomizedGroup;
     private int enemysNumber;
     
@@ -39,8 +40,6 @@ public class TestStatistic : MonoBehaviour
         Time.timeScale = 10;
         battlesTimes = new List<int>();
         timer = new TestBattleTimer();
-        timer.Reset();
-        StartCoroutine(timer.Timer());
         timer.TimeOut += timeOut;
         MenuButton.onClick.AddListener(onMenuButtonClick);
         NextTest();
@@ -48,9 +47,10 @@ public class TestStatistic : MonoBehaviour
 
     void NextTest()
     {
-        StopCoroutine(timer.Timer());
+        if (timerRoutine != null)
+            StopCoroutine(timerRoutine);
         timer.Reset();
-        StartCoroutine(timer.Timer());
+        timerRoutine = StartCoroutine(timer.Timer());
         if (MainBot)
         {
             // Handlers are removed before destruction. DestroyImmediate clears the old bots within
@@ -151,7 +151,7 @@ public class TestStatistic : MonoBehaviour
         // Removing these components leaves both bots without player input.
         Destroy(Bot.GetComponent<CarUserControl>());
         Destroy(Bot.GetComponent<CheckNearBot>());
-        setPhysics(ref Bot);
+        setPhysics(ref Bot, BotsShopData.SelectedItemId);
         return Bot;
     }
 
@@ -164,16 +164,15 @@ public class TestStatistic : MonoBehaviour
         Bot = Instantiate(Bot, target.position, target.rotation) as GameObject;
         Destroy(Bot.GetComponent<CarUserControl>());
         Destroy(Bot.GetComponent<CheckNearBot>());
-        setPhysics(ref Bot);
+        setPhysics(ref Bot, enemysNumber);
         return Bot;
     }
     
-    private void setPhysics(ref GameObject bot)
+    private void setPhysics(ref GameObject bot, int botId)
     {
         var motorController = bot.GetComponent<RigidbodyFirstPersonController>();
-        // Uses enemysNumber from the latest chooseEnemy call. First throws if no robot has that
-        // Id.
-        var robotData = BalanceJsonParser.RobotsStats.First(robot => robot.Id == enemysNumber);
+        // First throws if no robot has that Id.
+        var robotData = BalanceJsonParser.RobotsStats.First(robot => robot.Id == botId);
         var bSpeed = robotData.Speed * BalanceJsonParser.StatsMultiplier.Enemy.Speed;
         motorController.movementSettings.ForwardSpeed = bSpeed;
         // Backward speed is 1.3 times forward. For example, Speed 10 with a multiplier of 1.5
@@ -186,7 +185,7 @@ public class TestStatistic : MonoBehaviour
     {
         var itemsCount = 0;
         var bots = new List<int>();
-        if (bots == null)
+        if (bots.Count == 0)
         {
             randomizedGroup = GlobalStats.ChooseEnemyGroup();
             bots = BalanceJsonParser.RobotsStats.Where(r =>

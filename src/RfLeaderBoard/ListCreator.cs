@@ -64,14 +64,12 @@ namespace RfLeaderBoard
 
         public void CreateFriendsList()
         {
+            AllUsers = AllUsers.OrderByDescending(item => item.Rate).ToList();
             for (int i = 0; i < AllUsers.Count; i++)
             {
                 AllUsers[i].Position = i + 1;
                 AddPlayer(i);
             }
-            // Positions are numbered in the incoming order before sorting, so the displayed
-            // numbers do not follow the rate order produced here.
-            AllUsers = AllUsers.OrderByDescending(item => item.Rate).ToList();
             OnLoadingComplete();
         }
 
