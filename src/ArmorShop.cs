@@ -126,7 +126,7 @@ public sealed class ArmorShop : BaseItemsShop
                 disablePrice(selectedItem);
                 MySoundPlayer.Instance.Play("buy",0.7f);
 
-                Voronki.BuyItem(selectedItem, BalanceJsonParser.RobotsStats[0].Armors[selectedItem].Name,"armor");
+                Voronki.BuyItem(selectedItemId, BalanceJsonParser.RobotsStats[0].Armors[selectedItemId].Name,"armor");
                 AchivController.GetAchiv(1, AchivData.achievement_well_protected.id);
                 Items[selectedItem].ItemInShop.Point.enabled = true;
                 NewItemsCounter.CountItems(true);
@@ -141,7 +141,7 @@ public sealed class ArmorShop : BaseItemsShop
                 disablePrice(selectedItem);
 				MySoundPlayer.Instance.Play("buy",0.7f);
 
-                Voronki.BuyItem(selectedItem, BalanceJsonParser.RobotsStats[0].Armors[selectedItem].Name, "armor");
+                Voronki.BuyItem(selectedItemId, BalanceJsonParser.RobotsStats[0].Armors[selectedItemId].Name, "armor");
                 AchivController.GetAchiv(1, AchivData.achievement_well_protected.id);
                 Items[selectedItem].ItemInShop.Point.enabled = true;
                 NewItemsCounter.CountItems(true);
@@ -166,7 +166,7 @@ public sealed class ArmorShop : BaseItemsShop
                 Items[i].ItemInShop.Point.sprite = PointSprites[0];
         }
         eqippedItem = id;
-        Items[eqippedItem].ItemInShop.ItemModel.SetActive(true);
+        Items[selectedItem].ItemInShop.ItemModel.SetActive(true);
         PlayerPrefsHelper.SetBool(ITEM_EQUIPPED + ARMORS_SHOP + id, true);
         Items[selectedItem].ItemInShop.Point.sprite = PointSprites[1];
         // The base raises itemEquiped, which BotsShop uses to recompute bot 0's league.

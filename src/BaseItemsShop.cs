@@ -141,7 +141,6 @@ public abstract class BaseItemsShop : MonoBehaviour
     {
         InitShop();
         SortItems();
-        SortItems();
     }
 
     #endregion

@@ -67,6 +67,9 @@ public class GameMenuControl : MonoBehaviour{
     void Start()
     {
         BattleNumber++;
+        // Each battle started uses up one battle of an active garage boost.
+        if (GlobalStats.IncStatsBattlesLeft > 0)
+            GlobalStats.IncStatsBattlesLeft--;
         delay = new WaitForSeconds(0.01f);
 
         if (PlayerPrefsHelper.GetBool("GameTutorial"))

@@ -163,9 +163,9 @@ public class ItemsShopViewer : MonoBehaviour
             else
                 s.horizontalNormalizedPosition = 0.5f;
         }
-        StartCoroutine(Start());
+        StartCoroutine(SelectEquippedItem());
     }
-    IEnumerator Start()
+    IEnumerator SelectEquippedItem()
     {
         // Waits for the end of the frame so layout and InitGUI have settled before the selection
         // highlight is placed.
@@ -409,9 +409,7 @@ public class ItemsShopViewer : MonoBehaviour
                 itm.Price.Price.gameObject.SetActive(false);
                 itm.ItemNameDown.enabled = true;
 
-                // Compares the slot index with GetEquippedItemId, so in-use text is right only
-                // when item ids match their list positions.
-                itm.ItemNameDown.text = i == Data.GetEquippedItemId() ? Localizator.GetString("inuse").ToUpper() : Localizator.GetString("available").ToUpper();
+                itm.ItemNameDown.text = id == Data.GetEquippedItemId() ? Localizator.GetString("inuse").ToUpper() : Localizator.GetString("available").ToUpper();
             }
             else
             {

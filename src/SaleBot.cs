@@ -66,10 +66,8 @@ public class SaleBot : MonoBehaviour
         // fraction.
         price = (int)(robot.IsSilverPrice ? robot.Price / BalanceJsonParser.GoldExchangeCourse : robot.Price);
 
-        // Integer division runs before the multiply, so the discount moves in whole hundreds:
-        // price 250 at rate 20 gives 250/100*20 = 40 off, so 210. Any price under 100 gets no
-        // discount.
-        newPrice = price - (price / 100 * BalanceJsonParser.BotsDiscountRate);
+        // The discount is a percentage of the price: 250 at rate 20 gives 50 off, so 200.
+        newPrice = price - (price * BalanceJsonParser.BotsDiscountRate / 100);
 
         OldPriceText.text = price.ToString();
         BuyButton.GetComponentInChildren<Text>().text = newPrice.ToString();

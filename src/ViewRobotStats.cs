@@ -101,7 +101,7 @@ public class ViewRobotStats : MonoBehaviour
         // gives x = 0.25.
         newDamage.x = rsv.dpsVal / InitRobotStats.maxDps;
         newArmor.x = rsv.armorVal / InitRobotStats.maxArmor;
-        newHealth.x = rsv.healthVal / InitRobotStats.maxArmor;
+        newHealth.x = rsv.healthVal / InitRobotStats.maxHealth;
         newWeight.x = rsv.weight;
         // The label takes the raw weight, so the division comes after it.
         WeightValue.text = ((int)newWeight.x).ToString();
@@ -200,14 +200,14 @@ public class ViewRobotStats : MonoBehaviour
             HelthAdditionalValue.color = RedColor;
             HelthAdditionalValue.text = "-" + -textDiff;
             // The main bar shrinks to the new value while the red bar covers the lost part.
-            Vector3 whiteSliderNewScale = new Vector3(curStats / InitRobotStats.maxArmor + statsDiff, 1, 1);
+            Vector3 whiteSliderNewScale = new Vector3(curStats / InitRobotStats.maxHealth + statsDiff, 1, 1);
             Vector3 whiteSliderScale = HealthSlider.localScale;
 
             do
             {
                 factor += Time.deltaTime * AnimSpeed;
                 HealthSlider.localScale = Vector3.Lerp(whiteSliderScale, whiteSliderNewScale, Curve.Evaluate(factor));
-                newColorScale.x = -statsDiff / ArmorSlider.localScale.x;
+                newColorScale.x = -statsDiff / HealthSlider.localScale.x;
                 NewHealthSlider.localScale = Vector3.Lerp(curColorScale, newColorScale, Curve.Evaluate(factor));
                 yield return delay;
             }
@@ -219,7 +219,7 @@ public class ViewRobotStats : MonoBehaviour
             Vector3 scale = HealthSlider.localScale;
             // After a red preview the main bar was shortened; this restores it by adding the red
             // part back, e.g. 0.5 wide with red child 0.2 gives 0.5 × 0.2 + 0.5 = 0.6.
-            Vector3 prevWhiteScale = ColorArmorSliderImg.color == RedColor ? new Vector3(curColorScale.x * HealthSlider.localScale.x + HealthSlider.localScale.x, 1) : scale;
+            Vector3 prevWhiteScale = ColorHealthSliderImg.color == RedColor ? new Vector3(curColorScale.x * HealthSlider.localScale.x + HealthSlider.localScale.x, 1, 1) : scale;
 
             Vector3 startColorScale = curColorScale;
             // Converted to absolute width so the preview keeps its on-screen size while the parent

@@ -95,7 +95,7 @@ public sealed class WeaponsShop : BaseItemsShop {
 				EquipItem(selectedItemId);
 				disablePrice(selectedItem);
 				MySoundPlayer.Instance.Play("buy", 0.7f);
-				Voronki.BuyItem(selectedItem, BalanceJsonParser.RobotsStats[0].Weapons[selectedItem].Name, "weapon");
+				Voronki.BuyItem(selectedItemId, BalanceJsonParser.RobotsStats[0].Weapons[selectedItemId].Name, "weapon");
 				AchivController.GetAchiv(1, AchivData.achievement_armeddangerous.id);
 				Items[selectedItem].ItemInShop.Point.enabled = true;
 				NewItemsCounter.CountItems(true);
@@ -109,7 +109,7 @@ public sealed class WeaponsShop : BaseItemsShop {
 				EquipItem(selectedItemId);
 				disablePrice(selectedItem);
 				MySoundPlayer.Instance.Play("buy", 0.7f);
-				Voronki.BuyItem(selectedItem, BalanceJsonParser.RobotsStats[0].Weapons[selectedItem].Name, "weapon");
+				Voronki.BuyItem(selectedItemId, BalanceJsonParser.RobotsStats[0].Weapons[selectedItemId].Name, "weapon");
 				AchivController.GetAchiv(1, AchivData.achievement_armeddangerous.id);
 				Items[selectedItem].ItemInShop.Point.enabled = true;
 				NewItemsCounter.CountItems(true);

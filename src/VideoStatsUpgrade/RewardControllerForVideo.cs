@@ -309,8 +309,6 @@ namespace VideoStatsUpgrade
 
         public void ShowReward_Boost()
         {
-            Voronki.Reward_video_show("girl_boosters");
-
             RewardController.RewardType = RewardAD.enRewardType.booster;
 
             ShowVideo();
@@ -452,7 +450,7 @@ namespace VideoStatsUpgrade
         const string vungle_count_prefs_name = "vungle_video_show";
         const string vungle_done_prefs_name = "vungle_event_done";
 
-        public static Action RewardVideoDone;
+        public static Action RewardVideoDone = delegate { };
 
         public static int RewardsVideo_Count
         {
@@ -461,8 +459,6 @@ namespace VideoStatsUpgrade
             {
                 PlayerPrefsHelper.SetInt(vungle_count_prefs_name, value);
 
-                // Invoke on a null delegate throws, so the setter needs a RewardVideoDone
-                // subscriber.
                 RewardVideoDone.Invoke();
             }
         }
