@@ -17,6 +17,20 @@ namespace Game.Tests
         /// <summary>Exceptions the game's code threw (the engine logs them and goes on, as Unity does).</summary>
         protected readonly List<string> Exceptions = new List<string>();
 
+        /// <summary>
+        /// The achievement table saves its entries through the cloud profile when first touched, which
+        /// needs the profile manager that the loading scene makes; the run does that once, as the game does.
+        /// </summary>
+        static GameTest()
+        {
+            var manager = new GameObject("ProfileServicesManager");
+            manager.SetActive(false);
+            manager.AddComponent<ProfileServises.ProfileServicesManager>().Set("CustomLogin", true);
+            manager.SetActive(true);
+            System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(AchivData).TypeHandle);
+            Engine.Reset();
+        }
+
         protected GameTest()
         {
             Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", Path.Combine(Path.GetTempPath(), "game-tests"));

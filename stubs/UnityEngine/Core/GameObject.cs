@@ -261,13 +261,20 @@ namespace UnityEngine
         internal override void DestroyNow()
         {
             if (m_Destroyed) return;
-            bool wasActive = activeInHierarchy;
-            foreach (var child in transform.m_Children.ToArray()) child.gameObject.DestroyNow();
-            foreach (var c in m_Components.ToArray().Reverse())
-                if (c) c.DestroyFromOwner(wasActive);
+            // As in Unity, the whole hierarchy stays whole while its OnDisable and then OnDestroy run.
+            var tree = SelfAndDescendants().ToList();
+            foreach (var go in tree)
+                foreach (var c in go.m_Components.ToArray())
+                    if (c) c.OnOwnerDeactivated();
+            foreach (var go in tree)
+                foreach (var c in go.m_Components.ToArray().Reverse())
+                    if (c) c.DestroyFromOwner(false);
+            foreach (var go in tree)
+            {
+                go.m_Destroyed = true;
+                All.Remove(go);
+            }
             transform.SetParentRaw(null);
-            m_Destroyed = true;
-            All.Remove(this);
         }
     }
 }
