@@ -89,6 +89,19 @@ public class WinLost : MonoBehaviour
     {
         WinSplash.gameObject.SetActive(true);
         GlobalStats.Instance.SetWin();
+        if (GameGuiEventAggregator.Win != null)
+        {
+            GameGuiEventAggregator.Win();
+        }
+        // A won tournament battle moves that tournament on a stage; a won survival battle counts.
+        if (TournamentController.isTournament)
+        {
+            ProfileServises.ProfileServicesDataHandler.SetInt(TournamentController.selected_tournament_for_game_prefs, TournamentController.selectedLevel + 1);
+        }
+        if (CompetitionController.IsCompetitionEnabled)
+        {
+            CompetitionStats.CompetitionBattle++;
+        }
 
         int _xpReward;
         int _goldReward;

@@ -143,6 +143,26 @@ namespace Game.Tests
             Assert.Empty(Exceptions);
         }
 
+        // B2 with O2 and O3: a won tournament battle moves that tournament on a stage; a won survival battle counts.
+        [Fact]
+        public void WinMovesTheTournamentOnAndCountsTheSurvivalBattle()
+        {
+            SceneManager.LoadScene("game2");
+            Engine.Step(0.02f);
+            Battle();
+            Engine.Step(0.02f);
+            TournamentController.isTournament = true;
+            TournamentController.selected_tournament_for_game_prefs = "Tournament_rf2_stage1";
+            TournamentController.selectedLevel = 3;
+            CompetitionController.IsCompetitionEnabled = true;
+            CompetitionStats.CompetitionBattle = 4;
+
+            WinLost.Instance.OnWin();
+            TournamentController.isTournament = CompetitionController.IsCompetitionEnabled = false;
+            Assert.Equal(4, ProfileServises.ProfileServicesDataHandler.GetInt("Tournament_rf2_stage1"));
+            Assert.Equal(5, CompetitionStats.CompetitionBattle);
+        }
+
         // B2: the player's robot dying loses: 50 XP, 25 HP off, the loss screen, and no win after it.
         [Fact]
         public void PlayerDeathLosesWithItsXpAndHp()

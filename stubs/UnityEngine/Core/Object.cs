@@ -76,7 +76,7 @@ namespace UnityEngine
                 return GameObject.All.Where(g => g.activeInHierarchy).ToArray();
             return GameObject.All.Where(g => g.activeInHierarchy)
                 .SelectMany(g => g.m_Components)
-                .Where(c => c && type.IsInstanceOfType(c) && (!(c is Behaviour b) || b.enabled))
+                .Where(c => c && type.IsInstanceOfType(c))
                 .Cast<Object>().ToArray();
         }
 
