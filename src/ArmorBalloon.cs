@@ -139,7 +139,7 @@ public sealed class ArmorBalloon : MonoBehaviour, IArmor
         if (Player)
         {
             // The player and bots use the same radius check, force and damage.
-            if ((Player.transform.position - transform.position).sqrMagnitude < BlastRadius)
+            if ((Player.transform.position - transform.position).sqrMagnitude < BlastRadius * BlastRadius)
             {
                 // The push goes against the target's own facing, not away from the balloon.
                 Player.GetComponent<Rigidbody>().AddForce(Player.transform.forward * -BlastForce);
@@ -152,7 +152,7 @@ public sealed class ArmorBalloon : MonoBehaviour, IArmor
         {
             if (nearObj[i] != null)
             {
-                if ((nearObj[i].transform.position - transform.position).sqrMagnitude < BlastRadius)
+                if ((nearObj[i].transform.position - transform.position).sqrMagnitude < BlastRadius * BlastRadius)
                 {
                     nearObj[i].GetComponent<Rigidbody>().AddForce(nearObj[i].transform.forward * -BlastForce);
                     nearObj[i].GetComponentInChildren<IArmor>().TakeDamage(BlastDamage, transform.position, BotFrontController.enBotType.Balloon);

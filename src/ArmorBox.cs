@@ -1,15 +1,12 @@
 using UnityEngine;
 
 /// <summary>
-/// Breakable box. It is destroyed by the first hit on a non-kinematic body, and player kills count
-/// toward achievements.
+/// Breakable box. It starts with MaxHp and is destroyed once hits on a non-kinematic body take it
+/// to zero; player kills count toward achievements.
 /// </summary>
 public sealed class ArmorBox : MonoBehaviour, IArmor
 {
 	public float MaxHp;
-	/// <summary>
-	/// HP starts at 0 and MaxHp is never applied, so any damage of 0 or more destroys the box.
-	/// </summary>
 	float curHp = 0;
 	BotFrontController.enBotType AttackingBotType;
     Rigidbody rigid;
@@ -17,6 +14,7 @@ public sealed class ArmorBox : MonoBehaviour, IArmor
     void Awake()
     {
         rigid = GetComponent<Rigidbody>();
+        curHp = MaxHp;
         // In the tutorial the box stays fixed and cannot be damaged until a doll is smashed.
         if (GlobalStats.IsTutorEnabled)
         {

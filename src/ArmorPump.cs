@@ -10,6 +10,11 @@ public class ArmorPump : MonoBehaviour, IArmor
 
     private BotFrontController.enBotType AttackingBotType;
 
+    void Awake()
+    {
+        curHp = MaxHp;
+    }
+
     /// <summary>
     /// The armor argument is never read; this object is always the one replaced by the Ruin prefab.
     /// </summary>

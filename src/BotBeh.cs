@@ -345,7 +345,7 @@ public class BotBeh : MonoBehaviour
             case enBehVariants.suicide:
                 if (MonoSingleton<BallonsPoints>.Instance.AllBallons.Count > 0)
                 {
-                    FollowToSpot(MonoSingleton<BallonsPoints>.Instance.GetNearestBallon().position);
+                    FollowToSpot(MonoSingleton<BallonsPoints>.Instance.GetNearestBallon(transform.position).position);
                 }
                 else
                 {
@@ -363,7 +363,7 @@ public class BotBeh : MonoBehaviour
             case enBehVariants.destroy_box:
                 if(MonoSingleton<BoxPoints>.Instance.AllBox.Count > 0)
                 {
-                    FollowToSpot(MonoSingleton<BoxPoints>.Instance.GetNearestBox().position);
+                    FollowToSpot(MonoSingleton<BoxPoints>.Instance.GetNearestBox(transform.position).position);
                 }
                 else
                 {

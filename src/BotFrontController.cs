@@ -175,7 +175,8 @@ public class BotFrontController : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Reports kills by the player only; other robot types fall through with no event.
+	/// Reports kills by the player only, and pays their last-hit reward; other robot types fall
+	/// through with no event.
 	/// </summary>
 	private void analitycs(enBotType botType, enBotType attackBotType)
 	{
@@ -192,6 +193,10 @@ public class BotFrontController : MonoBehaviour
 			case enBotType.Judge:
 				Voronki.DestroyItem("user_kill_judge");
 				break;
+			}
+			if ((bool)LastHitController.Instance)
+			{
+				LastHitController.Instance.killBot(botType);
 			}
 		}
 	}

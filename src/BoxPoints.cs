@@ -6,11 +6,17 @@ public class BoxPoints : MonoSingleton<BoxPoints>
 	public List<Transform> AllBox;
 
 	/// <summary>
-	/// Returns the first entry and throws when the list is empty.
+	/// Returns the entry nearest to position and throws when the list is empty.
 	/// </summary>
-	public Transform GetNearestBox()
+	public Transform GetNearestBox(Vector3 position)
 	{
-		return AllBox[0];
+		Transform nearest = AllBox[0];
+		for (int i = 1; i < AllBox.Count; i++)
+		{
+			if ((AllBox[i].position - position).sqrMagnitude < (nearest.position - position).sqrMagnitude)
+				nearest = AllBox[i];
+		}
+		return nearest;
 	}
 
 	public void DestroyBox(Transform ballon)

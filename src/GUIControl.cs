@@ -61,6 +61,7 @@ public class GUIControl : MonoBehaviour
 
     void onFirstScreenTouch()
     {
+        GameGuiEventAggregator.Tutor.ButtonPressed?.Invoke();
         if (tweenAlphaLeft)
         {
             LeftScreenImg.alpha = 0;
@@ -92,7 +93,10 @@ public class GUIControl : MonoBehaviour
     public void OnBack()
     {
         if (PlayerPrefsHelper.GetBool("GameTutorial")&&!GlobalStats.Instance.JoystickState)
+        {
              firstPedalTouch();
+             GameGuiEventAggregator.Tutor.PedalPressed?.Invoke();
+        }
         backPedaling = true;
     }
 

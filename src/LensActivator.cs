@@ -21,7 +21,7 @@ public class LensActivator : MonoBehaviour
 	
 	void ActiveLens() 
 	{
-		enabledLens = Random.Range(0, AllLens.Length -1 );
+		enabledLens = Random.Range(0, AllLens.Length);
 		AllLens[enabledLens].enabled = true;
 		StartCoroutine(DisableLens(enabledLens));
 	}

@@ -107,6 +107,7 @@ public class LoadEnemys : MonoBehaviour
 	{
 		GameObject curbot = Instantiate (TutorBot, SpawnPosition[0].position, Quaternion.identity) as GameObject;
 		curbot.transform.Rotate (new Vector3(0, -90, 0));
+		GameGuiEventAggregator.Tutor.TutorBotSpawned?.Invoke();
 	}
 	void DelayForGreetings(){
 		if (LoginToServer.GameMode.Equals (LoginToServer.GameModes.Online)) {

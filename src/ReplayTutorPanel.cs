@@ -34,7 +34,7 @@ public class ReplayTutorPanel : MonoBehaviour{
         }
 
         private void Disable() {
-            GameGuiEventAggregator.Tutor.FinalBotSmashed -= Disable;
+            GameGuiEventAggregator.Win -= Disable;
             this.gameObject.SetActive(false);
         }
     }

@@ -90,7 +90,7 @@ public class TargetPointer : MonoSingleton<TargetPointer>
     private void SetTargetFonalBot()
     {
         // Restores the bot sprite for the final target.
-        GameGuiEventAggregator.Tutor.BalloonSmashed -= SetTargetBot;
+        GameGuiEventAggregator.Tutor.BalloonSmashed -= SetTargetFonalBot;
         m_PointerImage.sprite = pointerSprites[0];
     }
 

@@ -102,7 +102,7 @@ public class TutorButtonsFade : MonoBehaviour {
     }
 
     private void DisableAll() {
-        CInvoke.Invoke(DisableAll, 3f, this);
+        CInvoke.Invoke(DisableButtons, 3f, this);
         CInvoke.Invoke(DisablePedals, 3f, this);
     }
 }

@@ -3,7 +3,8 @@ using UnityEngine;
 
 /// <summary>
 /// Tutorial spotlight: it hangs Height above the tutorial's box until the box is smashed, then
-/// above the balloon. Each smash raises its event once. Outside the tutorial it removes itself.
+/// above the balloon. Each smash raises its events once, here and in GameGuiEventAggregator.Tutor.
+/// Outside the tutorial it removes itself.
 /// </summary>
 public class TutorLight : MonoBehaviour
 {
@@ -37,11 +38,13 @@ public class TutorLight : MonoBehaviour
         {
             boxSmashed = true;
             firstBoxSmashed();
+            GameGuiEventAggregator.Tutor.BoxSmashed?.Invoke();
         }
         if (!balloonSmashed && Balloon == null)
         {
             balloonSmashed = true;
             firstBalloonSmashed();
+            GameGuiEventAggregator.Tutor.BalloonSmashed?.Invoke();
         }
 
         GameObject target = Box != null ? Box : Balloon;
