@@ -182,6 +182,7 @@ public class SocialManager : MonoBehaviour
             }
             catch (Exception) { }
             ProfileServisecConnected();
+            CustomLevelLoader.LoadLevel("menu");
             AppTime.TimeConnected -= OnConnectDone;
         }
         else

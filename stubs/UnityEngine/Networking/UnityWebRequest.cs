@@ -142,7 +142,8 @@ namespace UnityEngine.Networking
         {
             var reply = new Reply();
             using var cts = CancellationTokenSource.CreateLinkedTokenSource(abort);
-            if (timeoutSeconds > 0) cts.CancelAfter(TimeSpan.FromSeconds(timeoutSeconds));
+            // Any int is a valid timeout in Unity; beyond what a timer can hold (about 49 days) it never ends.
+            if (timeoutSeconds > 0 && timeoutSeconds < 4000000) cts.CancelAfter(TimeSpan.FromSeconds(timeoutSeconds));
             try
             {
                 using (message)
