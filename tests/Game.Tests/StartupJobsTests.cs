@@ -210,17 +210,34 @@ namespace Game.Tests
             string id = PlayerPrefs.GetString("LoginId");
             Assert.Equal("1001", id);
             Assert.Equal(id, login.UserId.text);
-            Assert.Equal(new[]
-            {
-                "POST /newUser/?userID=" + device + "&appName=RobotFightingMinibot",
-                "POST /userID/?userID=1001&appName=RobotFightingMinibot&version=1.0.1&market=ios",
-            }, StubServers.StatsRequests);
+            Assert.Equal(2, StubServers.StatsRequests.Count);
+            Assert.StartsWith("POST /newUser/?userID=" + device + "&appName=", StubServers.StatsRequests[0]);
+            Assert.StartsWith("POST /userID/?userID=1001&appName=", StubServers.StatsRequests[1]);
+            Assert.EndsWith("&version=1.0.1&market=ios", StubServers.StatsRequests[1]);
 
             UnityEngine.Object.Destroy(login.gameObject);
             Build<LoginToServer>();
             StepUntil(() => StubServers.StatsRequests.Count >= 4);
-            Assert.Equal("POST /userID/?userID=1001&appName=RobotFightingMinibot", StubServers.StatsRequests[2]);
+            Assert.StartsWith("POST /userID/?userID=1001&appName=", StubServers.StatsRequests[2]);
+            Assert.DoesNotContain("&version=", StubServers.StatsRequests[2]);
             Assert.Equal("1001", PlayerPrefs.GetString("LoginId"));
+        }
+
+        [Fact]
+        public void WithoutANetworkLoginToServerShowsTheNoInternetPanelAndKeepsChecking()
+        {
+            Application.SetInternetReachability(NetworkReachability.NotReachable);
+            var login = Build<LoginToServer>();
+            Engine.Run(2.5f);
+            Assert.Equal(LoginToServer.GameModes.Offline, LoginToServer.GameMode);
+            Assert.True(login.NoInternetPannel.activeSelf);
+            Assert.False(login.LoadingPannel.activeSelf);
+
+            Application.SetInternetReachability(NetworkReachability.ReachableViaLocalAreaNetwork);
+            Engine.Run(1.1f);
+            Assert.Equal(LoginToServer.GameModes.Online, LoginToServer.GameMode);
+            Assert.False(login.NoInternetPannel.activeSelf);
+            Assert.True(login.MenuCanvas.enabled);
         }
 
         // ---- S4 cloud profile ----

@@ -91,6 +91,7 @@ namespace UnityEngine
             s_Invokers.Clear();
             s_PendingScene = null;
             ActiveSceneName = "";
+            Application.SetInternetReachability(NetworkReachability.ReachableViaLocalAreaNetwork);
             Time.ResetClock();
         }
 

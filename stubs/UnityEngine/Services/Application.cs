@@ -31,7 +31,10 @@ namespace UnityEngine
         public static bool isPlaying => true;
         public static string productName => "Game";
         public static SystemLanguage systemLanguage => SystemLanguage.English;
-        public static NetworkReachability internetReachability => NetworkReachability.ReachableViaLocalAreaNetwork;
+        public static NetworkReachability internetReachability { get; private set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
+
+        /// <summary>Host side (not Unity API): the device's network, as the host or a test sets it.</summary>
+        public static void SetInternetReachability(NetworkReachability reachability) => internetReachability = reachability;
         public static int targetFrameRate { get; set; } = -1;
 
         public static string persistentDataPath =>
