@@ -104,7 +104,7 @@ public sealed class ArmorBalloon : MonoBehaviour, IArmor
 
     void Smoking()
     {
-        EffectControls.Instance.SpawnParticles(EffectControls.Instance.BallonExplosionParticles, "Particles/Ballon/Steam_Exp",
+        EffectControls.Instance.SpawnParticles(ref EffectControls.Instance.BallonExplosionParticles, "Particles/Ballon/Steam_Exp",
             transform.position);
         blast();
         // Removed from the balloon registry before the object is destroyed.

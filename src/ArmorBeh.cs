@@ -127,7 +127,7 @@ public class ArmorBeh : MonoBehaviour {
         // enemySlider is only set in the same branch that sets player, so player is assigned here.
         if (enemySlider != null && Camera.main!=null) {
 
-            Vector3 forward = transform.TransformDirection(transform.forward);
+            Vector3 forward = transform.forward;
             Vector3 toOther = player.position - transform.position;
             // The bar is hidden while paused or lost, when the player is mostly behind the bot
             // (dot below -0.5), or beyond 25 units.

@@ -130,23 +130,20 @@ public sealed class ArmorBot : MonoBehaviour, IArmor
 
             // First throws if there is no entry for BotId or ArmorId.
             var robotStats = BalanceJsonParser.RobotsStats.First(robot => robot.Id == BotFC.BotId);
-            if (BotType == BotFrontController.enBotType.Player)
-            {
-                // This adds to the shared stats entry, so each player armor part that wakes up
-                // adds the bonus again.
-                robotStats.Hp += Mathf.RoundToInt(GlobalStats.IncHealthStats);
-            }
 
             var curArmor = robotStats.Armors.First(armor => armor.Id == ArmorId);
+            // The player's health boost is added by BotFrontController; the armour boost is added
+            // here, to this armour only, not to the shared stats entry.
+            float armorHp = curArmor.Hp;
             if (BotType == BotFrontController.enBotType.Player)
             {
-                curArmor.Hp += GlobalStats.IncArmorStats;
+                armorHp += GlobalStats.IncArmorStats;
             }
 
             // Armor also adds extra HP to the bot body, scaled by the same multiplier.
             BotFC.MaxHp += curArmor.AdditionalHp * StatsMultiplier;
             BotFC.BotBodyHp += curArmor.AdditionalHp * StatsMultiplier;
-            MaxHp = curArmor.Hp * StatsMultiplier;
+            MaxHp = armorHp * StatsMultiplier;
         }
         else if (BotType == BotFrontController.enBotType.Judge)
         {
@@ -350,7 +347,7 @@ public sealed class ArmorBot : MonoBehaviour, IArmor
             ArmorStateObjects.Remove(armor);
             Destroy(armor, 15f);
         }
-        EffectControls.Instance.SpawnParticles(EffectControls.Instance.BigArmorDestroyParticles, "Particles/Armor/Big_armor_destroy",
+        EffectControls.Instance.SpawnParticles(ref EffectControls.Instance.BigArmorDestroyParticles, "Particles/Armor/Big_armor_destroy",
             armor.transform.position);
         armorSound.PlayOskolki();
     }
@@ -362,14 +359,14 @@ public sealed class ArmorBot : MonoBehaviour, IArmor
         // Sparks on every hit. A 15% chance of a crash sound, half of which also spawns small
         // debris.
         int random = UnityEngine.Random.Range(0, 100);
-        EffectControls.Instance.SpawnParticles(EffectControls.Instance.SparksArmorParticles, "Particles/Armor/Sparks_armor", pos);
+        EffectControls.Instance.SpawnParticles(ref EffectControls.Instance.SparksArmorParticles, "Particles/Armor/Sparks_armor", pos);
         //Логика искр на брони
         if (random < 15)
         {
             armorSound.PlayCrash();
             if (UnityEngine.Random.Range(0, 100) < 50)
             {
-                EffectControls.Instance.SpawnParticles(EffectControls.Instance.SmallArmorDestroyParticles, "Particles/Armor/Small_armor_destroy", pos);
+                EffectControls.Instance.SpawnParticles(ref EffectControls.Instance.SmallArmorDestroyParticles, "Particles/Armor/Small_armor_destroy", pos);
             }
         }
     }

@@ -54,8 +54,8 @@ public class BotBeh : MonoBehaviour
     private float cur_Banny_Heal_timer;
     
     /// <summary>
-    /// Registration and behaviour selection happen in Awake, so the bot is in BotsCollections
-    /// before any Start runs.
+    /// Behaviour selection happens in Awake; the bot joins BotsCollections 0.3 s later, once
+    /// BotsCollections has sized its list (as BotsLevelNormal does).
     /// </summary>
     void Awake()
     {
@@ -97,7 +97,7 @@ public class BotBeh : MonoBehaviour
     /// </summary>
     private void StartEnemy()
     {
-        AddThisEnemy();
+        Invoke("AddThisEnemy", 0.3f);
         // attack_player set beforehand is kept and skips random selection.
         if(BehVariants == enBehVariants.attack_player)
         {

@@ -40,9 +40,9 @@ public class BotLevelsRace : MonoBehaviour
         if (!BCScript.Die)
         {
 
-            // Within 6 units the bot advances to the next waypoint; past the last child curStage
-            // runs off the end of allTarget.
-            if (distanceToPoint < 6f)
+            // Within 6 units the bot advances to the next waypoint; it keeps heading for the last
+            // one once reached.
+            if (distanceToPoint < 6f && curStage < allTarget.Length - 1)
             {
                 curStage++;
 

@@ -7,16 +7,15 @@ public class DogAudio : MonoBehaviour
 	int stepCounter;
 
 	/// <summary>
-	/// The first clip plays only when the array holds a single one; otherwise playback cycles
-	/// through indices 1 to Length - 1.
+	/// Playback cycles through every clip, starting from index 1 (or 0 when there is only one).
 	/// </summary>
 	public void PlayStep()
 	{
-		if (stepCounter >= Step.Length - 1)
+		stepCounter++;
+		if (stepCounter >= Step.Length)
 		{
 			stepCounter = 0;
 		}
-		stepCounter++;
 
 		SoundPlayer.Instance.Play(Step[stepCounter], 0.5f);
 	}

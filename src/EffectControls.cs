@@ -71,7 +71,7 @@ public class EffectControls {
             ballonSifon = Resources.Load(ballon_sifon) as GameObject;
             LoadedResources.Add(ballonSifon);
         }
-        return Object.Instantiate(ballonSifon, spawnPosition, Quaternion.identity);
+        return Object.Instantiate(ballonSifon, spawnPosition, spawnRotation);
     }
 
     public void SpawnDestroyBox(Vector3 spawnPosition) {
@@ -81,10 +81,11 @@ public class EffectControls {
         Object.Destroy(particleSystem, 5f);
     }
 
-    public void SpawnParticles(ParticleSystem particle, string path, Vector3 spawnPosition)
+    public void SpawnParticles(ref ParticleSystem particle, string path, Vector3 spawnPosition)
     {
-        // A null particle means nothing exists yet, so a new one is created at the position;
-        // otherwise the existing one is replayed with its children and moved.
+        // A null particle means nothing exists yet, so a new one is created at the position and
+        // kept in the caller's field; otherwise the existing one is replayed with its children and
+        // moved.
         if (particle == null)
         {
             particle = (Object.Instantiate(Resources.Load(path) as GameObject, spawnPosition, Quaternion.identity) as GameObject).GetComponent<ParticleSystem>();

@@ -36,7 +36,7 @@ public class JawsWeapon : Weapon {
         force = targetRb.mass / 300 * UnityEngine.Random.Range(500, 6500);
         targetRb.AddRelativeForce(Vector3.up * force * 0.7f, ForceMode.Impulse);
         targetRb.AddRelativeForce(targetRb.transform.forward * force, ForceMode.Impulse);
-        targetRb.AddTorque(Vector3.right * UnityEngine.Random.Range(-150000, 15000));
+        targetRb.AddTorque(Vector3.right * UnityEngine.Random.Range(-150000, 150000));
         yield return new WaitForSeconds(2.6f);
         targetRb.constraints = RigidbodyConstraints.FreezeRotation;
         if (BotController)

@@ -33,7 +33,7 @@ public class Lift : Weapon {
                     MainRB.constraints = RigidbodyConstraints.None;
                     MainRB.AddForce(Vector3.up * 52035);
                     MainRB.AddForce(MainRB.transform.forward * -92035);
-                    MainRB.AddTorque(Vector3.right * UnityEngine.Random.Range(-150000, 15000));
+                    MainRB.AddTorque(Vector3.right * UnityEngine.Random.Range(-150000, 150000));
                     MainRB.constraints = RigidbodyConstraints.FreezeRotation;
                     if (BotController)
                     {

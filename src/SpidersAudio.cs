@@ -10,15 +10,15 @@ public class SpidersAudio : MonoBehaviour
 	public float stepVolume = 0.5f;
 
 	/// <summary>
-	/// Step 0 is never played when there are two or more clips; an empty array throws.
+	/// Playback cycles through every clip, starting from index 1; an empty array throws.
 	/// </summary>
 	public void PlayStep()
 	{
-		if (stepCounter >= Step.Length - 1)
+		stepCounter++;
+		if (stepCounter >= Step.Length)
 		{
 			stepCounter = 0;
 		}
-		stepCounter++;
 
 		SoundPlayer.Instance.Play(Step[stepCounter], stepVolume);
 	}

@@ -3,11 +3,10 @@ using UnityEngine;
 public class Sverlo : MonoBehaviour
 {
     /// <summary>
-    /// maxDelay is never assigned, so after the first hit delay resets to 0 and damage applies on
-    /// every call.
+    /// After a hit the drill waits maxDelay before the next, however many rays touch.
     /// </summary>
     private float delay = 0.1f;
-    private float maxDelay;
+    private float maxDelay = 0.1f;
     public float Damage;
     public bool Attack;
     public bool BossPlayer;
