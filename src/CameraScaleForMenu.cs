@@ -134,12 +134,14 @@ public class CameraScaleForMenu : MonoBehaviour
 
 	private void SelectBot(int num)
 	{
+		prevNumber = num;
 		SelectBot();
 	}
 
 	public void SelectBot()
 	{
-		StopCoroutine(CameraLerpPosition(prevNumber));
+		StopAllCoroutines();
+		StartCoroutine(CameraLerpPosition(prevNumber));
 	}
 
 	private IEnumerator CameraLerpPosition(int botNumber)

@@ -86,8 +86,8 @@ public class CaseController : MonoSingleton<CaseController>
 
 	private void sendPush()
 	{
-		// Cooldown is read here as hours, while OpenCase adds it as seconds to the stored date.
-		var _congig = new TimeSpan(Cooldown, 0, 0);
+		// Cooldown is in seconds, as OpenCase adds it to the stored date.
+		var _congig = new TimeSpan(0, 0, Cooldown);
 		var _p = BalanceJsonParser.LocalNotification;
 		var _time = DateTime.Now;
 		if (Settings.Notifications.Value)

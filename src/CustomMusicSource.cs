@@ -49,6 +49,8 @@ public class CustomMusicSource : MonoBehaviour
                 SafeAnalytics.EndEvent += HandleEndEvent;
             }   
             HandleMusicVolumeChanged();
+            // The start fade rises to the volume the settings give.
+            if(fader) fader.To = MaxVolume;
 		}
         s.Play();
 	}

@@ -209,8 +209,8 @@ public class GlobalStats : MonoBehaviour {
 
     public void SetPlayerToVip(bool vip)
     {
-        PlayerPrefsHelper.SetBool("PlayerVip", true);
-        VipStatus = true;
+        PlayerPrefsHelper.SetBool("PlayerVip", vip);
+        VipStatus = vip;
         PlayerStats.Instance.RefreshInfo();
     }
 

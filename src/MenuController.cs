@@ -80,6 +80,7 @@ public class MenuController : MonoBehaviour {
 	{
 		if(MenuType==enMenuType.normal)
 		{
+			MainMenuController.CurrentState = MainMenuState.Map;
             showDailyRewardPanel();
             StartButton.SetActive (true);
 			InappWindow.SetActive (false);
@@ -97,6 +98,7 @@ public class MenuController : MonoBehaviour {
 		}
 		else if(MenuType==enMenuType.inapp)
 		{
+			MainMenuController.CurrentState = MainMenuState.Inapp;
 			StartButton.SetActive (false);
 			InappWindow.SetActive (true);
 			AchivmentsWindow.SetActive (false);
@@ -125,6 +127,7 @@ public class MenuController : MonoBehaviour {
 		}
 		else if(MenuType==enMenuType.armorUpgrade)
 		{
+			MainMenuController.CurrentState = MainMenuState.ArmorShop;
 			StartButton.SetActive (false);
 			InappWindow.SetActive (false);
 			AchivmentsWindow.SetActive (false);
@@ -139,6 +142,7 @@ public class MenuController : MonoBehaviour {
 		}
 		else if(MenuType==enMenuType.weaponUpgrade)
 		{
+			MainMenuController.CurrentState = MainMenuState.WeaponShop;
 			StartButton.SetActive (false);
 			InappWindow.SetActive (false);
 			AchivmentsWindow.SetActive (false);
@@ -165,6 +169,7 @@ public class MenuController : MonoBehaviour {
 		}
 		else if(MenuType==enMenuType.firstPlayerSettings)
 		{
+			MainMenuController.CurrentState = MainMenuState.SelectName;
 			StartButton.SetActive (false);
 			InappWindow.SetActive (false);
 			AchivmentsWindow.SetActive (false);
@@ -179,6 +184,7 @@ public class MenuController : MonoBehaviour {
 		}
 		else if(MenuType==enMenuType.botsShop)
 		{
+			MainMenuController.CurrentState = MainMenuState.Garage;
 			StartButton.SetActive (false);
 			InappWindow.SetActive (false);
 			AchivmentsWindow.SetActive (false);

@@ -85,6 +85,7 @@ public class Music_menu_loading : MonoBehaviour
 			Object.DontDestroyOnLoad(base.gameObject);
 			musicSource = GetComponent<AudioSource>();
 			Instance = this;
+			SceneManager.sceneLoaded += OnSceneLoaded;
 		}
 		else
 		{
@@ -93,6 +94,17 @@ public class Music_menu_loading : MonoBehaviour
 		// Range(0, 2) is exclusive at the top, so only tracks 0 and 1 can be picked. This also
 		// runs on a duplicate that is about to be destroyed.
 		m_MenuTrack = MenuTrack[Random.Range(0, 2)];
+	}
+
+	private void OnDestroy()
+	{
+		SceneManager.sceneLoaded -= OnSceneLoaded;
+	}
+
+	// Each scene loaded picks its music.
+	private void OnSceneLoaded(Scene scene, LoadSceneMode mode)
+	{
+		StartCoroutine(CheckScene());
 	}
 
 	private void Start()

@@ -140,6 +140,8 @@ public class RFSettings : MonoBehaviour
         {
             m_IsPshNotifEnabled = value;
             PlayerPrefsHelper.SetBool(IS_PUSH_NOTIF_ENABLED_PREFS_KEY, value);
+            // The reminders read the same key through Settings.
+            Settings.Notifications.Value = value;
         }
     }
 
@@ -258,9 +260,7 @@ public class RFSettings : MonoBehaviour
 
         IsPushNotifEnabled = !isSwichedOn;
 
-        // This reports the state before the flip, unlike sound and music, which report the new
-        // state.
-        Voronki.Settings_change(isSwichedOn, "notification_change");
+        Voronki.Settings_change(IsPushNotifEnabled, "notification_change");
     }
 
     

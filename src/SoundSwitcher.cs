@@ -9,7 +9,7 @@ public class SoundSwitcher : MonoBehaviour
 
     private void Awake()
     {
-        // Events are subscribed in Awake, but soundSource is assigned only in Start.
+        soundSource = GetComponent<AudioSource>();
         RFSettings.soundSwitched += Switch;
         GameGuiEventAggregator.Pause += SetVolumeToZero;
         GameGuiEventAggregator.Lose += SetVolumeToZero;
@@ -18,7 +18,6 @@ public class SoundSwitcher : MonoBehaviour
 
     private void Start()
     {
-        soundSource = GetComponent<AudioSource>();
         Switch(RFSettings.IsSoundEnabled);
         // Any scene whose name contains "game" counts as a game scene.
         if (SceneManager.GetActiveScene().name.Contains("game"))

@@ -34,14 +34,13 @@ public class SoundWeaponController : MonoBehaviour
 	// Update is called once per frame
 	void Update ()
 	{
-	    if (Time.timeScale < 1)
+	    if (Time.timeScale < 1 || !UserSettings.SoundEnabled)
 	    {
 	        ASource.volume = 0;
 	    }
 	    else
 	    {
-	        // Every frame this overwrites the volume set in Start and at the switch to idle, and
-	        // it ignores SoundEnabled.
+	        // Every frame this overwrites the volume set in Start and at the switch to idle.
 	        ASource.volume = UserSettings.SoundVolume*0.8f;
 	    }
 

@@ -1,0 +1,97 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Game.Tests
+{
+    /// <summary>Builders for the main menu's objects, as the menu scene holds them.</summary>
+    public abstract class MenuSceneTest : GameTest
+    {
+        /// <summary>Every line the game logged (analytics events, opened URLs, notifications).</summary>
+        protected readonly List<string> Logged = new List<string>();
+
+        protected MenuSceneTest() => Application.logMessageReceived += OnLogged;
+
+        private void OnLogged(string text, string stackTrace, LogType type) => Logged.Add(text);
+
+        /// <summary>Leaves sound and music on, banners on and the phone's screen, as later tests find them at start-up.</summary>
+        public override void Dispose()
+        {
+            Application.logMessageReceived -= OnLogged;
+            base.Dispose();
+            RFSettings.IsSoundEnabled = RFSettings.IsMusicEnabled = true;
+            Screen.SetResolution(1280, 720, true);
+            AdsDisabled(false);
+        }
+
+        /// <summary>The ads stand-in keeps "ads removed" for the run; a test sets it as a purchase left it.</summary>
+        protected static void AdsDisabled(bool disabled) =>
+            typeof(AlraTec.Ad.Banner).GetField("s_AdDisabled", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, disabled);
+
+        protected static GameObject Go(string name, bool active = true)
+        {
+            var go = new GameObject(name);
+            go.SetActive(active);
+            return go;
+        }
+
+        protected static T Ui<T>(string name = null) where T : Component => new GameObject(name ?? typeof(T).Name).AddComponent<T>();
+
+        /// <summary>A private field's value (what the scene wired, or what the code keeps).</summary>
+        protected static T Field<T>(object target, string name)
+        {
+            for (var t = target.GetType(); t != null; t = t.BaseType)
+                if (t.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly) is FieldInfo f)
+                    return (T)f.GetValue(target);
+            throw new ArgumentException(name);
+        }
+
+        protected static AudioClip Clip(string name, float length)
+        {
+            var clip = Resources.Load<AudioClip>("Sounds/" + name);
+            clip.length = length;
+            return clip;
+        }
+
+        protected static GlobalStats Stats() => Spawn<GlobalStats>(("AllAvatars", new[] { Resources.Load<Sprite>("Avatars/0") }));
+
+        /// <summary>The sound player with the scene's loaded clips and its one-shot prefab (an AudioSource).</summary>
+        protected static MySoundPlayer SoundPlayer(params AudioClip[] clips)
+        {
+            var prefab = Resources.Load<GameObject>("Prefabs/NewSound");
+            if (!prefab.GetComponent<AudioSource>()) prefab.AddComponent<AudioSource>();
+            return Spawn<MySoundPlayer>(("NewSound", prefab), ("sounds", clips.ToList()));
+        }
+
+        /// <summary>The profile store with no data, its manager logged out (sends fail quietly).</summary>
+        protected static void Profile()
+        {
+            ProfileServises.ProfileServicesDataHandler.JSONData = new AMUtils.JSONObject();
+            Spawn<ProfileServises.ProfileServicesManager>(("CustomLogin", true), ("LogDebug", false));
+        }
+
+        protected static (MenuController menu, MainMenuController states) Menu()
+        {
+            Stats();
+            SoundPlayer(Clip("click", 0.2f));
+            var selector = Ui<BotSelector>();
+            selector.LockedGO = Go("Locked", false);
+            selector.enabled = false;
+            var states = Spawn<MainMenuController>();
+            var menu = Spawn<MenuController>(
+                ("InappWindow", Go("Inapp", false)), ("AchivmentsWindow", Go("Achivments", false)),
+                ("ArmorWindow", Go("Armor", false)), ("WeaponWindow", Go("Weapon", false)),
+                ("BotsShopWindow", Go("BotsShop", false)), ("MultiplayerWindow", Go("Multiplayer", false)),
+                ("FirstPlayerSettingsWindow", Go("FirstPlayerSettings", false)), ("TopBar", Go("TopBar")),
+                ("NormalPanel", Go("Normal")), ("TutorPanel", Go("Tutor", false)), ("NoInternet", Go("NoInternet", false)),
+                ("NormalInapp", Go("NormalInapp")), ("InappButton", Go("InappButton")), ("RewardVideoPanel", Go("RewardVideo", false)),
+                ("DailyRewardPanel", Go("DailyReward", false)), ("JoystickToggle", Ui<Toggle>()), ("SomeToggle", Ui<Toggle>()),
+                ("ConfigVersionText", Ui<Text>()), ("DebugEnemySelect", Go("DebugEnemySelect", false)),
+                ("StartBattleText", Ui<Text>()), ("StartButton", Go("Start")));
+            return (menu, states);
+        }
+    }
+}
