@@ -250,6 +250,9 @@ public class CaseController : MonoSingleton<CaseController>
 
 	IEnumerator AnimationReward()
 	{		
+		// Removed first: the handler from Awake may still be on, and a second copy would outlive
+		// OnDestroy and break the server clock's ticks.
+		AppTime.TimeRefresh -= RefreshTimer;
 		AppTime.TimeRefresh += RefreshTimer;
 		CheckTime();
 

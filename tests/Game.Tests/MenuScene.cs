@@ -27,9 +27,11 @@ namespace Game.Tests
             AdsDisabled(false);
         }
 
-        /// <summary>The ads stand-in keeps "ads removed" for the run; a test sets it as a purchase left it.</summary>
-        protected static void AdsDisabled(bool disabled) =>
-            typeof(AlraTec.Ad.Banner).GetField("s_AdDisabled", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, disabled);
+        /// <summary>"Ads removed" is kept in PlayerPrefs (cleared before each test); a test sets it as a purchase left it.</summary>
+        protected static void AdsDisabled(bool disabled)
+        {
+            if (disabled) AlraTec.Ad.Banner.DisableAd();
+        }
 
         protected static GameObject Go(string name, bool active = true)
         {

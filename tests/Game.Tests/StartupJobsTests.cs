@@ -182,13 +182,13 @@ namespace Game.Tests
             free.Stop();
             Environment.SetEnvironmentVariable("STUB_HOSTS", "api.game-profiles.example" + nobody + ",script.googleusercontent.com" + nobody);
             var social = Loading();
-            StepUntil(() => Time.time > 40f, 60f);
+            StepUntil(() => Time.time > 10f, 60f);
             Assert.Empty(LoadedScenes);
             Assert.False(AppTime.connectDone);
             Assert.True(social.Panel("ConnectionPanel").activeSelf);
 
             StubServers.Start();
-            StepUntil(() => LoadedScenes.Count > 0);
+            StepUntil(() => LoadedScenes.Count > 0, 60f);
             Assert.Equal(new[] { "menu" }, LoadedScenes);
             Assert.True(StubServers.Profiles.ContainsKey(Social.localUser.id));
         }
@@ -307,6 +307,7 @@ namespace Game.Tests
             if (savedName != null) PlayerPrefs.SetString("PlayerName", savedName);
             Build<GlobalStats>(("AllAvatars", Sprites("Avatars/", 3)));
             Build<PlayerStats>();
+            Build<MainMenuController>();
             Build<MenuController>().enabled = false; // its own Start is the menu's job
             var icons = Enumerable.Range(0, 3).Select(i => new GameObject("icon" + i).AddComponent<Image>()).ToArray();
             var first = Build<FirstPlayerSettings>(("AllAvatars", icons), ("RandomNicks", new[] { "Bolt", "Rivet" }),

@@ -38,6 +38,7 @@ namespace Game.Tests
         /// <summary>The loading scene's objects that the start-up connection needs.</summary>
         public static SocialManager Loading()
         {
+            Settings.PlayServisesConnection.Value = true; // the settings' default; a settings test may have left it off
             Build<GlobalStats>(("AllAvatars", Sprites("Avatars/", 3)));
             Build<AppTime>();
             Build<ProfileServicesManager>(("CustomLogin", true)); // SocialManager logs in with the player's social id
