@@ -47,6 +47,23 @@ public class MenuController : MonoBehaviour {
 	{
 		// The most recent instance wins; other shops rely on this static to reach the menu.
 		Instance = this;
+		MainMenuController.MainMenuStateChanged += OnMainMenuStateChanged;
+	}
+
+	void OnDestroy()
+	{
+		MainMenuController.MainMenuStateChanged -= OnMainMenuStateChanged;
+	}
+
+	/// <summary>
+	/// A shop that sends the player to the in-app shop sets the Inapp state; the menu opens it.
+	/// </summary>
+	void OnMainMenuStateChanged(MainMenuState state)
+	{
+		if (state == MainMenuState.Inapp && MenuType != enMenuType.inapp)
+		{
+			OnInappButtonClick();
+		}
 	}
 
 	void Start()

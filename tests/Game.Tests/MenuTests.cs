@@ -47,6 +47,17 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ShopSettingTheInappStateOpensTheInappWindow()
+        {
+            LoginToServer.GameMode = LoginToServer.GameModes.Online;
+            var (menu, _) = Menu();
+            menu.OnBackButtonClick();
+            MainMenuController.CurrentState = MainMenuState.Inapp;      // as a shop does when gold is short
+            Assert.Equal((MenuController.enMenuType.inapp, true), (menu.MenuType, menu.InappWindow.activeSelf));
+            Assert.Equal(MainMenuState.Inapp, MainMenuController.CurrentState);
+        }
+
+        [Fact]
         public void InappTabShowsOnlyItsPanels()
         {
             var gold = Spawn<InappPanel>(("State", InappShopState.Gold));
