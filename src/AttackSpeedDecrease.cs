@@ -2,32 +2,17 @@
 /// Timed crate effect: the pause between the weapon's attacks (AttackSpeed, in seconds) grows by
 /// BoostMultiplier.
 /// </summary>
-public class AttackSpeedDecrease : BaseDrop
+public class AttackSpeedDecrease : ScalingDrop
 {
-    /// <summary>
-    /// Kept from CauseEffect, so StopEffect undoes the very same factor.
-    /// </summary>
-    private float factor;
-
-    public override float ActionTime
+    public AttackSpeedDecrease() : base(true)
     {
-        get { return EffectTime; }
     }
 
-    public override void CauseEffect(BotFrontController frontController)
-    {
-        factor = BoostMultiplier;
-        if (frontController != null && frontController.Weapon != null)
-        {
-            frontController.Weapon.AttackSpeed *= factor;
-        }
-    }
-
-    public override void StopEffect(BotFrontController frontController)
+    protected override void Scale(BotFrontController frontController, System.Func<float, float> scale)
     {
         if (frontController != null && frontController.Weapon != null)
         {
-            frontController.Weapon.AttackSpeed /= factor;
+            frontController.Weapon.AttackSpeed = scale(frontController.Weapon.AttackSpeed);
         }
     }
 }

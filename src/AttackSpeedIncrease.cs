@@ -2,32 +2,17 @@
 /// Timed crate effect: the robot's weapon attacks BoostMultiplier times as often. AttackSpeed is the
 /// pause in seconds between attacks, so it is divided.
 /// </summary>
-public class AttackSpeedIncrease : BaseDrop
+public class AttackSpeedIncrease : ScalingDrop
 {
-    /// <summary>
-    /// Kept from CauseEffect, so StopEffect undoes the very same factor.
-    /// </summary>
-    private float factor;
-
-    public override float ActionTime
+    public AttackSpeedIncrease() : base(false)
     {
-        get { return EffectTime; }
     }
 
-    public override void CauseEffect(BotFrontController frontController)
-    {
-        factor = BoostMultiplier;
-        if (frontController != null && frontController.Weapon != null)
-        {
-            frontController.Weapon.AttackSpeed /= factor;
-        }
-    }
-
-    public override void StopEffect(BotFrontController frontController)
+    protected override void Scale(BotFrontController frontController, System.Func<float, float> scale)
     {
         if (frontController != null && frontController.Weapon != null)
         {
-            frontController.Weapon.AttackSpeed *= factor;
+            frontController.Weapon.AttackSpeed = scale(frontController.Weapon.AttackSpeed);
         }
     }
 }

@@ -1,32 +1,17 @@
 /// <summary>
 /// Timed crate effect: the robot's weapon deals its damage divided by BoostMultiplier.
 /// </summary>
-public class DamageDecrease : BaseDrop
+public class DamageDecrease : ScalingDrop
 {
-    /// <summary>
-    /// Kept from CauseEffect, so StopEffect undoes the very same factor.
-    /// </summary>
-    private float factor;
-
-    public override float ActionTime
+    public DamageDecrease() : base(false)
     {
-        get { return EffectTime; }
     }
 
-    public override void CauseEffect(BotFrontController frontController)
-    {
-        factor = BoostMultiplier;
-        if (frontController != null && frontController.Weapon != null)
-        {
-            frontController.Weapon.m_Damage /= factor;
-        }
-    }
-
-    public override void StopEffect(BotFrontController frontController)
+    protected override void Scale(BotFrontController frontController, System.Func<float, float> scale)
     {
         if (frontController != null && frontController.Weapon != null)
         {
-            frontController.Weapon.m_Damage *= factor;
+            frontController.Weapon.m_Damage = scale(frontController.Weapon.m_Damage);
         }
     }
 }

@@ -1,34 +1,18 @@
 /// <summary>
 /// Timed crate effect: the robot's forward and backward speeds are divided by BoostMultiplier.
 /// </summary>
-public class MoveSpeedDecrease : BaseDrop
+public class MoveSpeedDecrease : ScalingDrop
 {
-    /// <summary>
-    /// Kept from CauseEffect, so StopEffect undoes the very same factor.
-    /// </summary>
-    private float factor;
-
-    public override float ActionTime
+    public MoveSpeedDecrease() : base(false)
     {
-        get { return EffectTime; }
     }
 
-    public override void CauseEffect(BotFrontController frontController)
-    {
-        factor = BoostMultiplier;
-        if (frontController != null && frontController.PersonController != null)
-        {
-            frontController.PersonController.movementSettings.ForwardSpeed /= factor;
-            frontController.PersonController.movementSettings.BackwardSpeed /= factor;
-        }
-    }
-
-    public override void StopEffect(BotFrontController frontController)
+    protected override void Scale(BotFrontController frontController, System.Func<float, float> scale)
     {
         if (frontController != null && frontController.PersonController != null)
         {
-            frontController.PersonController.movementSettings.ForwardSpeed *= factor;
-            frontController.PersonController.movementSettings.BackwardSpeed *= factor;
+            frontController.PersonController.movementSettings.ForwardSpeed = scale(frontController.PersonController.movementSettings.ForwardSpeed);
+            frontController.PersonController.movementSettings.BackwardSpeed = scale(frontController.PersonController.movementSettings.BackwardSpeed);
         }
     }
 }

@@ -1,32 +1,17 @@
 /// <summary>
 /// Timed crate effect: the robot's armour lets through BoostMultiplier times every hit.
 /// </summary>
-public class ShieldDecrease : BaseDrop
+public class ShieldDecrease : ScalingDrop
 {
-    /// <summary>
-    /// Kept from CauseEffect, so StopEffect undoes the very same factor.
-    /// </summary>
-    private float factor;
-
-    public override float ActionTime
+    public ShieldDecrease() : base(true)
     {
-        get { return EffectTime; }
     }
 
-    public override void CauseEffect(BotFrontController frontController)
-    {
-        factor = BoostMultiplier;
-        if (frontController != null && frontController.Armor != null)
-        {
-            frontController.Armor.ReceivedDamageMultiplier *= factor;
-        }
-    }
-
-    public override void StopEffect(BotFrontController frontController)
+    protected override void Scale(BotFrontController frontController, System.Func<float, float> scale)
     {
         if (frontController != null && frontController.Armor != null)
         {
-            frontController.Armor.ReceivedDamageMultiplier /= factor;
+            frontController.Armor.ReceivedDamageMultiplier = scale(frontController.Armor.ReceivedDamageMultiplier);
         }
     }
 }
