@@ -288,7 +288,7 @@ public class BotBeh : MonoBehaviour
                     }
                     for (int i = 1; i < t.Length; i++)
                     {
-                        BotControl k = BotsCollections.Instance.AllBots[i - 1]?.GetComponent<BotControl>();
+                        BotControl k = BotsCollections.Instance.AllBots[i - 1] ? BotsCollections.Instance.AllBots[i - 1].GetComponent<BotControl>() : null;
                         if (k)
                         {
                             t[i] = k.transform;
@@ -572,7 +572,7 @@ public class BotBeh : MonoBehaviour
         {
             if (BotsCollections.Instance.AllBots[i] != BCScript)
             {
-                BotControl k = BotsCollections.Instance.AllBots[i]?.GetComponent<BotControl>();               
+                BotControl k = BotsCollections.Instance.AllBots[i] ? BotsCollections.Instance.AllBots[i].GetComponent<BotControl>() : null;               
                 if (k && k.transform != transform)
                 {
                     MainTarget = k.transform;

@@ -27,9 +27,6 @@ public class BotsCollections : MonoBehaviour {
 	
 	}
 
-	/// <summary>
-	/// Valid only after CheckTransforms has sized the array, and at most Enemys times.
-	/// </summary>
 	public void AddBot(BotControl bot)
 	{
 		AddTransform(bot.transform);
@@ -41,6 +38,9 @@ public class BotsCollections : MonoBehaviour {
 		AllBots = new Transform[GlobalStats.Instance.Enemys];
 	}
 
+	/// <summary>
+	/// Valid only after CheckTransforms has sized the array, and at most Enemys times.
+	/// </summary>
 	public void AddTransform(Transform tPos)
 	{
             AllBots[number] = tPos;

@@ -93,7 +93,7 @@ public class WinLost : MonoBehaviour
         {
             GameGuiEventAggregator.Win();
         }
-        // A won tournament battle moves that tournament on a stage; a won survival battle counts.
+        // A won tournament battle moves that tournament on one level; a won survival battle counts.
         if (TournamentController.isTournament)
         {
             ProfileServises.ProfileServicesDataHandler.SetInt(TournamentController.selected_tournament_for_game_prefs, TournamentController.selectedLevel + 1);
