@@ -180,7 +180,6 @@ public static class BalanceJsonParser
     [Serializable]
     public class t_TournamentStage
     {
-        public string Name;
         public t_TournamentLevel[] Levels;
     }
 

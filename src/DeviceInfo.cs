@@ -5,7 +5,7 @@ using UnityEngine;
 /// </summary>
 public static class DeviceInfo
 {
-    /// <summary>This is not the Amazon build.</summary>
+    /// <summary>Always false: this is not the build for the other app store.</summary>
     public const bool Amazon = false;
 
     /// <summary>A screen whose sides are closer than 16:10 (4:3, 3:2) is laid out as a tablet.</summary>

@@ -2,8 +2,9 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// Trigger on the tutorial road: raises playerRoadUp and GameGuiEventAggregator.Tutor.RoadUpToDoll the
-/// first time the player's robot drives into it. The player's robot is the one whose CarUserControl is enabled, as WeaponsDamage tells it.
+/// Trigger on the tutorial road: raises playerRoadUp and GameGuiEventAggregator.Tutor.RoadUpToDoll
+/// the first time the player's robot drives into it. The player's robot is the one whose
+/// CarUserControl is enabled, as WeaponsDamage tells it.
 /// </summary>
 public class tutorColliderBot : MonoBehaviour
 {

@@ -70,7 +70,7 @@ namespace Game.Tests
                 return tips;
             }
 
-            Assert.All(Enumerable.Range(0, 10), _ => Assert.Equal("Sign in with Google Play", Tips().TipText.text));
+            Assert.All(Enumerable.Range(0, 10), _ => Assert.Equal("Sign in", Tips().TipText.text));
 
             PlayerPrefs.SetInt("JoystickState", 0);
             var shown = Enumerable.Range(0, 30).Select(_ => Tips().TipText.text).Distinct().ToList();
@@ -130,7 +130,7 @@ namespace Game.Tests
             Engine.Step(0.02f);
 
             Assert.Equal(Localizator.GetString("rf2_inet"), connection.ConnectionDiscription.text);
-            Assert.Equal("SIGN IN WITH GOOGLE PLAY", loginText.text);
+            Assert.Equal("SIGN IN", loginText.text);
             Assert.Equal("League", leagueText.text);
             Assert.True(leagueText.enabled);
             Assert.Null(go.GetComponent<LocalizeUIText>());
