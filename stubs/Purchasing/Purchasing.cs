@@ -9,17 +9,16 @@ namespace UnityEngine.Purchasing
 {
     public enum ProductType { Consumable, NonConsumable, Subscription }
 
-    public enum AppStore { NotSpecified, GooglePlay, AmazonAppStore, AppleAppStore, MacAppStore, WinRT }
+    public enum AppStore { NotSpecified, GooglePlay }
 
-    public enum InitializationFailureReason { PurchasingUnavailable, NoProductsAvailable, AppNotKnown }
+    public enum InitializationFailureReason { NoProductsAvailable = 1 }
 
     public enum PurchaseFailureReason
     {
-        PurchasingUnavailable, ExistingPurchasePending, ProductUnavailable, SignatureInvalid,
-        UserCancelled, PaymentDeclined, DuplicateTransaction, Unknown
+        ProductUnavailable = 2, PaymentDeclined = 5
     }
 
-    public enum PurchaseProcessingResult { Complete, Pending }
+    public enum PurchaseProcessingResult { Complete }
 
     public interface IPurchasingModule { }
 
@@ -64,7 +63,6 @@ namespace UnityEngine.Purchasing
         public ProductDefinition definition { get; }
         public ProductMetadata metadata { get; }
         public bool availableToPurchase { get; }
-        public bool hasReceipt => receipt != null;
         public string receipt { get; internal set; }
         public string transactionID { get; internal set; }
     }
@@ -112,9 +110,7 @@ namespace UnityEngine.Purchasing
     public interface IStoreController
     {
         ProductCollection products { get; }
-        void InitiatePurchase(Product product);
         void InitiatePurchase(string productId);
-        void ConfirmPendingPurchase(Product product);
     }
 
     public interface IStoreExtension { }
@@ -187,8 +183,6 @@ namespace UnityEngine.Purchasing
             product.receipt = "{\"Store\":\"TestStore\",\"TransactionID\":\"" + product.transactionID + "\",\"Payload\":\"\"}";
             m_Listener.ProcessPurchase(new PurchaseEventArgs(product));
         }
-
-        public void ConfirmPendingPurchase(Product product) { }
 
         public T GetExtension<T>() where T : IStoreExtension => this is T extension ? extension : default;
 

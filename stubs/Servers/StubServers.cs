@@ -66,20 +66,6 @@ namespace Servers
             }
         }
 
-        /// <summary>Stops the server, forgets what it stored and clears STUB_HOSTS.</summary>
-        public static void Stop()
-        {
-            lock (Gate)
-            {
-                if (s_Listener == null) return;
-                s_Listener.Close();
-                s_Listener = null;
-                s_BaseUrl = null;
-                Environment.SetEnvironmentVariable("STUB_HOSTS", null);
-                Reset();
-            }
-        }
-
         /// <summary>Forgets every profile, session, listboard and stats user.</summary>
         public static void Reset()
         {
@@ -119,12 +105,6 @@ namespace Servers
         public static IReadOnlyList<string> StatsRequests
         {
             get { lock (Gate) return s_StatsRequests.ToList(); }
-        }
-
-        /// <summary>Ends every session token: the next profile call answers 403 until refreshed.</summary>
-        public static void ExpireSessions()
-        {
-            lock (Gate) s_Tokens.Clear();
         }
 
         private struct Reply

@@ -219,12 +219,8 @@ namespace UnityEngine
         public static float unscaledDeltaTime { get; internal set; }
         public static float fixedTime { get; internal set; }
         public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float fixedUnscaledDeltaTime => fixedDeltaTime;
         public static float timeScale { get; set; } = 1f;
         public static float realtimeSinceStartup { get; internal set; }
-        public static float timeSinceLevelLoad => time - s_LevelLoadTime;
-        public static float smoothDeltaTime => deltaTime;
-        public static float maximumDeltaTime { get; set; } = 0.3333333f;
         public static int frameCount { get; internal set; }
         public static bool inFixedTimeStep { get; internal set; }
         internal static float s_LevelLoadTime;

@@ -11,7 +11,6 @@ namespace UnityEngine
     {
         internal bool m_Destroyed;
         private string m_Name;
-        public HideFlags hideFlags { get; set; }
 
         public virtual string name
         {
@@ -98,14 +97,6 @@ namespace UnityEngine
 
         public static Object Instantiate(Object original) => CloneObject(original, null, false, null, null);
 
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) =>
-            CloneObject(original, null, false, position, rotation);
-
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) =>
-            CloneObject(original, parent, false, position, rotation);
-
-        public static Object Instantiate(Object original, Transform parent) => CloneObject(original, parent, false, null, null);
-
         private static Object CloneObject(Object original, Transform parent, bool worldPositionStays, Vector3? position, Quaternion? rotation)
         {
             if (!original) throw new ArgumentException("The Object you want to instantiate is null.");
@@ -188,6 +179,4 @@ namespace UnityEngine
             t.IsClass && !typeof(Delegate).IsAssignableFrom(t) && t != typeof(string)
             && t.IsDefined(typeof(SerializableAttribute), false) && t.GetConstructor(Type.EmptyTypes) != null;
     }
-
-    public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSave = 52, HideAndDontSave = 61 }
 }

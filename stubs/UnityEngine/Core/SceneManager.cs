@@ -5,14 +5,13 @@ using UnityEngine.Events;
 
 namespace UnityEngine.SceneManagement
 {
-    public enum LoadSceneMode { Single = 0, Additive = 1 }
+    public enum LoadSceneMode { Single = 0 }
 
     public struct Scene
     {
         private readonly string m_Name;
         internal Scene(string name) { m_Name = name ?? ""; }
         public string name => m_Name ?? "";
-        public bool isLoaded => name == Engine.ActiveSceneName;
         public bool IsValid() => !string.IsNullOrEmpty(m_Name);
         public int buildIndex => -1;
         public override string ToString() => name;
@@ -29,16 +28,6 @@ namespace UnityEngine.SceneManagement
         public static void LoadScene(string sceneName) => LoadScene(sceneName, LoadSceneMode.Single);
 
         public static void LoadScene(string sceneName, LoadSceneMode mode) => Engine.RequestScene(sceneName);
-
-        public static AsyncOperation LoadSceneAsync(string sceneName)
-        {
-            Engine.RequestScene(sceneName);
-            var op = new AsyncOperation();
-            UnityAction<Scene, LoadSceneMode> done = null;
-            done = (s, m) => { sceneLoaded -= done; op.Complete(); };
-            sceneLoaded += done;
-            return op;
-        }
 
         internal static void RaiseLoaded(Scene old, Scene scene)
         {

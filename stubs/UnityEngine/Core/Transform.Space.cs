@@ -2,7 +2,7 @@
 // world values, directions and point/direction transforms derived through the parents.
 namespace UnityEngine
 {
-    public enum Space { World = 0, Self = 1 }
+    public enum Space { Self = 1 }
 
     public partial class Transform
     {
@@ -27,13 +27,11 @@ namespace UnityEngine
         }
 
         public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
-        public Vector3 localEulerAngles { get => m_LocalRotation.eulerAngles; set => localRotation = Quaternion.Euler(value); }
 
         public Vector3 lossyScale => parent != null ? Vector3.Scale(parent.lossyScale, m_LocalScale) : m_LocalScale;
 
         public Vector3 forward => rotation * Vector3.forward;
         public Vector3 right => rotation * Vector3.right;
-        public Vector3 up => rotation * Vector3.up;
 
         public Vector3 TransformPoint(Vector3 p)
         {
@@ -47,30 +45,12 @@ namespace UnityEngine
             return Unscale(Quaternion.Inverse(m_LocalRotation) * (p - m_LocalPosition));
         }
 
-        public Vector3 TransformVector(Vector3 v)
-        {
-            v = m_LocalRotation * Vector3.Scale(m_LocalScale, v);
-            return parent != null ? parent.TransformVector(v) : v;
-        }
-
-        public Vector3 InverseTransformVector(Vector3 v)
-        {
-            if (parent != null) v = parent.InverseTransformVector(v);
-            return Unscale(Quaternion.Inverse(m_LocalRotation) * v);
-        }
-
         public Vector3 TransformDirection(Vector3 d) => rotation * d;
-        public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
 
         private Vector3 Unscale(Vector3 v) => new Vector3(
             m_LocalScale.x != 0f ? v.x / m_LocalScale.x : 0f,
             m_LocalScale.y != 0f ? v.y / m_LocalScale.y : 0f,
             m_LocalScale.z != 0f ? v.z / m_LocalScale.z : 0f);
-
-        public void Translate(Vector3 translation) => Translate(translation, Space.Self);
-
-        public void Translate(Vector3 translation, Space relativeTo) =>
-            position += relativeTo == Space.World ? translation : TransformDirection(translation);
 
         public void Rotate(Vector3 eulers) => Rotate(eulers, Space.Self);
 
@@ -97,8 +77,6 @@ namespace UnityEngine
         }
 
         public void LookAt(Transform target) => LookAt(target.position, Vector3.up);
-        public void LookAt(Transform target, Vector3 worldUp) => LookAt(target.position, worldUp);
-        public void LookAt(Vector3 worldPosition) => LookAt(worldPosition, Vector3.up);
 
         public void LookAt(Vector3 worldPosition, Vector3 worldUp)
         {

@@ -5,7 +5,7 @@ namespace UnityEngine
 {
     public partial class RectTransform : Transform
     {
-        public enum Axis { Horizontal = 0, Vertical = 1 }
+        public enum Axis { Horizontal = 0 }
 
         private Vector2 m_SizeDelta = new Vector2(100f, 100f);
 

@@ -48,8 +48,6 @@ namespace UnityEngine
             if (index < 0 || index >= m_Positions.Length) { Debug.LogError("LineRenderer.SetPosition index out of bounds!"); return; }
             m_Positions[index] = position;
         }
-
-        public Vector3 GetPosition(int index) => m_Positions[index];
     }
 
     public partial class LensFlare : Behaviour { }

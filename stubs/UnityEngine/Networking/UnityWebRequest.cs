@@ -22,7 +22,6 @@ namespace UnityEngine.Networking
         public UploadHandler uploadHandler { get; set; }
         public long responseCode { get; private set; }
         public string error { get; private set; }
-        public bool isDone => m_Operation != null && m_Operation.isDone;
 
         public UnityWebRequest(string url, string method, DownloadHandler downloadHandler, UploadHandler uploadHandler)
         {
@@ -75,7 +74,6 @@ namespace UnityEngine.Networking
     public abstract class DownloadHandler : IDisposable
     {
         internal byte[] m_Data;
-        public byte[] data => m_Data;
         public string text => m_Data == null || m_Data.Length == 0 ? "" : Encoding.UTF8.GetString(m_Data);
         public virtual void Dispose() { }
     }

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Application: a player on an Android phone with Wi-Fi, English, playing. Level loads
+// Stand-in for UnityEngine.Application: a player on an Android phone with Wi-Fi, playing. Level loads
 // go through SceneManager; persistentDataPath comes from UNITY_PERSISTENT_DATA_PATH when it is set.
 using System;
 using System.IO;
@@ -6,7 +6,7 @@ using UnityEngine.SceneManagement;
 
 namespace UnityEngine
 {
-    public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16 }
+    public enum RuntimePlatform { OSXPlayer = 1, IPhonePlayer = 8, Android = 11 }
 
     public enum NetworkReachability { NotReachable = 0, ReachableViaCarrierDataNetwork = 1, ReachableViaLocalAreaNetwork = 2 }
 
@@ -30,7 +30,6 @@ namespace UnityEngine
         public static bool isEditor => false;
         public static bool isPlaying => true;
         public static string productName => "Game";
-        public static SystemLanguage systemLanguage => SystemLanguage.English;
         public static NetworkReachability internetReachability { get; private set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
 
         /// <summary>Host side (not Unity API): the device's network, as the host or a test sets it.</summary>
@@ -44,8 +43,6 @@ namespace UnityEngine
 
         public static string loadedLevelName => SceneManager.GetActiveScene().name;
         public static int loadedLevel => SceneManager.GetActiveScene().buildIndex;
-
-        public static void LoadLevel(string name) => SceneManager.LoadScene(name);
 
         /// <summary>There is no build list of scenes here, so a build index loads the scene named by that number.</summary>
         public static void LoadLevel(int index) => SceneManager.LoadScene(index.ToString());

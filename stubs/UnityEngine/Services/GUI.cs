@@ -10,7 +10,7 @@ namespace UnityEngine
 
 namespace UnityEngine
 {
-    public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
+    public enum FontStyle { Bold = 1 }
 
     public class GUIStyleState
     {

@@ -45,16 +45,6 @@ namespace UnityEngine
             catch (JsonException ex) { throw new ArgumentException("JSON parse error: " + ex.Message, ex); }
         }
 
-        public static void FromJsonOverwrite(string json, object objectToOverwrite)
-        {
-            if (string.IsNullOrEmpty(json)) return;
-            if (objectToOverwrite == null) throw new ArgumentNullException(nameof(objectToOverwrite));
-            if (objectToOverwrite is Object && !(objectToOverwrite is MonoBehaviour || objectToOverwrite is ScriptableObject))
-                throw new ArgumentException("Engine types cannot be overwritten from JSON outside of the Editor.");
-            try { JsonConvert.PopulateObject(json, objectToOverwrite, Settings); }
-            catch (JsonException ex) { throw new ArgumentException("JSON parse error: " + ex.Message, ex); }
-        }
-
         /// <summary>Unity's field rules as a Newtonsoft contract resolver.</summary>
         private sealed class UnityContractResolver : DefaultContractResolver
         {

@@ -77,11 +77,5 @@ namespace UnityEngine
             File.WriteAllText(s_File, json.ToString());
             s_Dirty = false;
         }
-
-        /// <summary>Called at quit (Application.Quit, the host's quit).</summary>
-        internal static void SaveIfDirty()
-        {
-            if (s_Dirty && s_File != null) Save();
-        }
     }
 }

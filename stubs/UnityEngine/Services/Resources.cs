@@ -38,8 +38,6 @@ namespace UnityEngine
             return asset;
         }
 
-        public static T[] LoadAll<T>(string path) where T : Object => LoadAll(path, typeof(T)).Cast<T>().ToArray();
-
         public static Object[] LoadAll(string path) => LoadAll(path, typeof(Object));
 
         /// <summary>Only text assets exist, so only they are found in a folder.</summary>
@@ -52,13 +50,6 @@ namespace UnityEngine
         }
 
         public static void UnloadAsset(Object assetToUnload) { }
-
-        public static AsyncOperation UnloadUnusedAssets()
-        {
-            var op = new AsyncOperation();
-            op.Complete();
-            return op;
-        }
 
         private static string FindFile(string path)
         {
@@ -102,8 +93,6 @@ namespace UnityEngine
         public TextAsset(string text) { m_Bytes = Encoding.UTF8.GetBytes(text ?? ""); }
 
         internal TextAsset(byte[] bytes) { m_Bytes = bytes; }
-
-        public byte[] bytes => m_Bytes;
 
         public string text
         {

@@ -38,20 +38,17 @@ namespace UnityEngine.SocialPlatforms
 
     public interface ILocalUser : IUserProfile
     {
-        bool authenticated { get; }
         void Authenticate(Action<bool> callback);
     }
 
     public interface IAchievement
     {
         string id { get; set; }
-        double percentCompleted { get; set; }
         bool completed { get; }
     }
 
     public interface IAchievementDescription
     {
-        string id { get; set; }
         string title { get; }
         Texture2D image { get; }
     }

@@ -9,12 +9,8 @@ namespace UnityEngine.UI
     public partial class Selectable : UIBehaviour
     {
         [SerializeField] private bool m_Interactable = true;
-        [SerializeField] private Graphic m_TargetGraphic;
 
         public bool interactable { get => m_Interactable; set => m_Interactable = value; }
-
-        /// <summary>The target graphic as an Image (null when it is none or not an Image).</summary>
-        public Image image { get => m_TargetGraphic as Image; set => m_TargetGraphic = value; }
     }
 
     public partial class Button : Selectable
@@ -55,8 +51,6 @@ namespace UnityEngine.UI
         [SerializeField] private SliderEvent m_OnValueChanged = new SliderEvent();
 
         public SliderEvent onValueChanged { get => m_OnValueChanged; set => m_OnValueChanged = value; }
-
-        public float minValue { get => m_MinValue; set { if (m_MinValue == value) return; m_MinValue = value; Set(m_Value); } }
         public float maxValue { get => m_MaxValue; set { if (m_MaxValue == value) return; m_MaxValue = value; Set(m_Value); } }
         public virtual float value { get => m_Value; set => Set(value); }
 
@@ -102,15 +96,11 @@ namespace UnityEngine.UI
     public partial class InputField : Selectable
     {
         [Serializable] public class OnChangeEvent : UnityEvent<string> { }
-        [Serializable] public class SubmitEvent : UnityEvent<string> { }
 
         [SerializeField] protected string m_Text = string.Empty;
         [SerializeField] private OnChangeEvent m_OnValueChanged = new OnChangeEvent();
-        [SerializeField] private SubmitEvent m_OnEndEdit = new SubmitEvent();
 
         public OnChangeEvent onValueChanged { get => m_OnValueChanged; set => m_OnValueChanged = value; }
-        /// <summary>Raised when the user ends editing; there is no user here, so only a caller's Invoke raises it.</summary>
-        public SubmitEvent onEndEdit { get => m_OnEndEdit; set => m_OnEndEdit = value; }
 
         public virtual string text
         {
