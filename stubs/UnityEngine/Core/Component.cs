@@ -149,9 +149,7 @@ namespace UnityEngine
         {
             var m = Lifecycle.Find(GetType(), methodName, value == null ? 0 : 1);
             if (m == null) { Debug.LogError("Coroutine '" + methodName + "' couldn't be started!"); return null; }
-            var co = StartCoroutine((IEnumerator)m.Invoke(this, value == null ? null : new[] { value }));
-            if (co != null) co.m_MethodName = methodName;
-            return co;
+            return StartCoroutine((IEnumerator)m.Invoke(this, value == null ? null : new[] { value }));
         }
 
         public void StopCoroutine(Coroutine routine)

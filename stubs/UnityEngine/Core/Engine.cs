@@ -223,12 +223,11 @@ namespace UnityEngine
         public static float realtimeSinceStartup { get; internal set; }
         public static int frameCount { get; internal set; }
         public static bool inFixedTimeStep { get; internal set; }
-        internal static float s_LevelLoadTime;
 
         internal static void ResetClock()
         {
             // realtimeSinceStartup keeps running: it counts since the process started.
-            time = deltaTime = unscaledTime = unscaledDeltaTime = fixedTime = s_LevelLoadTime = 0f;
+            time = deltaTime = unscaledTime = unscaledDeltaTime = fixedTime = 0f;
             timeScale = 1f;
             fixedDeltaTime = 0.02f;
             frameCount = 0;

@@ -31,7 +31,6 @@ namespace UnityEngine.SceneManagement
 
         internal static void RaiseLoaded(Scene old, Scene scene)
         {
-            Time.s_LevelLoadTime = Time.time;
             if (old.IsValid()) sceneUnloaded?.Invoke(old);
             activeSceneChanged?.Invoke(old, scene);
             sceneLoaded?.Invoke(scene, LoadSceneMode.Single);
