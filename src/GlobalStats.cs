@@ -150,7 +150,9 @@ public class GlobalStats : MonoBehaviour {
         Enemys = 0;
         Gold = PlayerPrefsHelper.GetInt("GoldMoney", 0);
         Silver = PlayerPrefsHelper.GetInt("SilverMoney", 0);
-        PlayerName = PlayerPrefsHelper.GetString("PlayerName", string.Empty);
+        // The name, VIP flag, avatar and wins are kept in the cloud profile too, where other
+        // players' cards read them.
+        PlayerName = ProfileServises.ProfileServicesDataHandler.GetString("PlayerName", string.Empty);
         // The saved avatar index is used as is; one outside AllAvatars throws
         // IndexOutOfRangeException.
         PlayerImage = AllAvatars[PlayerPrefs.GetInt("PlayerAvatar", 0)];
@@ -209,7 +211,7 @@ public class GlobalStats : MonoBehaviour {
 
     public void SetPlayerToVip(bool vip)
     {
-        PlayerPrefsHelper.SetBool("PlayerVip", vip);
+        ProfileServises.ProfileServicesDataHandler.SetBool("PlayerVip", vip);
         VipStatus = vip;
         PlayerStats.Instance.RefreshInfo();
     }
@@ -228,13 +230,14 @@ public class GlobalStats : MonoBehaviour {
     public void SetAvatar(int avatar)
     {
         PlayerPrefsHelper.SetInt("PlayerAvatar", avatar);
+        ProfileServises.ProfileServicesDataHandler.SetInt("avatarNumber", avatar);
         PlayerImage = AllAvatars[avatar];
         PlayerStats.Instance.RefreshInfo();
     }
 
     public void SetPlayerName(string name)
     {
-        PlayerPrefsHelper.SetString("PlayerName", name);
+        ProfileServises.ProfileServicesDataHandler.SetString("PlayerName", name);
         PlayerName = name;
         PlayerStats.Instance.RefreshInfo();
     }
@@ -263,7 +266,7 @@ public class GlobalStats : MonoBehaviour {
 
     public void SetWin()
     {
-        PlayerPrefsHelper.SetInt("Wins", PlayerPrefsHelper.GetInt("Wins",0) + 1);
+        ProfileServises.ProfileServicesDataHandler.SetInt("Wins", PlayerPrefsHelper.GetInt("Wins",0) + 1);
         Wins++;
         WinStreak++;
         LoseStreak = 0;

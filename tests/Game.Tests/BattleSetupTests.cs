@@ -124,6 +124,7 @@ namespace Game.Tests
             var stats = GlobalStats.Instance;
             int xp = vip ? 100 : 20 * 3;                 // XpForWinVip, or XpForWin times the summed levels
             Assert.Equal((1, 1), (stats.Wins, GlobalStats.WinStreak));
+            Assert.Equal(1, ProfileServises.ProfileServicesDataHandler.GetInt("Wins"));   // other players' cards read it
             Assert.Equal((2, 280 + xp - 300, 1200), (stats.Level, stats.CurXp, stats.MaxXp));
             Assert.Equal(vip ? 1000 : 200, stats.Silver);
             if (vip) Assert.Equal(20, stats.Gold);

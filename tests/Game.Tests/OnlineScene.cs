@@ -83,7 +83,7 @@ namespace Game.Tests
         /// <summary>The main menu's state machine, player stats and avatar set.</summary>
         protected static void Menu(int gold = 0)
         {
-            PlayerPrefs.SetString("PlayerName", "Me");
+            PlayerPrefs.SetString("PlayerName", B64("Me"));
             PlayerPrefs.SetInt("GoldMoney", gold);
             Spawn<MainMenuController>();
             Spawn<GlobalStats>(("AllAvatars", Avatars()));

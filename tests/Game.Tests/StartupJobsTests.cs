@@ -304,7 +304,7 @@ namespace Game.Tests
 
         private static FirstPlayerSettings FirstRun(string savedName)
         {
-            if (savedName != null) PlayerPrefs.SetString("PlayerName", savedName);
+            if (savedName != null) PlayerPrefs.SetString("PlayerName", System.Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(savedName))); // as the profile keeps strings
             Build<GlobalStats>(("AllAvatars", Sprites("Avatars/", 3)));
             Build<PlayerStats>();
             Build<MainMenuController>();
@@ -334,7 +334,7 @@ namespace Game.Tests
             first.NameField.text = "Sparky";
             Assert.Equal(first.NextReady, first.NameNextButton.sprite);
             first.NextButton();
-            Assert.Equal("Sparky", PlayerPrefs.GetString("PlayerName"));
+            Assert.Equal("Sparky", ProfileServicesDataHandler.GetString("PlayerName")); // saved, and in the profile others read
             Assert.Equal("Sparky", PlayerStats.Instance.PlayerName.text);
             Assert.True(first.FirstChooseWindow.activeSelf);
 
@@ -343,6 +343,7 @@ namespace Game.Tests
             first.OnNewIconClick(2);
             Assert.Equal(new[] { first.EmptyAvatarSprite, first.EmptyAvatarSprite, first.SelectedAvatarSprite }, first.AllAvatars.Select(i => i.sprite));
             Assert.Equal(2, FirstPlayerSettings.SelectedAvatar);
+            Assert.Equal(2, ProfileServicesDataHandler.GetInt("avatarNumber"));
             Assert.Equal(GlobalStats.Instance.AllAvatars[2], PlayerStats.Instance.PlayerAvatar.sprite);
             Assert.Equal(GlobalStats.Instance.AllAvatars[2], first.PlayerCurrentAvatar.sprite);
 
@@ -367,7 +368,7 @@ namespace Game.Tests
             Assert.Equal(first.NextReady, first.NameNextButton.sprite);
             first.NextButton();
             Assert.Equal(first.NameField.text, PlayerStats.Instance.PlayerName.text);
-            Assert.Equal(first.NameField.text, PlayerPrefs.GetString("PlayerName"));
+            Assert.Equal(first.NameField.text, ProfileServicesDataHandler.GetString("PlayerName"));
         }
     }
 }
