@@ -132,15 +132,18 @@ namespace UnityEngine
             !f.IsStatic && !f.IsNotSerialized && !typeof(Delegate).IsAssignableFrom(f.FieldType)
             && (f.IsPublic || f.GetCustomAttributes(true).Any(a => a.GetType().Name == "SerializeField"));
 
+        /// <summary>Game scripts keep what Unity serializes; the engine's own components keep all their state.</summary>
+        private static bool IsCopied(FieldInfo f) =>
+            IsSerialized(f) || (f.DeclaringType.Assembly == typeof(Object).Assembly && !f.IsNotSerialized && !typeof(Delegate).IsAssignableFrom(f.FieldType));
+
         private static void CopyFields(Component src, Component dst, Dictionary<object, object> map)
         {
             foreach (var f in AllFields(src.GetType()))
             {
-                if (f.DeclaringType.Assembly == typeof(Object).Assembly && f.DeclaringType.Namespace == "UnityEngine"
-                    && (f.DeclaringType == typeof(Component) || f.DeclaringType == typeof(Behaviour)
-                        || f.DeclaringType == typeof(MonoBehaviour) || typeof(Transform).IsAssignableFrom(f.DeclaringType))) continue;
-                if (!IsSerialized(f) && !(f.DeclaringType.Assembly == typeof(Object).Assembly && !f.IsNotSerialized && !typeof(Delegate).IsAssignableFrom(f.FieldType))) continue;
-                f.SetValue(dst, CopyValue(f.GetValue(src), map));
+                // The engine's bookkeeping (owner, lifecycle, coroutines, hierarchy) belongs to the copy.
+                if (f.DeclaringType == typeof(Component) || f.DeclaringType == typeof(Behaviour)
+                    || f.DeclaringType == typeof(MonoBehaviour) || typeof(Transform).IsAssignableFrom(f.DeclaringType)) continue;
+                if (IsCopied(f)) f.SetValue(dst, CopyValue(f.GetValue(src), map));
             }
         }
 
@@ -168,8 +171,7 @@ namespace UnityEngine
                 var copy = Activator.CreateInstance(t, true);
                 for (var bt = t; bt != null && bt != typeof(object); bt = bt.BaseType)
                     foreach (var f in bt.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                        if (IsSerialized(f) || (bt.Assembly == typeof(Object).Assembly && !f.IsNotSerialized && !typeof(Delegate).IsAssignableFrom(f.FieldType)))
-                            f.SetValue(copy, CopyValue(f.GetValue(v), map));
+                        if (IsCopied(f)) f.SetValue(copy, CopyValue(f.GetValue(v), map));
                 return copy;
             }
             return v;
