@@ -159,6 +159,7 @@ namespace ProfileServises
 
         public static void DeleteKey(string key)
         {
+            NeedToSend = true;
             JSONData.Remove(key);
             PlayerPrefsHelper.DeleteKey(key);
             // Sends the whole profile, since a one-key patch cannot express a removal.

@@ -278,6 +278,17 @@ namespace Game.Tests
             Assert.Equal(3, ProfileServicesDataHandler.GetInt("selectedBot"));
             Assert.True(ProfileServicesDataHandler.GetBool("InCompetition"));
 
+            // A removed key leaves the server too (once the reads' sends above are done): a new start reads the default.
+            StepUntil(() => Logs.Count(l => l.StartsWith("Data sended")) == 6);
+            ProfileServicesDataHandler.DeleteKey("InCompetition");
+            StepUntil(() => !Server().Contains("InCompetition"));
+            PlayerPrefs.DeleteAll();
+            ProfileServicesDataHandler.JSONData = new AMUtils.JSONObject();
+            bool relogged = false;
+            manager.StartCoroutine(ProfileServicesClient.Login(me, ok => relogged = ok));
+            StepUntil(() => relogged);
+            Assert.False(ProfileServicesDataHandler.GetBool("InCompetition"));
+
             // Quitting ends the session on the server.
             Assert.Equal(200, ProbeSession());
             manager.gameObject.SendMessage("OnApplicationQuit");
