@@ -1,5 +1,6 @@
 // Stand-in for the AlraTec ads SDK (AlraTec.Ad): banner, interstitial, rewarded video and the
-// "disable ads" cross. Ads show and close at once; a rewarded video is always ready and finishes.
+// "disable ads" cross. Ads show and close at once; while the device is online a rewarded video is
+// ready and finishes, and an interstitial is ready until ads are disabled.
 using System;
 using UnityEngine;
 
@@ -40,13 +41,14 @@ namespace AlraTec
 
             public static event Action Impression;
 
-            public static bool IsReady() => true;
+            public static bool IsReady() => Application.internetReachability != NetworkReachability.NotReachable && !Banner.IsAdDisabled();
 
             public static void ShowInterstitial() => Show();
 
-            /// <summary>Shows and closes at once: raises Impression and records the time.</summary>
+            /// <summary>Shows and closes at once when ready: raises Impression and records the time.</summary>
             public static void Show()
             {
+                if (!IsReady()) return;
                 s_LastShown = Time.realtimeSinceStartup;
                 Debug.Log("[Ad] interstitial shown");
                 Impression?.Invoke();
@@ -65,7 +67,7 @@ namespace AlraTec
             public static event Action Impression;
             public static event Action<int> Success;
 
-            public static bool IsReady() => true;
+            public static bool IsReady() => Application.internetReachability != NetworkReachability.NotReachable;
 
             /// <summary>Plays the video to the end: Impression, Success(amount), Closed; the next one is ready at once.</summary>
             public static void Show()

@@ -1,6 +1,7 @@
 // Stand-in for Unity IAP (UnityEngine.Purchasing): the store initialises with the products the game
-// adds to its ConfigurationBuilder, every purchase fails as PaymentDeclined, and a restore finds
-// nothing. Only TestStore.ApproveNextPurchase(), called by a test, lets one purchase through.
+// adds to its ConfigurationBuilder (while the device is offline it waits until the network is back),
+// every purchase fails as PaymentDeclined, and a restore finds nothing. Only
+// TestStore.ApproveNextPurchase(), called by a test, lets one purchase through.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -127,10 +128,15 @@ namespace UnityEngine.Purchasing
 
     public static class UnityPurchasing
     {
-        /// <summary>Calls back at once: OnInitialized with the builder's products, or
-        /// OnInitializeFailed(NoProductsAvailable) when there are none.</summary>
+        /// <summary>Calls back at once, or once the network is back: OnInitialized with the builder's
+        /// products, or OnInitializeFailed(NoProductsAvailable) when there are none.</summary>
         public static void Initialize(IStoreListener listener, ConfigurationBuilder builder)
         {
+            if (Application.internetReachability == NetworkReachability.NotReachable)
+            {
+                Application.s_WhenOnline += () => Initialize(listener, builder);
+                return;
+            }
             if (builder.m_Products.Count == 0)
             {
                 listener.OnInitializeFailed(InitializationFailureReason.NoProductsAvailable);

@@ -57,6 +57,15 @@ namespace Game.Tests
         private static GameObject Hidden(string name = "hidden") { var go = new GameObject(name); go.SetActive(false); return go; }
         private static GlobalStats Stats() => Spawn<GlobalStats>(("AllAvatars", new Sprite[1]));
 
+        /// <summary>A new start without a network: the store is made anew and waits for the network to initialise.</summary>
+        private static void OfflineStart()
+        {
+            Application.SetInternetReachability(NetworkReachability.NotReachable);
+            typeof(PELLATORStoreManager).GetField("s_Instance", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, null);
+        }
+
+        private static void Online() => Application.SetInternetReachability(NetworkReachability.ReachableViaLocalAreaNetwork);
+
         private static void LoadScene(string name)
         {
             SceneManager.LoadScene(name);
@@ -198,10 +207,10 @@ namespace Game.Tests
             AdClockNow();
             Engine.Run(61f);
 
-            PELLATORStoreManager.Instance.inited = false;
+            OfflineStart();
             shop.BuyMediumGoldPack();
-            PELLATORStoreManager.Instance.inited = true;
-            Assert.True(shop.NoNet.activeSelf);
+            Online();
+            Assert.True(shop.NoNet.activeSelf && UnityIAPShop.Instance.IsInitialized());
             Assert.False(shop.NormalsInnap.activeSelf);
             Assert.Equal(scene == "menu", MenuController.Instance.MenuType == MenuController.enMenuType.inapp);
             Assert.Equal(scene == "game2", GameMenuControl.Instance.shop);
@@ -251,9 +260,9 @@ namespace Game.Tests
             Assert.Equal(shows + 1, UnityIAPShop.CountInSession);
             Assert.Equal(Item("offer_sunrise").price, price.text);
 
-            PELLATORStoreManager.Instance.inited = false;
+            OfflineStart();
             offer.BuyInapItem("offer_sunrise");
-            PELLATORStoreManager.Instance.inited = true;
+            Online();
             Assert.True(noNet.activeSelf);
             offer.BuyInapItem("offer_sunrise");
             Engine.Run(5f);
@@ -348,10 +357,12 @@ namespace Game.Tests
         // ---- P3 ads ----
 
         [Theory]
-        [InlineData(true, 100, 1)]
-        [InlineData(true, 0, 0)]
-        [InlineData(false, 100, 1)]
-        public void AfterABattleTheMenuShowsAnAdByTheBalanceChance(bool win, int chance, int ads)
+        [InlineData(true, 100, 1, false, false)]
+        [InlineData(true, 0, 0, false, false)]
+        [InlineData(false, 100, 1, false, false)]
+        [InlineData(true, 100, 0, true, false)]
+        [InlineData(true, 100, 0, false, true)]
+        public void AfterABattleTheMenuShowsAnAdByTheBalanceChance(bool win, int chance, int ads, bool noAdsBought, bool offline)
         {
             var balance = BalanceJsonParser.Adverstie;
             int winChance = balance.WinChance, loseChance = balance.LoseChance;
@@ -364,6 +375,8 @@ namespace Game.Tests
                 Engine.Run(0.6f);
                 AdClockNow();
                 Engine.Run(61f);
+                if (noAdsBought) { TestStore.ApproveNextPurchase(); Spawn<AdCross>(("NoNet", Hidden())).BuyNoAds(); }
+                if (offline) Application.SetInternetReachability(NetworkReachability.NotReachable);
                 if (win) battle.WinButtonClick(); else battle.LoseButtonClick();
                 Engine.Step(0.02f);
                 Assert.Equal(new[] { "game2", "menu" }, LoadedScenes);
@@ -423,10 +436,10 @@ namespace Game.Tests
             LoadScene(scene);
             var noNet = Hidden("noNet");
             Spawn<AdCross>(("NoNet", noNet));
-            PELLATORStoreManager.Instance.inited = storeReady;
+            if (!storeReady) OfflineStart();
 
             AlraTec.NativeBridge.DisableAd(AlraTec.AlraTec.currentGameObjectName);
-            PELLATORStoreManager.Instance.inited = true;
+            Online();
             Assert.False(Item("no_ads").bought);
             Assert.Equal(storeReady ? 1 : 0, PlayerPrefs.GetInt("fail_inapp"));
             Assert.Equal(!storeReady && scene != "game2", noNet.activeSelf);
@@ -441,10 +454,12 @@ namespace Game.Tests
             var button = new GameObject("watch").AddComponent<Button>();
             var play = new GameObject("play").AddComponent<Image>();
             var face = new GameObject("face").AddComponent<Image>();
+            var loading = new GameObject("loading");
             button.enabled = play.enabled = false;
             var active = new Color32(0, 200, 0, 255);
-            Spawn<ChechRewardIsReady>(("WatchButton", face), ("LoadingIndicator", new GameObject("loading")), ("Title", Hidden("title")),
-                ("WatchButtonText", NewText()), ("ActiveColor", active), ("InnactiveColor", new Color32(90, 90, 90, 255)),
+            var grey = new Color32(90, 90, 90, 255);
+            Spawn<ChechRewardIsReady>(("WatchButton", face), ("LoadingIndicator", loading), ("Title", Hidden("title")),
+                ("WatchButtonText", NewText()), ("ActiveColor", active), ("InnactiveColor", grey),
                 ("WatchBtn", button), ("PlayImg", play), ("RewardVideoTimerText", timer));
 
             Engine.Step(0.02f);
@@ -460,6 +475,13 @@ namespace Game.Tests
             Assert.Equal(Localizator.GetString("free"), timer.text);
             Assert.True(button.enabled && play.enabled);
             Assert.Equal((Color)active, face.color);
+
+            // Without a network no video is ready: the button greys with its spinner.
+            Application.SetInternetReachability(NetworkReachability.NotReachable);
+            Engine.Run(1.1f);
+            Assert.False(button.enabled || play.enabled);
+            Assert.True(loading.activeSelf);
+            Assert.Equal((Color)grey, face.color);
             Assert.Empty(Exceptions);
         }
 

@@ -187,7 +187,12 @@ namespace Game.Tests
             Assert.False(AppTime.connectDone);
             Assert.True(social.Panel("ConnectionPanel").activeSelf);
 
+            // The servers are back but the device's network is off: the requests fail until it is on.
             StubServers.Start();
+            Application.SetInternetReachability(NetworkReachability.NotReachable);
+            StepUntil(() => Time.time > 20f, 60f);
+            Assert.Empty(LoadedScenes);
+            Application.SetInternetReachability(NetworkReachability.ReachableViaLocalAreaNetwork);
             StepUntil(() => LoadedScenes.Count > 0, 60f);
             Assert.Equal(new[] { "menu" }, LoadedScenes);
             Assert.True(StubServers.Profiles.ContainsKey(Social.localUser.id));

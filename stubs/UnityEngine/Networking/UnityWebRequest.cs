@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine.Networking.UnityWebRequest and its handlers: real HTTP through one shared
 // HttpClient; hosts listed in STUB_HOSTS go to the local stand-in servers, other hosts are not reached.
+// While the device is offline (Application.SetInternetReachability) every request fails as a connection error.
 using System;
 using System.Collections.Generic;
 using System.Net.Http;
@@ -122,6 +123,8 @@ namespace UnityEngine.Networking
         internal static Task<Reply> Send(string method, string url, IEnumerable<KeyValuePair<string, string>> headers,
             byte[] body, string contentType, int timeoutSeconds, CancellationToken abort)
         {
+            if (Application.internetReachability == NetworkReachability.NotReachable)
+                return Task.FromResult(new Reply { Error = "Cannot connect to destination host" });
             var target = Route(url);
             if (target == null) return Task.FromResult(new Reply { Error = "Cannot resolve destination host" });
             var message = new HttpRequestMessage(new HttpMethod(method), target);

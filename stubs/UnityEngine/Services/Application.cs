@@ -32,8 +32,19 @@ namespace UnityEngine
         public static string productName => "Game";
         public static NetworkReachability internetReachability { get; private set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
 
-        /// <summary>Host side (not Unity API): the device's network, as the host or a test sets it.</summary>
-        public static void SetInternetReachability(NetworkReachability reachability) => internetReachability = reachability;
+        /// <summary>Host side (not Unity API): the device's network, as the host or a test sets it; what waits
+        /// for the network (s_WhenOnline) runs once it is back.</summary>
+        public static void SetInternetReachability(NetworkReachability reachability)
+        {
+            internetReachability = reachability;
+            if (reachability == NetworkReachability.NotReachable) return;
+            var waiting = s_WhenOnline;
+            s_WhenOnline = null;
+            waiting?.Invoke();
+        }
+
+        internal static Action s_WhenOnline;
+
         public static int targetFrameRate { get; set; } = -1;
 
         public static string persistentDataPath =>
