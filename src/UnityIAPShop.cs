@@ -95,13 +95,14 @@ public class UnityIAPShop : IStoreListener
     }
 
     /// <summary>
-    /// Marks the item bought and grants it: gold for a pack, VIP for "vip", the VIP garage for
-    /// "arsenal", no banner for the ad removals.
+    /// Marks the item bought and grants it: gold for a pack (the large pack's for the ads + large
+    /// pack bundle), VIP for "vip", the VIP garage for "arsenal", no ads for the ad removals, and a
+    /// sale window robot through its SaleBot handler.
     /// </summary>
     public static void OnDone(PELLATORItemBase item)
     {
         item.bought = true;
-        PELLATORItemConsumable pack = item as PELLATORItemConsumable;
+        PELLATORItemConsumable pack = (item.id == "noads_largegoldpack" ? PELLATORStoreManager.Instance.FindItemByID("large_gold_pack") : item) as PELLATORItemConsumable;
         if (pack != null)
         {
             GlobalStats.Instance.GetGold(pack.value);
@@ -118,6 +119,10 @@ public class UnityIAPShop : IStoreListener
         {
             AlraTec.Ad.Banner.DisableAd();
         }
+        if (item.id == "destroyer_bot_1") SaleBot.BuyDestroyerBot(true);
+        if (item.id == "arson_bot_1") SaleBot.BuyArsonistBot(true);
+        if (item.id == "captain_bot_1") SaleBot.BuyCaptainBot(true);
+        if (item.id == "skylifter_bot_1") SaleBot.BuySkyLifterBot(true);
         purchaseDone(item);
     }
 
@@ -148,7 +153,7 @@ public class UnityIAPShop : IStoreListener
 
     public PurchaseProcessingResult ProcessPurchase(PurchaseEventArgs e)
     {
-        m_OnDone(m_Item);
+        m_OnDone(m_Manager.FindItemByID(e.purchasedProduct.definition.id));
         return PurchaseProcessingResult.Complete;
     }
 

@@ -360,6 +360,21 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void DiscountOfferSellsTheDestroyerThroughBillingToo()
+        {
+            Menu();
+            Garage();
+            PlayerCharacterSwitcher.TrialBattle = true;
+            PlayerCharacterSwitcher.TrialBotId = 1; // Destroyer: also sold as destroyer_bot_1
+            var sale = Get<SaleBot>(TestDrive(), "SaleBotController");
+            Engine.Run(2.1f);
+            UnityEngine.Purchasing.TestStore.ApproveNextPurchase();
+            Click(sale, "InnapBuyButton");
+            Assert.Equal((true, 1, false), (OwnsRobot(1), BotsShopData.SelectedItemId, sale.gameObject.activeSelf));
+            NoErrors();
+        }
+
+        [Fact]
         public void VipGarageIsBoughtThroughBillingAndItsVideoBoostLastsTheBalancesBattles()
         {
             var player = Menu();

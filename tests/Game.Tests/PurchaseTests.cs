@@ -165,6 +165,12 @@ namespace Game.Tests
             Assert.True(Item("minibots_set_1").bought);
             Assert.Equal(new[] { true, false, true, true }, shop.BuyButtons.Select(b => b.activeSelf));
             Assert.Equal(new[] { false, true, false, false }, shop.GreenOk.Select(g => g.activeSelf));
+
+            // The "remove ads + large gold pack" bundle gives the large pack's gold too.
+            int gold = stats.Gold;
+            TestStore.ApproveNextPurchase();
+            shop.BuyNoAds();
+            Assert.Equal(gold + ((PELLATORItemConsumable)Item("large_gold_pack")).value, stats.Gold);
             Assert.Empty(Exceptions);
         }
 
