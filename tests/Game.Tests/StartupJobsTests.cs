@@ -187,7 +187,12 @@ namespace Game.Tests
             Assert.False(AppTime.connectDone);
             Assert.True(social.Panel("ConnectionPanel").activeSelf);
 
+            // The servers are back but the device's network is off: the requests fail until it is on.
             StubServers.Start();
+            Application.SetInternetReachability(NetworkReachability.NotReachable);
+            StepUntil(() => Time.time > 20f, 60f);
+            Assert.Empty(LoadedScenes);
+            Application.SetInternetReachability(NetworkReachability.ReachableViaLocalAreaNetwork);
             StepUntil(() => LoadedScenes.Count > 0, 60f);
             Assert.Equal(new[] { "menu" }, LoadedScenes);
             Assert.True(StubServers.Profiles.ContainsKey(Social.localUser.id));
@@ -277,6 +282,17 @@ namespace Game.Tests
             Assert.Equal("Ünï 1", ProfileServicesDataHandler.GetString("player_friends"));
             Assert.Equal(3, ProfileServicesDataHandler.GetInt("selectedBot"));
             Assert.True(ProfileServicesDataHandler.GetBool("InCompetition"));
+
+            // A removed key leaves the server too (once the reads' sends above are done): a new start reads the default.
+            StepUntil(() => Logs.Count(l => l.StartsWith("Data sended")) == 6);
+            ProfileServicesDataHandler.DeleteKey("InCompetition");
+            StepUntil(() => !Server().Contains("InCompetition"));
+            PlayerPrefs.DeleteAll();
+            ProfileServicesDataHandler.JSONData = new AMUtils.JSONObject();
+            bool relogged = false;
+            manager.StartCoroutine(ProfileServicesClient.Login(me, ok => relogged = ok));
+            StepUntil(() => relogged);
+            Assert.False(ProfileServicesDataHandler.GetBool("InCompetition"));
 
             // Quitting ends the session on the server.
             Assert.Equal(200, ProbeSession());
