@@ -21,4 +21,12 @@ public class InappMenu : MonoBehaviour
             }
         }
     }
+
+    /// <summary>
+    /// Called by the tab buttons with an InappShopState value.
+    /// </summary>
+    public void SetState(int state)
+    {
+        CurrentState = (InappShopState)state;
+    }
 }

@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// Global input events, fired elsewhere; null until subscribed.
+/// Global input events, raised by this scene component from the keys; null until subscribed.
 /// </summary>
 public class KeyboardListener : MonoBehaviour
 {
@@ -12,4 +12,12 @@ public class KeyboardListener : MonoBehaviour
 
     public static Action OnAttack;
     public static Action OnMove;
+
+    void Update()
+    {
+        if (Input.GetKeyDown(KeyCode.Escape) && OnEscape != null)
+            OnEscape();
+        if (Input.GetKeyDown(KeyboardSettings.GetKey(KeyType.TalkButton)) && OnT != null)
+            OnT();
+    }
 }

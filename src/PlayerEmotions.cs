@@ -42,7 +42,13 @@ public class PlayerEmotions : MonoBehaviour
 	    else
 	    {
 		    Instance = this;
+		    KeyboardListener.OnT += OnEmotionClick;
 	    }
+    }
+
+    void OnDestroy()
+    {
+        KeyboardListener.OnT -= OnEmotionClick;
     }
 
     void Start () 

@@ -119,6 +119,7 @@ public class SettingsGUI : MonoBehaviour
         else if (Settings.Controls.Value < 0)
             Settings.Controls.Value = 1;
         ControlsText.text = Localizator.GetString(ControlNames[Settings.Controls.Value]);
+        GlobalStats.Instance.SetControl(Settings.Controls.Value);
         Voronki.Settings_Graphic(((RFControlType) Settings.Controls.Value).ToString());
     }
     #endregion

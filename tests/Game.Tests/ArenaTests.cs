@@ -486,6 +486,18 @@ namespace Game.Tests
             list.AllBots = new[] { enemy, null, null };
             Assert.False(panel.gameObject.activeSelf);
 
+            // Escape hides the emote hint; the talk key opens the panel and closes it again.
+            var hint = Ui<Text>("Hint");
+            hint.gameObject.AddComponent<FadeTip>();
+            Spawn<KeyboardListener>();
+            void Press(KeyCode key) { Input.SetKey(key, true); Engine.Step(0.02f); Input.SetKey(key, false); }
+            Press(KeyCode.Escape);
+            Assert.False(hint.enabled);
+            Press(KeyboardSettings.GetKey(KeyType.TalkButton));
+            Assert.True(panel.gameObject.activeSelf);
+            Press(KeyboardSettings.GetKey(KeyType.TalkButton));
+            Assert.False(panel.gameObject.activeSelf);
+
             emotions.OnEmotionClick();
             Assert.True(panel.gameObject.activeSelf && panel.GetBool("open"));
             emotions.ggClick(true);

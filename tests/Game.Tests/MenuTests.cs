@@ -62,9 +62,10 @@ namespace Game.Tests
         {
             var gold = Spawn<InappPanel>(("State", InappShopState.Gold));
             var silverOrBots = Spawn<InappPanel>(("State", InappShopState.Silver | InappShopState.bots));
-            InappMenu.CurrentState = InappShopState.bots;
+            var shop = Spawn<InappMenu>();
+            shop.SetState((int)InappShopState.bots);      // as the tab buttons' onClick does
             Assert.Equal((false, true), (gold.gameObject.activeSelf, silverOrBots.gameObject.activeSelf));
-            InappMenu.CurrentState = InappShopState.Gold;
+            shop.SetState((int)InappShopState.Gold);
             Assert.Equal((true, false), (gold.gameObject.activeSelf, silverOrBots.gameObject.activeSelf));
         }
 
@@ -425,7 +426,7 @@ namespace Game.Tests
             Settings.Sound.Value = Settings.Music.Value = 1f;
             Settings.Controls.Value = Settings.Quality.Value = 0;
             Settings.Notifications.Value = Settings.PlayServisesConnection.Value = true;
-            Stats();
+            var stats = Stats();
             var ambient = Ui<AudioSource>("Ambient");
             ambient.gameObject.AddComponent<AmbientController>();
             var effect = Ui<AudioSource>("Effect");
@@ -450,7 +451,7 @@ namespace Game.Tests
             gui.OnQualityChange(false);
             Assert.Equal((2, ShadowQuality.Disable), (QualitySettings.GetQualityLevel(), QualitySettings.shadows));
             gui.OnControlsChange(false);
-            Assert.Equal(GlobalStats.AllControls.single_joystick, GlobalStats.SelectedControl);
+            Assert.Equal((GlobalStats.AllControls.single_joystick, true), (GlobalStats.SelectedControl, stats.JoystickState));
             gui.OnNotificationSwitch();
             gui.OnPlayServisesSwitch();
 

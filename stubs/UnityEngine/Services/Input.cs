@@ -39,7 +39,7 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None = 0, Return = 13, Space = 32,
+        None = 0, Return = 13, Escape = 27, Space = 32,
         A = 97, D = 100, Q = 113, S = 115, T = 116, W = 119, Y = 121,
         Keypad2 = 258, Keypad4 = 260, Keypad6 = 262, Keypad8 = 264,
         UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276,
