@@ -248,6 +248,8 @@ public class GlobalStats : MonoBehaviour {
         // negative amount spends money.
         PlayerPrefsHelper.SetInt("SilverMoney", PlayerPrefsHelper.GetInt("SilverMoney", 0) + silver);
         Silver += silver;
+        if (silver > 0)
+            LeaderBoardController.ReportScore(silver, LeaderBoardController.leaderboards.silver);
         if(PlayerStats.Instance != null)
         {
             PlayerStats.Instance.RefreshInfo();
@@ -258,6 +260,8 @@ public class GlobalStats : MonoBehaviour {
     {
         PlayerPrefsHelper.SetInt("GoldMoney", PlayerPrefsHelper.GetInt("GoldMoney", 0) + gold);
         Gold += gold;
+        if (gold > 0)
+            LeaderBoardController.ReportScore(gold, LeaderBoardController.leaderboards.gold);
         if (PlayerStats.Instance != null)
         {
             PlayerStats.Instance.RefreshInfo();
@@ -268,6 +272,7 @@ public class GlobalStats : MonoBehaviour {
     {
         ProfileServises.ProfileServicesDataHandler.SetInt("Wins", PlayerPrefsHelper.GetInt("Wins",0) + 1);
         Wins++;
+        LeaderBoardController.ReportScore(1, LeaderBoardController.leaderboards.wins);
         WinStreak++;
         LoseStreak = 0;
     }

@@ -50,7 +50,9 @@ public class RandomizeFindPlayers : MonoBehaviour {
         StartButtleText.text = Localizator.GetString("ready").ToUpper();
         startLoad = false;
         StartButtleReadyButton.sprite = GameReadySprite;
-        StopAllCoroutines();
+        // Passing a new RandomUser() does not stop the running coroutine; it ends by checking
+        // startLoad instead.
+        StopCoroutine(RandomUser());
         Invoke("OnReadyButtonClick", 1);
     }
 

@@ -1,7 +1,8 @@
 // Stand-in for Google Play Games (GooglePlayGames.PlayGamesPlatform): sign-in succeeds at once as a
-// local player; achievement steps reported are kept in memory. As in the plugin, Activate makes it
-// Social.Active, so Social.ReportProgress reaches the same achievements (100 unlocks); scores, the user
-// and the platform windows are those of the local platform.
+// local player; achievement steps reported are kept in memory, each achievement unlocking at the total
+// the game configured for it (AchievementTotals). As in the plugin, Activate makes it Social.Active, so
+// Social.ReportProgress reaches the same achievements (100 unlocks); scores, the user and the platform
+// windows are those of the local platform.
 using System;
 using System.Collections.Generic;
 using GooglePlayGames.BasicApi;
@@ -52,11 +53,11 @@ namespace GooglePlayGames
             callback?.Invoke(true);
         }
 
-        /// <summary>The kept record of the achievement (created on first use: no steps, one step in total).</summary>
+        /// <summary>The kept record of the achievement (created on first use: no steps, the configured total).</summary>
         public Achievement GetAchievement(string achId)
         {
             if (!m_Achievements.TryGetValue(achId, out var a))
-                m_Achievements[achId] = a = new Achievement { Name = achId, TotalSteps = 1 };
+                m_Achievements[achId] = a = new Achievement { Name = achId, TotalSteps = AchievementTotals.Steps[achId] };
             return a;
         }
     }

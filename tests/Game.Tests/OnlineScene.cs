@@ -234,7 +234,8 @@ namespace Game.Tests
             return Spawn<FakeMultiplayerController>(("name", names), ("level", InRows<Text>("Level")), ("PvpButtonImages", InRows<Image>("Pvp")),
                 ("InfoBarImages", rows), ("AllNames", names), ("AllAvatars", InRows<Image>("Avatar")), ("OnlineStatus", online),
                 ("VipStatus", rows.Select(r => Ui("Vip", r.transform)).ToArray()), ("ConnectionWindow", connection), ("FindGameScreen", Ui("Find")),
-                ("LoadBattleWindow", loading), ("RandomizePlayersWindow", find), ("LoadBattleScript", load), ("FakePlayers", fakes));
+                ("LoadBattleWindow", loading), ("RandomizePlayersWindow", find), ("LoadBattleScript", load), ("FakePlayers", fakes),
+                ("BotAvatar", Resources.Load<Sprite>("Online/BotAvatar")));
         }
 
         /// <summary>A robot as the battle scene holds it (damage smoke particles, fire, motor).</summary>

@@ -287,8 +287,9 @@ namespace Game.Tests
             Until(() => find.StartButtleReadyButton.sprite == find.GameReadySprite);
             Assert.True(Time.time >= 3f && Time.time < 6.1f);
             Assert.Equal(Localizator.GetString("ready").ToUpper(), find.StartButtleText.text);
+            Engine.Run(0.15f);      // the shuffle ends after its next fill
             var opponents = Shown();
-            Engine.Run(0.9f);
+            Engine.Run(0.75f);
             Assert.Equal(opponents, Shown());
             Assert.False(lobby.LoadBattleWindow.activeSelf);
 
@@ -301,6 +302,22 @@ namespace Game.Tests
             Assert.Empty(LoadedScenes);
             Engine.Run(0.2f);
             Assert.Equal(new[] { "game2" }, LoadedScenes);
+            Assert.Empty(Exceptions);
+        }
+
+        [Fact]
+        public void ConnectedPvpLobbyLoadsTheOpponentsItShowed()
+        {
+            UnityEngine.Random.InitState(5);
+            LoginToServer.GameMode = LoginToServer.GameModes.Online;
+            Menu();
+            var lobby = Lobby(8);
+            Engine.Step(0.02f);
+            lobby.StartRandomGame();
+            Engine.Run(1.1f);
+            var shown = lobby.RandomizePlayersWindow.RandomUserName.Select(t => t.text).ToArray();
+            Assert.All(shown, n => Assert.Contains(n, lobby.FakePlayers.Select(p => p.Name)));
+            Assert.Equal(shown, lobby.LoadBattleScript.EnemyName.Select(t => t.text));
             Assert.Empty(Exceptions);
         }
 
@@ -335,6 +352,11 @@ namespace Game.Tests
             bot.BotBodyHp = 0;
             Engine.Run(1f);
             Assert.Equal(15, GlobalStats.Instance.Gold);
+
+            // One broken box is one of the ten steps of "box breaker": no unlock, no gold.
+            MainAchivController.AchivInterface.GetAchiv(AchivData.achievement_box_breaker, 1);
+            Engine.Run(1f);
+            Assert.Equal((15, false), (GlobalStats.Instance.Gold, AchivData.achievement_box_breaker.complate));
             Assert.True(Exceptions.Count == 0, string.Join("\n", Exceptions));
         }
 
@@ -402,19 +424,25 @@ namespace Game.Tests
         [Fact]
         public void PlatformLeaderboardsPostRunningTotalsWithinTheAntiCheatLimits()
         {
+            Menu();
+            var stats = GlobalStats.Instance;
             var platform = new ScoreBoard();
             Social.Active = platform;
             BuggersCheckUp.LastTime = BuggersCheckUp.NextTime = default;
-            const string gold = "YOUR_GOLD_LEADERBOARD_ID", wins = "YOUR_WINS_LEADERBOARD_ID";
+            const string gold = "YOUR_GOLD_LEADERBOARD_ID", silver = "YOUR_SILVER_LEADERBOARD_ID", wins = "YOUR_WINS_LEADERBOARD_ID";
 
-            LeaderBoardController.ReportScore(3, LeaderBoardController.leaderboards.wins);
-            LeaderBoardController.ReportScore(2, LeaderBoardController.leaderboards.wins);
-            LeaderBoardController.ReportScore(100, LeaderBoardController.leaderboards.gold);
+            stats.SetWin();
+            stats.SetWin();
+            stats.GetGold(100);
             // A second gold score within 6 seconds is refused, and so is more than the largest gold pack.
-            LeaderBoardController.ReportScore(50, LeaderBoardController.leaderboards.gold);
+            stats.GetGold(50);
             BuggersCheckUp.NextTime = default;
-            LeaderBoardController.ReportScore(1001, LeaderBoardController.leaderboards.gold);
-            Assert.Equal(new[] { (wins, 3L), (wins, 5L), (gold, 100L), (gold, 100L), (gold, 100L) }, platform.Posted);
+            stats.GetGold(1001);
+            stats.GetSilver(30);
+            // Money spent is no score.
+            stats.GetGold(-20);
+            stats.GetSilver(-5);
+            Assert.Equal(new[] { (wins, 1L), (wins, 2L), (gold, 100L), (gold, 100L), (gold, 100L), (silver, 30L) }, platform.Posted);
             Assert.Equal(100, PlayerPrefs.GetInt(gold));
             GooglePlayGames.PlayGamesPlatform.Activate();
         }

@@ -159,6 +159,9 @@ namespace UnityEngine
             m_Coroutines.Remove(routine);
         }
 
+        /// <summary>Stops the coroutine started with this very enumerator; another one of the same method stops nothing.</summary>
+        public void StopCoroutine(IEnumerator routine) => StopCoroutine(m_Coroutines.FirstOrDefault(c => c.m_Stack.LastOrDefault() == routine));
+
         public void StopAllCoroutines()
         {
             foreach (var co in m_Coroutines.ToList()) StopCoroutine(co);
