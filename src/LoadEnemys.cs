@@ -2,8 +2,9 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Spawns one opponent per entry of enemysLevels at the matching SpawnPosition, or a single debug
-/// bot when the balancer debug flag is set.
+/// Spawns one opponent per stored enemy level, NeedEnemysToLoad of them (in a tournament one per
+/// Bots entry of its level), at the matching SpawnPosition; the listed player's robot when fighting
+/// him, or a single debug bot when the balancer debug flag is set.
 /// </summary>
 public class LoadEnemys : MonoBehaviour
 {
@@ -57,10 +58,22 @@ public class LoadEnemys : MonoBehaviour
 				Invoke("DelayForThreat", Random.Range(9, 35));
 			}
 
-            for (int i = 0; i < enemysLevels.Length; i++) {
+            if (m_UserInfo != null) {
+                // The listed player's robot; MainItemLoader gives it his armour and weapon from
+                // userInfo, which is taken off the prefab again so later battles are as before.
+                GameObject bot = Resources.Load<GameObject>("Prefabs/Bots/" + m_UserInfo.Bot);
+                bot.GetComponent<BotFrontController>().userInfo = m_UserInfo;
+                Instantiate(bot, SpawnPosition[0].position, Quaternion.identity);
+                bot.GetComponent<BotFrontController>().userInfo = m_UserInfo = null;
+            } else
+            // A tournament level loads one enemy per entry of its Bots, any other battle NeedEnemysToLoad.
+            for (int i = 0; i < (TournamentController.isTournament ? BalanceJsonParser.Tournament.Tournaments[TournamentController.selectedStage].Levels[TournamentController.selectedLevel].Bots.Length : NeedEnemysToLoad); i++) {
 				
 					// A stored negative level skips this slot entirely, so no bot spawns there.
 					if (PlayerPrefsHelper.GetInt ("EnemysLevel"+i, 0) >= 0) {
+
+                    // Counted while it is made, as its items are Bots[Enemys - 1] in a tournament.
+                    GlobalStats.Instance.Enemys++;
 
                     enemysLevels[i] = PlayerPrefsHelper.GetInt("EnemysLevel"+i, 0);
 
@@ -97,6 +110,8 @@ public class LoadEnemys : MonoBehaviour
                     }
                 }  
 			}
+            // BotControl.Start counts the enemies again.
+            GlobalStats.Instance.Enemys = 0;
 		}
 		}
 	}

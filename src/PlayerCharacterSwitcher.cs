@@ -27,6 +27,8 @@ public class PlayerCharacterSwitcher : MonoBehaviour
         {
             SelectedCharacter = 0;
         }
+        else if (TrialBattle)
+            SelectedCharacter = TrialBotId;
         else
         SelectedCharacter = PlayerPrefsHelper.GetInt("selectedBot", 0);
 

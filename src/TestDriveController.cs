@@ -98,6 +98,7 @@ public class TestDriveController : MonoBehaviour
             BotsShopController.switchBot();
         }
         PlayerCharacterSwitcher.TrialBattle = false;
+        LoadEnemys.NeedEnemysToLoad = 3;
         SaleBotController.Show();
     }
 }

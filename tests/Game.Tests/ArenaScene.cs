@@ -105,6 +105,7 @@ namespace Game.Tests
         {
             var stats = Globals();
             for (int i = 0; i < 3; i++) PlayerPrefs.SetInt("EnemysLevel" + i, -1);
+            LoadEnemys.m_UserInfo = null;
             Spawn<NGameMenu>();
             Spawn<LoadEnemys>(("SpawnPosition", new[] { Go("spawn").transform }));
             var game = Spawn<WinLost>(("WinSplash", Ui<UTweenAlpha>()), ("LoseSplash", Ui<UTweenAlpha>()), ("WinWindow", Go("win")),

@@ -31,6 +31,8 @@ namespace Game.Tests
             TournamentController.isTournament = false;
             CompetitionController.IsCompetitionEnabled = false;
             PlayerCharacterSwitcher.TrialBattle = false;
+            LoadEnemys.m_UserInfo = null;
+            LoadEnemys.NeedEnemysToLoad = 3;
             CustomLevelLoader.NeedPause = false;
         }
 
@@ -127,13 +129,16 @@ namespace Game.Tests
         }
 
         /// <summary>The prefab of a level's pool: an AI robot 0 that counts itself as an enemy.</summary>
-        private static GameObject Enemy(int level)
+        private static GameObject Enemy(int level) => EnemyBot("Prefabs/Enemys/Level" + level, 0);
+
+        /// <summary>An AI robot prefab (robot id) that counts itself as an enemy.</summary>
+        protected static GameObject EnemyBot(string path, int id)
         {
-            var bot = Resources.Load<GameObject>("Prefabs/Enemys/Level" + level);
+            var bot = Resources.Load<GameObject>(path);
             if (bot.GetComponent<BotControl>()) return bot;
             bot.AddComponent<CarController>();
-            bot.AddComponent<BotFrontController>().Set("BotType", BotFrontController.enBotType.Enemy).Set("BodyParticles", BodyParticles());
-            bot.AddComponent<MainItemLoader>();
+            bot.AddComponent<BotFrontController>().Set("BotId", id).Set("BotType", BotFrontController.enBotType.Enemy).Set("BodyParticles", BodyParticles());
+            bot.AddComponent<MainItemLoader>().Set("BotName", id);
             bot.AddComponent<BotControl>().NormalBot = true;
             return bot;
         }

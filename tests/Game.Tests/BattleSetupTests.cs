@@ -17,6 +17,7 @@ namespace Game.Tests
         {
             Input.SetAxis("Vertical", 0);
             Input.SetAxis("Horizontal", 0);
+            PlayerCharacterSwitcher.TrialBattle = TournamentController.isTournament = false;
             base.Dispose();
         }
 
@@ -48,6 +49,65 @@ namespace Game.Tests
             Assert.Equal(15, player.Weapon.WeaponId);
             Assert.Same(Robots[3].transform, player.Armor.transform.parent);
             Assert.Equal(400 + 30, player.BotBodyHp);    // Driller's body plus armour 15's extra HP
+            Assert.Empty(Exceptions);
+        }
+
+        // B1 with G6: a test drive drives the trial robot, with its first armour, against one enemy.
+        [Fact]
+        public void TestDriveDrivesTheTrialRobotAgainstOneEnemy()
+        {
+            Garage(3, 15, 15);
+            ItemPrefabs(2, 12, 12);
+            PlayerCharacterSwitcher.TrialBattle = true;    // as the trial panel leaves it
+            PlayerCharacterSwitcher.TrialBotId = 2;
+            LoadEnemys.NeedEnemysToLoad = 1;
+            Battle();
+            Engine.Step(0.02f);
+            Assert.Equal(new[] { false, false, true, false }, Robots.Select(r => r.activeSelf));
+            Assert.Equal(12, Robots[2].GetComponent<BotFrontController>().Armor.ArmorId);
+            Assert.Equal(1, GlobalStats.Instance.Enemys);
+            Assert.Empty(Exceptions);
+        }
+
+        // B1 with O1: fighting a listed player loads his robot with his armour and weapon; the next battle is as before.
+        [Fact]
+        public void FightingAListedPlayerLoadsHisRobotOnce()
+        {
+            Garage(3, 15, 15);
+            ItemPrefabs(2, 13, 12);
+            EnemyBot("Prefabs/Bots/2", 2);
+            LoadEnemys.m_UserInfo = new ProfileServises.UserGarage { Id = "ann", Bot = 2, Armor = 13, Weapon = 12 };   // as the fight button leaves it
+            Battle();
+            Engine.Step(0.02f);
+            var enemy = Enemies().Single().GetComponent<BotFrontController>();
+            Assert.Equal((2, 13, 12), (enemy.BotId, enemy.Armor.ArmorId, enemy.Weapon.WeaponId));
+            Assert.Equal(Spawns[0].position, enemy.transform.position);
+
+            SceneManager.LoadScene("game2");
+            Engine.Step(0.02f);
+            Battle();
+            Engine.Step(0.02f);
+            Assert.Equal(new[] { 0, 0, 0 }, Enemies().Select(e => e.GetComponent<BotFrontController>().BotId));
+            Assert.Empty(Exceptions);
+        }
+
+        // B1 with O3: a tournament battle loads one enemy per bot of its level, the k-th with that bot's items.
+        [Fact]
+        public void TournamentBattleLoadsItsLevelsBotsWithTheirItems()
+        {
+            ItemPrefabs(0, 0, 0);
+            ItemPrefabs(0, 1, 2);
+            TournamentController.isTournament = true;      // as StartTournament leaves it
+            TournamentController.selectedStage = 0;
+            TournamentController.selectedLevel = 3;        // two bots
+            var second = BalanceJsonParser.Tournament.Tournaments[0].Levels[3].Bots[1];
+            (second.ArmorId, second.WeaponId) = (1, 2);    // positions in robot 0's lists, that is ids 1 and 2
+            Battle();
+            (second.ArmorId, second.WeaponId) = (0, 0);
+            Engine.Step(0.02f);
+            var items = Spawns.Take(2).Select(s => Enemies().Single(e => e.transform.position == s.position).GetComponent<BotFrontController>());
+            Assert.Equal(new[] { (0, 0), (1, 2) }, items.Select(e => (e.Armor.ArmorId, e.Weapon.WeaponId)));
+            Assert.Equal(2, GlobalStats.Instance.Enemys);
             Assert.Empty(Exceptions);
         }
 

@@ -336,7 +336,7 @@ namespace Game.Tests
             drive = TestDrive();
             Engine.Run(2.1f);
             var sale = Get<SaleBot>(drive, "SaleBotController");
-            Assert.True(sale.gameObject.activeSelf && !PlayerCharacterSwitcher.TrialBattle);
+            Assert.True(sale.gameObject.activeSelf && !PlayerCharacterSwitcher.TrialBattle && LoadEnemys.NeedEnemysToLoad == 3);
             Assert.Equal(("250", "200"), (Text(sale, "OldPriceText"), Get<Button>(sale, "BuyButton").GetComponentInChildren<Text>().text));
             Click(sale, "BuyButton");
             Assert.Equal((true, 100, 2), (OwnsRobot(2), player.Gold, BotsShopData.SelectedItemId));
