@@ -29,6 +29,9 @@ public class BotsCollections : MonoBehaviour {
 
 	public void AddBot(BotControl bot)
 	{
+		// A robot that joins after CheckTransforms sized the array (the judge) gets a slot of its own.
+		if (number == AllBots.Length)
+			System.Array.Resize(ref AllBots, number + 1);
 		AddTransform(bot.transform);
 	}
 

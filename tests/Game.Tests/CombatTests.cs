@@ -543,6 +543,8 @@ namespace Game.Tests
             bot.BehVariants = BotBeh.enBehVariants.attack_judge;
             Engine.Step(0.02f);
             Assert.Equal(1f, control.h);
+            Engine.Run(0.3f);                                      // the judge joins the list after it was sized
+            Assert.Same(judge.transform, BotsCollections.Instance.AllBots.Last());
             Assert.Empty(Exceptions);
         }
 
