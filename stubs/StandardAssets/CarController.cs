@@ -1,6 +1,7 @@
-// Stand-in for Standard Assets' CarController (global namespace, as this game's copy): Move sets the
-// Rigidbody's velocity along the car's forward from the pedals, capped at MaxSpeed, and steering turns
-// the car. Speeds are in metres per second.
+// Stand-in for Standard Assets' CarController (global namespace, as this game's copy): Move brings the
+// Rigidbody's speed along the car's forward toward the pedals' share of MaxSpeed (MaxSpeed in about a
+// second; a pedal against the motion brakes faster, as the footbrake does) and leaves the rest of the
+// velocity (a knock-back, a fall) alone; steering turns the car. Speeds are in metres per second.
 using System.Collections;
 using UnityEngine;
 
@@ -9,6 +10,7 @@ public class CarController : MonoBehaviour
 {
     [SerializeField] private float m_Topspeed = 20f;
     [SerializeField] private float m_TurnSpeed = 120f;   // degrees per second at full steering
+    [SerializeField] private float m_BrakeFactor = 3f;   // braking against the motion is this much faster
     [SerializeField] private float m_FreezeYTime = 1f;   // seconds FreezeYPos holds the height
 
     private Rigidbody m_Rigidbody;
@@ -27,9 +29,11 @@ public class CarController : MonoBehaviour
         footbrake = -Mathf.Clamp(footbrake, -1f, 0f);
         float throttle = handbrake > 0f ? 0f : accel - footbrake;
 
+        float speed = Vector3.Dot(Body.velocity, transform.forward);
+        Vector3 rest = Body.velocity - transform.forward * speed;
         transform.Rotate(Vector3.up, steering * m_TurnSpeed * Time.deltaTime);
-        float fall = Body.velocity.y;
-        Body.velocity = transform.forward * (throttle * m_Topspeed) + Vector3.up * fall;
+        float step = m_Topspeed * (speed * throttle < 0f ? m_BrakeFactor : 1f) * Time.deltaTime;
+        Body.velocity = rest + transform.forward * Mathf.Clamp(throttle * m_Topspeed, speed - step, speed + step);
     }
 
     /// <summary>Holds the car at its height for a moment (after it is put back on the track).</summary>

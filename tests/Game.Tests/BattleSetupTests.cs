@@ -311,7 +311,7 @@ namespace Game.Tests
             Engine.Run(3.4f);
             Assert.Equal(new Vector3(0, 1.5f, 0), robot.position);
 
-            Engine.Run(0.5f);
+            Engine.Run(1f);
             Assert.True(robot.position.z > 5);
             Pedals.OnLeft();
             Engine.Run(0.5f);
@@ -320,11 +320,12 @@ namespace Game.Tests
             Assert.InRange(yaw, 270f, 330f);
             Pedals.OnBack();
             var before = robot.position;
-            Engine.Run(0.3f);
+            Engine.Run(1.2f);
             Assert.True(Vector3.Dot(robot.position - before, robot.forward) < -3);
             Assert.Equal(yaw, robot.eulerAngles.y, 2);
 
             NGameMenu.Instance.OnPauseButton_Click();    // offline: the menu pauses, game time runs on
+            Engine.Run(1f);                              // the robot rolls to a stop
             before = robot.position;
             Engine.Run(0.3f);
             Assert.Equal(before, robot.position);
@@ -344,12 +345,18 @@ namespace Game.Tests
             Assert.Equal(new Vector3(0, 1.5f, 0), robot.position);
             Engine.Run(0.5f);
             Assert.InRange(robot.eulerAngles.y, 20f, 70f);
-            Assert.True(robot.position.magnitude > 5);
+            Assert.True(robot.position.magnitude > 2);
 
+            // Released, the stick brakes the robot to a stop.
             Input.SetAxis("Horizontal", 0);
-            Input.SetAxis("Vertical", -1);
+            Input.SetAxis("Vertical", 0);
+            Engine.Run(1f);
             var before = robot.position;
-            Engine.Run(0.3f);
+            Engine.Run(0.5f);
+            Assert.Equal(before, robot.position);
+
+            Input.SetAxis("Vertical", -1);
+            Engine.Run(0.6f);
             Assert.True(Vector3.Dot(robot.position - before, robot.forward) < -3);
             Assert.Empty(Exceptions);
         }

@@ -495,7 +495,7 @@ namespace Game.Tests
             Assert.Equal((1f, 1f), (control.h, control.v));       // target ahead on the right: full turn right
 
             WinLost.StartBattle = true;
-            Engine.Run(0.2f);
+            Engine.Run(0.5f);
             Assert.True(bot.transform.position.z > 1f);
             Assert.True(bot.transform.eulerAngles.y > 10f);
             Assert.True(Vector3.Distance(bot.transform.position, player.transform.position) < 12f);
