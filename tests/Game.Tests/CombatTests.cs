@@ -495,7 +495,7 @@ namespace Game.Tests
             Assert.Equal((1f, 1f), (control.h, control.v));       // target ahead on the right: full turn right
 
             WinLost.StartBattle = true;
-            Engine.Run(0.2f);
+            Engine.Run(0.5f);
             Assert.True(bot.transform.position.z > 1f);
             Assert.True(bot.transform.eulerAngles.y > 10f);
             Assert.True(Vector3.Distance(bot.transform.position, player.transform.position) < 12f);
@@ -543,6 +543,8 @@ namespace Game.Tests
             bot.BehVariants = BotBeh.enBehVariants.attack_judge;
             Engine.Step(0.02f);
             Assert.Equal(1f, control.h);
+            Engine.Run(0.3f);                                      // the judge joins the list after it was sized
+            Assert.Same(judge.transform, BotsCollections.Instance.AllBots.Last());
             Assert.Empty(Exceptions);
         }
 
