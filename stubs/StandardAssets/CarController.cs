@@ -1,7 +1,8 @@
 // Stand-in for Standard Assets' CarController (global namespace, as this game's copy): Move brings the
 // Rigidbody's speed along the car's forward toward the pedals' share of MaxSpeed (MaxSpeed in about a
-// second; a pedal against the motion brakes faster, as the footbrake does) and leaves the rest of the
-// velocity (a knock-back, a fall) alone; steering turns the car. Speeds are in metres per second.
+// second; a pedal against the motion brakes faster, as the footbrake does), the wheels' grip takes a
+// sideways slide away as fast as the footbrake, and the vertical velocity (a fall, a throw) is left
+// alone; steering turns the car. Speeds are in metres per second.
 using System.Collections;
 using UnityEngine;
 
@@ -30,10 +31,13 @@ public class CarController : MonoBehaviour
         float throttle = handbrake > 0f ? 0f : accel - footbrake;
 
         float speed = Vector3.Dot(Body.velocity, transform.forward);
-        Vector3 rest = Body.velocity - transform.forward * speed;
+        float slide = Vector3.Dot(Body.velocity, transform.right);
+        Vector3 rest = Body.velocity - transform.forward * speed - transform.right * slide;
         transform.Rotate(Vector3.up, steering * m_TurnSpeed * Time.deltaTime);
         float step = m_Topspeed * (speed * throttle < 0f ? m_BrakeFactor : 1f) * Time.deltaTime;
-        Body.velocity = rest + transform.forward * Mathf.Clamp(throttle * m_Topspeed, speed - step, speed + step);
+        float grip = m_Topspeed * m_BrakeFactor * Time.deltaTime;
+        Body.velocity = rest + transform.forward * Mathf.Clamp(throttle * m_Topspeed, speed - step, speed + step)
+            + transform.right * Mathf.Clamp(0f, slide - grip, slide + grip);
     }
 
     /// <summary>Holds the car at its height for a moment (after it is put back on the track).</summary>

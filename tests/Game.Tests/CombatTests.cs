@@ -168,7 +168,7 @@ namespace Game.Tests
         }
 
         [Theory]
-        [InlineData(typeof(Saw), 80 - 8)]               // one cut after 1 s of contact
+        [InlineData(typeof(Saw), 80 - 2 * 8, 2.1f)]     // a cut a second of contact; the robot stays at it
         [InlineData(typeof(Mace), 80 - 2 * 8)]          // a blow a second
         [InlineData(typeof(Sverlo), 80 - 10 * 8)]       // a hit every 0.1 s, the first after 0.1 s
         [InlineData(typeof(Ognemet), 80 - 11 * 8)]     // every 0.1 s
@@ -178,16 +178,24 @@ namespace Game.Tests
         [InlineData(typeof(Gvozdostrel), 80 - 4 * 8)]   // a nail every 0.3 s
         [InlineData(typeof(BotPena), 80 - 3 * 1)]       // its own damage 1, every 0.5 s
         [InlineData(typeof(MinaBeh), 80 - 100)]         // its own damage 100, once
-        public void OlderWeaponsHitArmourAtTheirPaceWithConfigDamage(Type weapon, float hpLeft)
+        public void OlderWeaponsHitArmourAtTheirPaceWithConfigDamage(Type weapon, float hpLeft, float seconds = 1.1f)
         {
             Battle(1);
+            OldBattleMenus();
+            Stats.JoystickState = true;
+            WinLost.StartBattle = true;
             var target = OldArmor(new Vector3(0, 0, 1f), ArmorBeh.enArmorType.body);
-            var w = Child<WeaponsDamage>(null, Vector3.zero, ("MainCheck", new GameObject("check")), ("BotName", "SmallBotEnemy"));
+            // The player's robot carries the weapon, its stick released.
+            var robot = new GameObject("robot", typeof(Rigidbody), typeof(CarController), typeof(CarUserControl));
+            robot.GetComponent<Rigidbody>().mass = 300f;
+            var check = new GameObject("check");
+            check.transform.SetParent(robot.transform, false);
+            var w = Child<WeaponsDamage>(robot.transform, Vector3.zero, ("MainCheck", check), ("BotName", "SmallBotEnemy"));
             var family = w.gameObject.AddComponent(weapon);
             if (family is Saw saw) saw.Set("Sparks", Prefab("Particles/Sparks")).Set("SparksLow", Prefab("Particles/Sparks"));
             if (weapon.GetField("BotName") != null) family.Set("BotName", 10);
 
-            Engine.Run(1.1f);
+            Engine.Run(seconds);
             Assert.Equal(hpLeft, target.CurHp, 3);          // SmallBotEnemy config: Hp 80, Damage 8
             Assert.Empty(Exceptions);
         }
