@@ -128,7 +128,7 @@ public sealed class ArmorBalloon : MonoBehaviour, IArmor
         nearObj = new GameObject[BotsCollections.Instance.AllBots.Length];
         for (int i = 0; i < nearObj.Length; i++)
         {
-            BotControl b = BotsCollections.Instance.AllBots[i] ? BotsCollections.Instance.AllBots[i].GetComponent<BotControl>() : null;
+            Transform b = BotsCollections.Instance.AllBots[i];
             if (b)
             {
                 nearObj[i] = b.gameObject;

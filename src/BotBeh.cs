@@ -288,10 +288,10 @@ public class BotBeh : MonoBehaviour
                     }
                     for (int i = 1; i < t.Length; i++)
                     {
-                        BotControl k = BotsCollections.Instance.AllBots[i - 1] ? BotsCollections.Instance.AllBots[i - 1].GetComponent<BotControl>() : null;
+                        Transform k = BotsCollections.Instance.AllBots[i - 1];
                         if (k)
                         {
-                            t[i] = k.transform;
+                            t[i] = k;
                         }
                     }
                     // Takes the first entry in array order within 100 units, not the nearest one.
@@ -570,12 +570,12 @@ public class BotBeh : MonoBehaviour
         // Takes the first other live bot in list order; MainTarget is unchanged if none exists.
         for (int i = 0; i < BotsCollections.Instance.AllBots.Length; i++)
         {
-            if (BotsCollections.Instance.AllBots[i] != BCScript)
+            if (BotsCollections.Instance.AllBots[i] != transform)
             {
-                BotControl k = BotsCollections.Instance.AllBots[i] ? BotsCollections.Instance.AllBots[i].GetComponent<BotControl>() : null;               
-                if (k && k.transform != transform)
+                Transform k = BotsCollections.Instance.AllBots[i];
+                if (k)
                 {
-                    MainTarget = k.transform;
+                    MainTarget = k;
                     break;
                 } 
             }

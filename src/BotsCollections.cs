@@ -38,7 +38,7 @@ public class BotsCollections : MonoBehaviour {
 	public void ClearBotData()
 	{
 		number = 0;
-		AllBots = new Transform[GlobalStats.Instance.Enemys];
+		CheckTransforms();
 	}
 
 	/// <summary>

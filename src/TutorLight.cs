@@ -23,7 +23,7 @@ public class TutorLight : MonoBehaviour
 
     void Awake()
     {
-        if (!PlayerPrefsHelper.GetBool("GameTutorial"))
+        if (!GlobalStats.IsTutorEnabled)
         {
             Destroy(gameObject);
         }
