@@ -119,10 +119,10 @@ public class UnityIAPShop : IStoreListener
         {
             AlraTec.Ad.Banner.DisableAd();
         }
-        if (item.id == "destroyer_bot_1") SaleBot.BuyDestroyerBot(true);
-        if (item.id == "arson_bot_1") SaleBot.BuyArsonistBot(true);
-        if (item.id == "captain_bot_1") SaleBot.BuyCaptainBot(true);
-        if (item.id == "skylifter_bot_1") SaleBot.BuySkyLifterBot(true);
+        if (item.id == "destroyer_bot_1") SaleBot.BuyDestroyerBot?.Invoke(true);
+        if (item.id == "arson_bot_1") SaleBot.BuyArsonistBot?.Invoke(true);
+        if (item.id == "captain_bot_1") SaleBot.BuyCaptainBot?.Invoke(true);
+        if (item.id == "skylifter_bot_1") SaleBot.BuySkyLifterBot?.Invoke(true);
         purchaseDone(item);
     }
 
