@@ -4,15 +4,12 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
-using System.IO;
 using System.Text.Json;
 using UnityEngine;
 
 public static partial class Localizator
 {
-    private const string FileName = "localization.json";
-    private static Dictionary<string, string> s_Table = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
-    private static Dictionary<string, string> s_English = s_Table;
+    private static Dictionary<string, string> s_Table, s_English;
 
     /// <summary>The operating system's language (English when it has no SystemLanguage value).</summary>
     public static SystemLanguage defaultLanguage { get; } = LanguageOfSystem();
@@ -31,10 +28,11 @@ public static partial class Localizator
 
     public static void ForceInit()
     {
-        string path = Path.Combine(AppContext.BaseDirectory, "Resources", FileName);
-        s_English = ReadTable(path, SystemLanguage.English.ToString());
+        string text = Resources.Load<TextAsset>("localization")?.text;
+        using JsonDocument doc = text == null ? null : JsonDocument.Parse(text);
+        s_English = ReadTable(doc, SystemLanguage.English.ToString());
         string language = DebugLanguage.ToString();
-        s_Table = language == SystemLanguage.English.ToString() ? s_English : ReadTable(path, language);
+        s_Table = language == SystemLanguage.English.ToString() ? s_English : ReadTable(doc, language);
         isInited = true;
     }
 
@@ -50,12 +48,10 @@ public static partial class Localizator
 
     public static string Localize(string key) => GetString(key);
 
-    private static Dictionary<string, string> ReadTable(string path, string language)
+    private static Dictionary<string, string> ReadTable(JsonDocument doc, string language)
     {
         var table = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
-        if (!File.Exists(path)) return table;
-        using JsonDocument doc = JsonDocument.Parse(File.ReadAllText(path));
-        if (doc.RootElement.TryGetProperty(language, out JsonElement entries))
+        if (doc != null && doc.RootElement.TryGetProperty(language, out JsonElement entries))
             foreach (JsonProperty entry in entries.EnumerateObject())
                 table[entry.Name] = entry.Value.GetString();
         return table;

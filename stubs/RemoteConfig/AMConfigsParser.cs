@@ -13,7 +13,7 @@ public static partial class AMConfigsParser
 
         static AMBuildParamsInside()
         {
-            JsonElement root = RemoteConfigFile.Read();
+            JsonElement root = RemoteConfigFile.Root;
             if (root.ValueKind == JsonValueKind.Object && root.TryGetProperty("build_params", out JsonElement p))
             {
                 if (p.TryGetProperty("innerID", out JsonElement id)) innerID = id.GetString();

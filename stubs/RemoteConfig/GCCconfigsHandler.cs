@@ -1,14 +1,13 @@
 // Stand-in for the maker's remote config (GCCconfigsHandler): the values come from
 // Resources/remote_config.json ({"version_congig_save": "...", "configs": {"<key>": value, ...}}).
 // A number or string value is given as it is; an object value is given as its JSON text.
-using System;
 using System.Globalization;
-using System.IO;
 using System.Text.Json;
+using UnityEngine;
 
 public static partial class GCCconfigsHandler
 {
-    private static readonly JsonElement s_Root = RemoteConfigFile.Read();
+    private static readonly JsonElement s_Root = RemoteConfigFile.Root;
 
     public static string version_congig_save =
         s_Root.ValueKind == JsonValueKind.Object && s_Root.TryGetProperty("version_congig_save", out JsonElement v) ? v.GetString() : "";
@@ -28,14 +27,16 @@ public static partial class GCCconfigsHandler
     }
 }
 
-/// <summary>Reads Resources/remote_config.json beside the assembly (an undefined element when absent).</summary>
+/// <summary>Resources/remote_config.json, read once (an undefined element when absent).</summary>
 internal static class RemoteConfigFile
 {
-    internal static JsonElement Read()
+    internal static readonly JsonElement Root = Read();
+
+    private static JsonElement Read()
     {
-        string path = Path.Combine(AppContext.BaseDirectory, "Resources", "remote_config.json");
-        if (!File.Exists(path)) return default;
-        using JsonDocument doc = JsonDocument.Parse(File.ReadAllText(path));
+        string text = Resources.Load<TextAsset>("remote_config")?.text;
+        if (text == null) return default;
+        using JsonDocument doc = JsonDocument.Parse(text);
         return doc.RootElement.Clone();
     }
 }
