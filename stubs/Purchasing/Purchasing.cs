@@ -33,39 +33,31 @@ namespace UnityEngine.Purchasing
 
     public class ProductDefinition
     {
-        public ProductDefinition(string id, ProductType type) { this.id = id; storeSpecificId = id; this.type = type; }
+        public ProductDefinition(string id, ProductType type) { this.id = id; this.type = type; }
         public string id { get; }
-        public string storeSpecificId { get; }
         public ProductType type { get; }
     }
 
     public class ProductMetadata
     {
-        public ProductMetadata(string priceString, string title, string description, string currencyCode, decimal localizedPrice)
+        public ProductMetadata(string priceString, string title, string description)
         {
             localizedPriceString = priceString; localizedTitle = title; localizedDescription = description;
-            isoCurrencyCode = currencyCode; this.localizedPrice = localizedPrice;
         }
         public string localizedPriceString { get; }
         public string localizedTitle { get; }
         public string localizedDescription { get; }
-        public string isoCurrencyCode { get; }
-        public decimal localizedPrice { get; }
     }
 
     public class Product
     {
-        internal Product(ProductDefinition definition, bool available)
+        internal Product(ProductDefinition definition)
         {
             this.definition = definition;
-            availableToPurchase = available;
-            metadata = new ProductMetadata("$0.99", definition.id, "", "USD", 0.99m);
+            metadata = new ProductMetadata("$0.99", definition.id, "");
         }
         public ProductDefinition definition { get; }
         public ProductMetadata metadata { get; }
-        public bool availableToPurchase { get; }
-        public string receipt { get; internal set; }
-        public string transactionID { get; internal set; }
     }
 
     public class ProductCollection
@@ -142,7 +134,7 @@ namespace UnityEngine.Purchasing
                 listener.OnInitializeFailed(InitializationFailureReason.NoProductsAvailable);
                 return;
             }
-            var store = new DecliningStore(listener, builder.m_Products.Select(d => new Product(d, true)));
+            var store = new DecliningStore(listener, builder.m_Products.Select(d => new Product(d)));
             listener.OnInitialized(store, store);
         }
     }
@@ -152,8 +144,8 @@ namespace UnityEngine.Purchasing
     {
         internal static bool s_ApproveNext;
 
-        /// <summary>For tests only: the next InitiatePurchase succeeds (ProcessPurchase is called
-        /// with a receipt) instead of failing as PaymentDeclined.</summary>
+        /// <summary>For tests only: the next InitiatePurchase succeeds (ProcessPurchase is called)
+        /// instead of failing as PaymentDeclined.</summary>
         public static void ApproveNextPurchase() => s_ApproveNext = true;
     }
 
@@ -169,14 +161,12 @@ namespace UnityEngine.Purchasing
 
         public ProductCollection products { get; }
 
-        public void InitiatePurchase(string productId) =>
-            InitiatePurchase(products.WithID(productId) ?? new Product(new ProductDefinition(productId, ProductType.Consumable), false));
-
-        public void InitiatePurchase(Product product)
+        public void InitiatePurchase(string productId)
         {
-            if (product == null || !product.availableToPurchase)
+            Product product = products.WithID(productId);
+            if (product == null)
             {
-                m_Listener.OnPurchaseFailed(product, PurchaseFailureReason.ProductUnavailable);
+                m_Listener.OnPurchaseFailed(new Product(new ProductDefinition(productId, ProductType.Consumable)), PurchaseFailureReason.ProductUnavailable);
                 return;
             }
             if (!TestStore.s_ApproveNext)
@@ -185,8 +175,6 @@ namespace UnityEngine.Purchasing
                 return;
             }
             TestStore.s_ApproveNext = false;
-            product.transactionID = Guid.NewGuid().ToString("N");
-            product.receipt = "{\"Store\":\"TestStore\",\"TransactionID\":\"" + product.transactionID + "\",\"Payload\":\"\"}";
             m_Listener.ProcessPurchase(new PurchaseEventArgs(product));
         }
 
