@@ -1,5 +1,6 @@
-// Stand-in for NGUI's TweenScale, TweenColor and TweenTransform: each moves its value between
-// `from` and `to` (local scale; a colour; position and rotation between two transforms).
+// Stand-in for NGUI's TweenScale, TweenColor and TweenTransform: TweenScale and TweenTransform move
+// their value between `from` and `to` (local scale; position and rotation between two transforms);
+// TweenColor only plays, as nothing is drawn here.
 using UnityEngine;
 
 public class TweenScale : UITweener
@@ -12,15 +13,7 @@ public class TweenScale : UITweener
 
 public class TweenColor : UITweener
 {
-    public Color from = Color.white;
-    public Color to = Color.white;
-
-    /// <summary>The current colour (nothing is drawn here, so the tween keeps it).</summary>
-    public Color value { get; private set; } = Color.white;
-
-    protected override void OnUpdate(float factor) =>
-        value = new Color(from.r + (to.r - from.r) * factor, from.g + (to.g - from.g) * factor,
-            from.b + (to.b - from.b) * factor, from.a + (to.a - from.a) * factor);
+    protected override void OnUpdate(float factor) { }
 }
 
 public class TweenTransform : UITweener

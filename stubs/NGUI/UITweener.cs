@@ -1,5 +1,5 @@
 // Stand-in for NGUI's tween base (UITweener), in the form this game's copy uses (PlayRewers,
-// PlayStyle, Styles): an enabled tween moves its value from→to over `duration` seconds in Update.
+// PlayStyle, Styles): an enabled tween plays from→to over `duration` seconds in Update.
 using UnityEngine;
 
 public abstract class UITweener : MonoBehaviour

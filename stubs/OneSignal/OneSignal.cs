@@ -17,13 +17,7 @@ public class OneSignal
     public class UnityBuilder
     {
         internal string appID;
-        internal NotificationOpened notificationOpenedDelegate;
-
-        public UnityBuilder HandleNotificationOpened(NotificationOpened inNotificationOpenedDelegate)
-        {
-            notificationOpenedDelegate = inNotificationOpenedDelegate;
-            return this;
-        }
+        public UnityBuilder HandleNotificationOpened(NotificationOpened inNotificationOpenedDelegate) => this;
 
         public void EndInit() => Debug.Log("[OneSignal] initialised for app " + appID);
     }
