@@ -168,13 +168,8 @@ namespace Servers
             var args = HttpUtility.ParseQueryString(query);
             if (path.StartsWith("/v3/")) return ProfileService(method, path.Substring(3), args, auth, body);
             if (path.TrimEnd('/') == "/macros/echo") return TimeService();
-            switch (path.Trim('/'))
-            {
-                case "newUser":
-                case "userID":
-                case "Click":
-                    return StatsServer(method, path.Trim('/'), path, query, args, body);
-            }
+            string name = path.Trim('/');
+            if (name == "newUser" || name == "userID" || name == "Click") return StatsServer(method, name, path, query, args, body);
             return Detail(404, "Not found.");
         }
 
