@@ -201,9 +201,7 @@ namespace UnityEngine
             return m;
         }
 
-        public static bool Has(Component c, string name) => Find(c.GetType(), name, 0) != null;
-
-        public static object Call(Component c, string name)
+        public static object Call(Object c, string name)
         {
             var m = Find(c.GetType(), name, 0);
             if (m == null) return null;
@@ -224,7 +222,7 @@ namespace UnityEngine
             return true;
         }
 
-        public static object Invoke(Component c, MethodInfo m, object[] args)
+        public static object Invoke(Object c, MethodInfo m, object[] args)
         {
             try
             {

@@ -52,7 +52,7 @@ namespace UnityEngine
 
             if (s_PendingScene != null) LoadPendingScene();
 
-            foreach (var mb in Behaviours().Where(b => !b.m_Started).ToList())
+            foreach (var mb in Object.FindObjectsOfType<MonoBehaviour>())
             {
                 if (!mb || mb.m_Started || !mb.isActiveAndEnabled) continue;
                 mb.m_Started = true;
@@ -95,13 +95,10 @@ namespace UnityEngine
             Time.ResetClock();
         }
 
-        private static IEnumerable<MonoBehaviour> Behaviours() =>
-            GameObject.All.ToList().Where(g => g.activeInHierarchy).SelectMany(g => g.m_Components.ToList()).OfType<MonoBehaviour>();
-
         private static void Call(string message)
         {
-            foreach (var mb in Behaviours().ToList())
-                if (mb && mb.m_Started && mb.isActiveAndEnabled && Lifecycle.Has(mb, message)) Lifecycle.Call(mb, message);
+            foreach (var mb in Object.FindObjectsOfType<MonoBehaviour>())
+                if (mb && mb.m_Started && mb.isActiveAndEnabled) Lifecycle.Call(mb, message);
         }
 
         private static void LoadPendingScene()
@@ -144,7 +141,7 @@ namespace UnityEngine
 
         private static void RunCoroutines(Phase phase)
         {
-            foreach (var mb in Behaviours().ToList())
+            foreach (var mb in Object.FindObjectsOfType<MonoBehaviour>())
                 foreach (var co in mb.m_Coroutines.ToList())
                     if (mb && !co.m_Stopped && !co.m_Done) RunCoroutineStep(co, phase);
         }

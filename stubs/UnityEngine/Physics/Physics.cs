@@ -29,7 +29,7 @@ namespace UnityEngine
         /// <summary>Moves every non-kinematic rigidbody on an active object by its velocity (called by the engine loop each fixed step).</summary>
         internal static void Step(float dt)
         {
-            foreach (var rb in GameObject.All.ToList().Where(g => g.activeInHierarchy).SelectMany(g => g.m_Components.OfType<Rigidbody>()).ToList())
+            foreach (var rb in Object.FindObjectsOfType<Rigidbody>())
                 if (rb && !rb.isKinematic) rb.Move(dt);
         }
 

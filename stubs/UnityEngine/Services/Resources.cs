@@ -112,14 +112,8 @@ namespace UnityEngine
         public static ScriptableObject CreateInstance(Type type)
         {
             var so = (ScriptableObject)Activator.CreateInstance(type, true);
-            foreach (var message in new[] { "Awake", "OnEnable" })
-            {
-                MethodInfo m = null;
-                for (var t = type; t != null && t != typeof(ScriptableObject) && m == null; t = t.BaseType)
-                    m = t.GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
-                try { m?.Invoke(so, null); }
-                catch (TargetInvocationException ex) { Debug.LogException(ex.InnerException ?? ex, so); }
-            }
+            Lifecycle.Call(so, "Awake");
+            Lifecycle.Call(so, "OnEnable");
             return so;
         }
     }
