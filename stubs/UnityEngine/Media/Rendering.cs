@@ -26,15 +26,8 @@ namespace UnityEngine
             set => m_Material = value;
         }
 
-        /// <summary>There are no meshes: the world box is a unit cube placed by the transform.</summary>
-        public Bounds bounds
-        {
-            get
-            {
-                var s = transform.lossyScale;
-                return new Bounds(transform.position, new Vector3(MathF.Abs(s.x), MathF.Abs(s.y), MathF.Abs(s.z)));
-            }
-        }
+        /// <summary>There are no meshes: the world box is centred on the transform (Bounds keeps only its centre).</summary>
+        public Bounds bounds => new Bounds(transform.position, Vector3.zero);
     }
 
     public partial class MeshRenderer : Renderer { }
@@ -75,8 +68,7 @@ namespace UnityEngine
         /// <summary>Pixels from the bottom left of the screen; z is the distance in front of the camera.</summary>
         public Vector3 WorldToScreenPoint(Vector3 position)
         {
-            var r = transform.rotation;
-            var p = new Quaternion(-r.x, -r.y, -r.z, r.w) * (position - transform.position);
+            var p = Quaternion.Inverse(transform.rotation) * (position - transform.position);
             float f = MathF.Tan(fieldOfView * MathF.PI / 360f);
             float z = MathF.Abs(p.z) > 1e-6f ? p.z : 1e-6f;
             float x = p.x / (z * f * aspect), y = p.y / (z * f);
