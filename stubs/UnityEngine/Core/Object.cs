@@ -127,14 +127,20 @@ namespace UnityEngine
                     yield return f;
         }
 
-        /// <summary>What Unity serializes: public or [SerializeField] fields, not [NonSerialized], no delegates.</summary>
-        internal static bool IsSerialized(FieldInfo f) =>
+        /// <summary>What Unity serializes: public or [SerializeField] fields, not [NonSerialized], no delegates;
+        /// with anyAccess, private fields too.</summary>
+        internal static bool IsSerialized(FieldInfo f, bool anyAccess = false) =>
             !f.IsStatic && !f.IsNotSerialized && !typeof(Delegate).IsAssignableFrom(f.FieldType)
-            && (f.IsPublic || f.GetCustomAttributes(true).Any(a => a.GetType().Name == "SerializeField"));
+            && (anyAccess || f.IsPublic || f.IsDefined(typeof(SerializeField), true));
 
         /// <summary>Game scripts keep what Unity serializes; the engine's own components keep all their state.</summary>
-        private static bool IsCopied(FieldInfo f) =>
-            IsSerialized(f) || (f.DeclaringType.Assembly == typeof(Object).Assembly && !f.IsNotSerialized && !typeof(Delegate).IsAssignableFrom(f.FieldType));
+        private static bool IsCopied(FieldInfo f) => IsSerialized(f, f.DeclaringType.Assembly == typeof(Object).Assembly);
+
+        /// <summary>A new instance by the parameterless constructor (a private one too), or an uninitialized one when there is none.</summary>
+        internal static object NewInstance(Type t) =>
+            t.IsValueType || t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+                ? Activator.CreateInstance(t, true)
+                : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t);
 
         private static void CopyFields(Component src, Component dst, Dictionary<object, object> map)
         {
@@ -169,9 +175,8 @@ namespace UnityEngine
             if (IsSerializableClass(t))
             {
                 var copy = Activator.CreateInstance(t, true);
-                for (var bt = t; bt != null && bt != typeof(object); bt = bt.BaseType)
-                    foreach (var f in bt.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                        if (IsCopied(f)) f.SetValue(copy, CopyValue(f.GetValue(v), map));
+                foreach (var f in AllFields(t))
+                    if (IsCopied(f)) f.SetValue(copy, CopyValue(f.GetValue(v), map));
                 return copy;
             }
             return v;

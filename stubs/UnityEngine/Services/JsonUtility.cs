@@ -6,7 +6,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
-using System.Runtime.CompilerServices;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Newtonsoft.Json.Serialization;
@@ -55,9 +54,7 @@ namespace UnityEngine
                 if (IsPlainValue(objectType) || objectType.IsArray || IsList(objectType)) return base.CreateContract(objectType);
                 var contract = CreateObjectContract(objectType);
                 contract.DefaultCreatorNonPublic = false;
-                contract.DefaultCreator = () => objectType.IsValueType || objectType.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
-                    ? Activator.CreateInstance(objectType, true)
-                    : RuntimeHelpers.GetUninitializedObject(objectType);
+                contract.DefaultCreator = () => Object.NewInstance(objectType);
                 return contract;
             }
 
@@ -69,8 +66,7 @@ namespace UnityEngine
                 foreach (var t in chain)
                     foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                     {
-                        if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false)) continue;
-                        if (!f.IsPublic && !f.IsDefined(typeof(SerializeField), true)) continue;
+                        if (f.IsInitOnly || !Object.IsSerialized(f)) continue;
                         if (!IsSerializable(f.FieldType)) continue;
                         fields.RemoveAll(m => m.Name == f.Name);
                         fields.Add(f);

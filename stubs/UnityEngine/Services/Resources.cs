@@ -6,8 +6,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
-using System.Runtime.CompilerServices;
 using System.Text;
 
 namespace UnityEngine
@@ -25,7 +23,7 @@ namespace UnityEngine
         public static Object Load(string path, Type systemTypeInstance)
         {
             if (systemTypeInstance.IsAssignableFrom(typeof(TextAsset)) && FindFile(path) is string file)
-                return new TextAsset(File.ReadAllBytes(file)) { name = Path.GetFileNameWithoutExtension(file) };
+                return ReadText(file);
             if (systemTypeInstance == typeof(TextAsset)) return null;
             if (typeof(Component).IsAssignableFrom(systemTypeInstance))
             {
@@ -46,7 +44,7 @@ namespace UnityEngine
             string dir = Path.Combine(Root, path);
             if (!systemTypeInstance.IsAssignableFrom(typeof(TextAsset)) || !Directory.Exists(dir)) return new Object[0];
             return Directory.GetFiles(dir, "*", SearchOption.AllDirectories).Where(f => !f.EndsWith(".meta")).OrderBy(f => f, StringComparer.Ordinal)
-                .Select(f => (Object)new TextAsset(File.ReadAllBytes(f)) { name = Path.GetFileNameWithoutExtension(f) }).ToArray();
+                .Select(f => (Object)ReadText(f)).ToArray();
         }
 
         public static void UnloadAsset(Object assetToUnload) { }
@@ -59,6 +57,8 @@ namespace UnityEngine
             return Directory.GetFiles(dir, name + ".*").Where(f => Path.GetFileNameWithoutExtension(f) == name && !f.EndsWith(".meta"))
                 .OrderBy(f => f, StringComparer.Ordinal).FirstOrDefault();
         }
+
+        private static TextAsset ReadText(string file) => new TextAsset(File.ReadAllBytes(file)) { name = Path.GetFileNameWithoutExtension(file) };
 
         private static Object Placeholder(string name, Type type)
         {
@@ -76,9 +76,7 @@ namespace UnityEngine
                 so.name = name;
                 return so;
             }
-            Object asset = type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
-                ? (Object)Activator.CreateInstance(type, true)
-                : (Object)RuntimeHelpers.GetUninitializedObject(type);
+            var asset = (Object)Object.NewInstance(type);
             asset.name = name;
             return asset;
         }
