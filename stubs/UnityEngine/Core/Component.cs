@@ -42,7 +42,7 @@ namespace UnityEngine
 
         internal virtual void OnOwnerDeactivated() { }
 
-        internal virtual void DestroyFromOwner(bool ownerWasActive)
+        internal virtual void DestroyFromOwner()
         {
             if (m_Awoken) Lifecycle.Call(this, "OnDestroy");
             m_Destroyed = true;
@@ -52,7 +52,7 @@ namespace UnityEngine
         {
             if (m_Destroyed) return;
             if (this is Transform) { gameObject.DestroyNow(); return; }
-            DestroyFromOwner(gameObject.activeInHierarchy);
+            DestroyFromOwner();
             gameObject.m_Components.Remove(this);
         }
     }
@@ -102,10 +102,10 @@ namespace UnityEngine
             Lifecycle.Call(this, "OnDisable");
         }
 
-        internal override void DestroyFromOwner(bool ownerWasActive)
+        internal override void DestroyFromOwner()
         {
             if (m_EnabledCalled) Disable();
-            base.DestroyFromOwner(ownerWasActive);
+            base.DestroyFromOwner();
         }
     }
 
@@ -122,9 +122,9 @@ namespace UnityEngine
             if (!gameObject.activeInHierarchy) StopAllCoroutines();
         }
 
-        internal override void DestroyFromOwner(bool ownerWasActive)
+        internal override void DestroyFromOwner()
         {
-            base.DestroyFromOwner(ownerWasActive);
+            base.DestroyFromOwner();
             StopAllCoroutines();
             m_Invokes.Clear();
         }

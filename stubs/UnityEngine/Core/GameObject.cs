@@ -14,7 +14,6 @@ namespace UnityEngine
         internal static readonly List<GameObject> All = new List<GameObject>();
         internal readonly List<Component> m_Components = new List<Component>();
         internal bool m_DontDestroy;
-        internal string m_Scene;
         private bool m_ActiveSelf = true;
         private bool m_Activated;
 
@@ -31,7 +30,6 @@ namespace UnityEngine
         internal GameObject(string name, bool activateNow)
         {
             this.name = name;
-            m_Scene = Engine.ActiveSceneName;
             var tr = new Transform();
             tr.gameObject = this;
             m_Components.Add(tr);
@@ -234,7 +232,7 @@ namespace UnityEngine
                     if (c) c.OnOwnerDeactivated();
             foreach (var go in tree)
                 foreach (var c in go.m_Components.ToArray().Reverse())
-                    if (c) c.DestroyFromOwner(false);
+                    if (c) c.DestroyFromOwner();
             foreach (var go in tree)
             {
                 go.m_Destroyed = true;

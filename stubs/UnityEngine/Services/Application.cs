@@ -24,8 +24,6 @@ namespace UnityEngine
 
         public static event LogCallback logMessageReceived;
 
-        internal static bool s_QuitRequested;
-
         public static RuntimePlatform platform => RuntimePlatform.Android;
         public static bool isEditor => false;
         public static bool isPlaying => true;
@@ -60,12 +58,8 @@ namespace UnityEngine
 
         public static void OpenURL(string url) => Debug.Log("Application.OpenURL: " + url);
 
-        /// <summary>Saves PlayerPrefs and marks that the game asked to quit.</summary>
-        public static void Quit()
-        {
-            PlayerPrefs.Save();
-            s_QuitRequested = true;
-        }
+        /// <summary>Saves PlayerPrefs; the stand-in does not stop the game.</summary>
+        public static void Quit() => PlayerPrefs.Save();
 
         internal static void RaiseLog(string condition, string stackTrace, LogType type) => logMessageReceived?.Invoke(condition, stackTrace, type);
     }

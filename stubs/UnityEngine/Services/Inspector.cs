@@ -12,7 +12,7 @@ namespace UnityEngine
         /// the value where needed (int to float, array to List, name to enum ...). Returns the target.</summary>
         public static T Set<T>(this T target, string field, object value) where T : Object
         {
-            var f = Object.AllFields(target.GetType()).FirstOrDefault(x => x.Name == field && !x.IsStatic)
+            var f = Object.AllFields(target.GetType()).FirstOrDefault(x => x.Name == field)
                 ?? throw new ArgumentException(target.GetType().Name + " has no field '" + field + "'");
             f.SetValue(target, Convert(value, f.FieldType));
             return target;

@@ -12,7 +12,6 @@ namespace UnityEngine
         private const string FileName = "PlayerPrefs.json";
         private static readonly Dictionary<string, object> s_Values = new Dictionary<string, object>();
         private static string s_File;
-        private static bool s_Dirty;
 
         private static Dictionary<string, object> Values
         {
@@ -22,7 +21,6 @@ namespace UnityEngine
                 if (file != s_File)
                 {
                     s_File = file;
-                    s_Dirty = false;
                     s_Values.Clear();
                     if (File.Exists(file))
                         foreach (var p in JObject.Parse(File.ReadAllText(file)).Properties())
@@ -36,11 +34,7 @@ namespace UnityEngine
             }
         }
 
-        private static void Put(string key, object value)
-        {
-            Values[key] = value;
-            s_Dirty = true;
-        }
+        private static void Put(string key, object value) => Values[key] = value;
 
         private static T Get<T>(string key, T defaultValue) => Values.TryGetValue(key, out var v) && v is T t ? t : defaultValue;
 
@@ -57,16 +51,9 @@ namespace UnityEngine
 
         public static bool HasKey(string key) => Values.ContainsKey(key);
 
-        public static void DeleteKey(string key)
-        {
-            if (Values.Remove(key)) s_Dirty = true;
-        }
+        public static void DeleteKey(string key) => Values.Remove(key);
 
-        public static void DeleteAll()
-        {
-            Values.Clear();
-            s_Dirty = true;
-        }
+        public static void DeleteAll() => Values.Clear();
 
         public static void Save()
         {
@@ -75,7 +62,6 @@ namespace UnityEngine
                 json[pair.Key] = new JArray(pair.Value is int ? "int" : pair.Value is float ? "float" : "string", JToken.FromObject(pair.Value));
             Directory.CreateDirectory(Path.GetDirectoryName(s_File));
             File.WriteAllText(s_File, json.ToString());
-            s_Dirty = false;
         }
     }
 }
