@@ -57,6 +57,12 @@ namespace UnityEngine
             if (m_Destroyed || m_ActiveSelf == value) return;
             bool was = activeInHierarchy;
             m_ActiveSelf = value;
+            ActiveChanged(was);
+        }
+
+        /// <summary>Sends the activation messages when activeInHierarchy is no longer what it was.</summary>
+        internal void ActiveChanged(bool was)
+        {
             bool now = activeInHierarchy;
             if (!was && now) OnBecameActive();
             else if (was && !now) OnBecameInactive();
@@ -199,7 +205,6 @@ namespace UnityEngine
                 foreach (var root in Live.Where(g => g.transform.parent == null && g.name == parts[0] && g.activeInHierarchy))
                 {
                     var t = root.transform.Find(string.Join("/", parts.Skip(1)));
-                    if (parts.Length == 1) return root;
                     if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
                 }
                 return null;

@@ -42,15 +42,16 @@ namespace UnityEngine
         public Vector3 InverseTransformPoint(Vector3 p)
         {
             if (parent != null) p = parent.InverseTransformPoint(p);
-            return Unscale(Quaternion.Inverse(m_LocalRotation) * (p - m_LocalPosition));
+            return Unscale(Quaternion.Inverse(m_LocalRotation) * (p - m_LocalPosition), m_LocalScale);
         }
 
         public Vector3 TransformDirection(Vector3 d) => rotation * d;
 
-        private Vector3 Unscale(Vector3 v) => new Vector3(
-            m_LocalScale.x != 0f ? v.x / m_LocalScale.x : 0f,
-            m_LocalScale.y != 0f ? v.y / m_LocalScale.y : 0f,
-            m_LocalScale.z != 0f ? v.z / m_LocalScale.z : 0f);
+        /// <summary>v divided by the scale s, axis by axis; 0 on an axis scaled to 0.</summary>
+        private static Vector3 Unscale(Vector3 v, Vector3 s) => new Vector3(
+            s.x != 0f ? v.x / s.x : 0f,
+            s.y != 0f ? v.y / s.y : 0f,
+            s.z != 0f ? v.z / s.z : 0f);
 
         public void Rotate(Vector3 eulers) => Rotate(eulers, Space.Self);
 

@@ -45,12 +45,9 @@ namespace UnityEngine
             {
                 position = wp;
                 rotation = wr;
-                var ps = p != null ? p.lossyScale : Vector3.one;
-                localScale = new Vector3(ps.x != 0 ? ws.x / ps.x : 0, ps.y != 0 ? ws.y / ps.y : 0, ps.z != 0 ? ws.z / ps.z : 0);
+                localScale = Unscale(ws, p != null ? p.lossyScale : Vector3.one);
             }
-            bool now = gameObject.activeInHierarchy;
-            if (!was && now) gameObject.OnBecameActive();
-            else if (was && !now) gameObject.OnBecameInactive();
+            gameObject.ActiveChanged(was);
         }
 
         internal void SetParentRaw(Transform p)
