@@ -42,7 +42,7 @@ namespace UnityEngine
 
         internal virtual void OnOwnerDeactivated() { }
 
-        internal virtual void DestroyFromOwner(bool ownerWasActive)
+        internal virtual void DestroyFromOwner()
         {
             if (m_Awoken) Lifecycle.Call(this, "OnDestroy");
             m_Destroyed = true;
@@ -52,7 +52,7 @@ namespace UnityEngine
         {
             if (m_Destroyed) return;
             if (this is Transform) { gameObject.DestroyNow(); return; }
-            DestroyFromOwner(gameObject.activeInHierarchy);
+            DestroyFromOwner();
             gameObject.m_Components.Remove(this);
         }
     }
@@ -102,10 +102,10 @@ namespace UnityEngine
             Lifecycle.Call(this, "OnDisable");
         }
 
-        internal override void DestroyFromOwner(bool ownerWasActive)
+        internal override void DestroyFromOwner()
         {
             if (m_EnabledCalled) Disable();
-            base.DestroyFromOwner(ownerWasActive);
+            base.DestroyFromOwner();
         }
     }
 
@@ -122,9 +122,9 @@ namespace UnityEngine
             if (!gameObject.activeInHierarchy) StopAllCoroutines();
         }
 
-        internal override void DestroyFromOwner(bool ownerWasActive)
+        internal override void DestroyFromOwner()
         {
-            base.DestroyFromOwner(ownerWasActive);
+            base.DestroyFromOwner();
             StopAllCoroutines();
             m_Invokes.Clear();
         }
@@ -201,9 +201,7 @@ namespace UnityEngine
             return m;
         }
 
-        public static bool Has(Component c, string name) => Find(c.GetType(), name, 0) != null;
-
-        public static object Call(Component c, string name)
+        public static object Call(Object c, string name)
         {
             var m = Find(c.GetType(), name, 0);
             if (m == null) return null;
@@ -224,7 +222,7 @@ namespace UnityEngine
             return true;
         }
 
-        public static object Invoke(Component c, MethodInfo m, object[] args)
+        public static object Invoke(Object c, MethodInfo m, object[] args)
         {
             try
             {

@@ -14,7 +14,6 @@ namespace UnityEngine
         internal static readonly List<GameObject> All = new List<GameObject>();
         internal readonly List<Component> m_Components = new List<Component>();
         internal bool m_DontDestroy;
-        internal string m_Scene;
         private bool m_ActiveSelf = true;
         private bool m_Activated;
 
@@ -31,7 +30,6 @@ namespace UnityEngine
         internal GameObject(string name, bool activateNow)
         {
             this.name = name;
-            m_Scene = Engine.ActiveSceneName;
             var tr = new Transform();
             tr.gameObject = this;
             m_Components.Add(tr);
@@ -59,6 +57,12 @@ namespace UnityEngine
             if (m_Destroyed || m_ActiveSelf == value) return;
             bool was = activeInHierarchy;
             m_ActiveSelf = value;
+            ActiveChanged(was);
+        }
+
+        /// <summary>Sends the activation messages when activeInHierarchy is no longer what it was.</summary>
+        internal void ActiveChanged(bool was)
+        {
             bool now = activeInHierarchy;
             if (!was && now) OnBecameActive();
             else if (was && !now) OnBecameInactive();
@@ -201,7 +205,6 @@ namespace UnityEngine
                 foreach (var root in Live.Where(g => g.transform.parent == null && g.name == parts[0] && g.activeInHierarchy))
                 {
                     var t = root.transform.Find(string.Join("/", parts.Skip(1)));
-                    if (parts.Length == 1) return root;
                     if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
                 }
                 return null;
@@ -234,7 +237,7 @@ namespace UnityEngine
                     if (c) c.OnOwnerDeactivated();
             foreach (var go in tree)
                 foreach (var c in go.m_Components.ToArray().Reverse())
-                    if (c) c.DestroyFromOwner(false);
+                    if (c) c.DestroyFromOwner();
             foreach (var go in tree)
             {
                 go.m_Destroyed = true;
