@@ -17,6 +17,9 @@ namespace Game.Tests
         /// <summary>Exceptions the game's code threw (the engine logs them and goes on, as Unity does).</summary>
         protected readonly List<string> Exceptions = new List<string>();
 
+        /// <summary>Every line the game logged (analytics events, opened URLs, notifications, server replies).</summary>
+        protected readonly List<string> Logs = new List<string>();
+
         /// <summary>
         /// The achievement table saves its entries through the cloud profile when first touched, which
         /// needs the profile manager that the loading scene makes; the run does that once, as the game does.
@@ -42,6 +45,7 @@ namespace Game.Tests
 
         private void OnLog(string condition, string stackTrace, LogType type)
         {
+            Logs.Add(condition);
             if (type == LogType.Exception) Exceptions.Add(condition + "\n" + stackTrace);
         }
 

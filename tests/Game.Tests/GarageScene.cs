@@ -12,18 +12,6 @@ namespace Game.Tests
     /// <summary>The garage scenes' objects, wired as the menu scene holds them.</summary>
     public partial class GarageTests
     {
-        readonly List<string> Logs = new List<string>();
-
-        public GarageTests() => Application.logMessageReceived += OnLog;
-
-        void OnLog(string condition, string stackTrace, LogType type) => Logs.Add(condition);
-
-        public override void Dispose()
-        {
-            Application.logMessageReceived -= OnLog;
-            base.Dispose();
-        }
-
         void NoErrors() => Xunit.Assert.True(Exceptions.Count == 0, string.Join("\n\n", Exceptions));
 
         const BindingFlags All = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;

@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
@@ -10,17 +9,9 @@ namespace Game.Tests
     /// <summary>Builders for the main menu's objects, as the menu scene holds them.</summary>
     public abstract class MenuSceneTest : GameTest
     {
-        /// <summary>Every line the game logged (analytics events, opened URLs, notifications).</summary>
-        protected readonly List<string> Logged = new List<string>();
-
-        protected MenuSceneTest() => Application.logMessageReceived += OnLogged;
-
-        private void OnLogged(string text, string stackTrace, LogType type) => Logged.Add(text);
-
         /// <summary>Leaves sound and music on, banners on and the phone's screen, as later tests find them at start-up.</summary>
         public override void Dispose()
         {
-            Application.logMessageReceived -= OnLogged;
             base.Dispose();
             RFSettings.IsSoundEnabled = RFSettings.IsMusicEnabled = true;
             Screen.SetResolution(1280, 720, true);

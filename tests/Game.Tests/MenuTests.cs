@@ -283,7 +283,7 @@ namespace Game.Tests
             Engine.Run(0.8f);
             Assert.Equal((true, false), (rate.LastButtonPanel.activeSelf, rate.StarsPanel.activeSelf));
             rate.LastOkButton();
-            Assert.Equal(opensStore ? 1 : 0, Logged.Count(l => l.StartsWith("Application.OpenURL: https://play.google.com/store/apps/details")));
+            Assert.Equal(opensStore ? 1 : 0, Logs.Count(l => l.StartsWith("Application.OpenURL: https://play.google.com/store/apps/details")));
             Assert.False(rate.RateUsPanel.activeSelf);
             Assert.False(RateUs(5).RateUsPanel.activeSelf);
         }
@@ -322,7 +322,7 @@ namespace Game.Tests
             Assert.Equal("+" + gold, chest.RewardFromCase.GetComponent<Text>().text);
             Assert.Equal(now.AddSeconds(14400), DateTime.Parse(ProfileServises.ProfileServicesDataHandler.GetString("next_case_timer")));
             var local = DateTime.Now.AddHours(4).Hour;
-            Assert.Contains(local > 9 && local < 22 ? " in 04:00:00:" : " in 1.00:00:00:", Assert.Single(Logged, l => l.StartsWith("[LocalNotification]")));
+            Assert.Contains(local > 9 && local < 22 ? " in 04:00:00:" : " in 1.00:00:00:", Assert.Single(Logs, l => l.StartsWith("[LocalNotification]")));
 
             // Locked: nothing more is paid and the window stays shut.
             chest.OpenCase(0);
@@ -385,7 +385,7 @@ namespace Game.Tests
             screen.OnMusicButtonClick();
             screen.OnNotifyButtonClick();
             Assert.Equal((false, false, false), (ambient.isPlaying, UserSettings.MusicEnabled, Settings.Notifications.Value));
-            Assert.EndsWith("{setting=notification_change, value=False}", Logged.Last(l => l.Contains("notification_change")));
+            Assert.EndsWith("{setting=notification_change, value=False}", Logs.Last(l => l.Contains("notification_change")));
             screen.OnGraphicButtonClick(false);
             Assert.Equal((3, ShadowQuality.Disable), (QualitySettings.GetQualityLevel(), QualitySettings.shadows));
             screen.OnGraphicButtonClick(false);

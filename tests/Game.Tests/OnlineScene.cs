@@ -15,19 +15,6 @@ namespace Game.Tests
     /// <summary>The objects the online screens' scenes hold, and the profile service they talk to.</summary>
     public abstract class OnlineScene : GameTest
     {
-        /// <summary>Debug.Log lines written during the test (analytics events, platform windows).</summary>
-        protected readonly List<string> Logs = new List<string>();
-
-        protected OnlineScene() => Application.logMessageReceived += OnLog;
-
-        private void OnLog(string condition, string stackTrace, LogType type) => Logs.Add(condition);
-
-        public override void Dispose()
-        {
-            Application.logMessageReceived -= OnLog;
-            base.Dispose();
-        }
-
         protected static string Me => SystemInfo.deviceUniqueIdentifier;
 
         protected static string B64(string s) => Convert.ToBase64String(Encoding.UTF8.GetBytes(s));

@@ -12,21 +12,7 @@ namespace Game.Tests
 {
     public class StartupJobsTests : GameTest
     {
-        private readonly List<string> Logs = new List<string>();
-
-        public StartupJobsTests()
-        {
-            Application.logMessageReceived += OnLog;
-            NewRun();
-        }
-
-        public override void Dispose()
-        {
-            Application.logMessageReceived -= OnLog;
-            base.Dispose();
-        }
-
-        private void OnLog(string condition, string stackTrace, LogType type) => Logs.Add(condition);
+        public StartupJobsTests() => NewRun();
 
         /// <summary>Steps frames (giving the stand-in servers' replies time to arrive) until done or the time bound.</summary>
         private static void StepUntil(Func<bool> done, float seconds = 20f)
