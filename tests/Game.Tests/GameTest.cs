@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Threading;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -50,6 +51,18 @@ namespace Game.Tests
         }
 
         private void OnSceneLoaded(Scene scene, LoadSceneMode mode) => LoadedScenes.Add(scene.name);
+
+        /// <summary>Steps the engine until the condition holds (replies come from the stand-in servers' threads).</summary>
+        protected static void Until(Func<bool> done, float seconds = 20)
+        {
+            var end = DateTime.UtcNow.AddSeconds(seconds);
+            while (!done())
+            {
+                if (DateTime.UtcNow > end) throw new TimeoutException("condition not reached");
+                Engine.Step(0.02f);
+                Thread.Sleep(1);
+            }
+        }
 
         /// <summary>Builds an inactive object with one component, sets its fields as a scene would, then activates it.</summary>
         protected static T Spawn<T>(params (string field, object value)[] fields) where T : Component

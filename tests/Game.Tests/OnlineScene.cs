@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Text;
-using System.Threading;
 using ProfileServises;
 using RfLeaderBoard;
 using Servers;
@@ -22,18 +21,6 @@ namespace Game.Tests
         /// <summary>A profile as the service stores it (names Base64, as ProfileServicesDataHandler writes strings).</summary>
         protected static string Profile(string name, int rate, string more = "") =>
             "{\"PlayerName\":\"" + B64(name) + "\",\"PlayerRateMobile\":" + rate + ",\"avatarNumber\":1" + more + "}";
-
-        /// <summary>Steps the engine until the condition holds (replies come from the stand-in server's threads).</summary>
-        protected static void Until(Func<bool> done, float seconds = 20)
-        {
-            var end = DateTime.UtcNow.AddSeconds(seconds);
-            while (!done())
-            {
-                if (DateTime.UtcNow > end) throw new TimeoutException("condition not reached");
-                Engine.Step(0.02f);
-                Thread.Sleep(1);
-            }
-        }
 
         protected static object Get(object target, string field) =>
             Field(target.GetType(), field).GetValue(target);

@@ -14,17 +14,6 @@ namespace Game.Tests
     {
         public StartupJobsTests() => NewRun();
 
-        /// <summary>Steps frames (giving the stand-in servers' replies time to arrive) until done or the time bound.</summary>
-        private static void StepUntil(Func<bool> done, float seconds = 20f)
-        {
-            var end = DateTime.UtcNow.AddSeconds(seconds);
-            while (!done() && DateTime.UtcNow < end)
-            {
-                Engine.Step(0.02f);
-                System.Threading.Thread.Sleep(1);
-            }
-        }
-
         // ---- S2 loading screen ----
 
         [Fact]
@@ -136,7 +125,7 @@ namespace Game.Tests
                 var before = DateTime.UtcNow;
                 var social = Loading();
                 social.Panel("LoadingPanel").SetActive(false);
-                StepUntil(() => connected > 0);
+                Until(() => connected > 0);
 
                 Assert.Contains("[Policy] policy shown and accepted", Logs);
                 Assert.Equal(200, ProbeSession());
@@ -168,7 +157,7 @@ namespace Game.Tests
             free.Stop();
             Environment.SetEnvironmentVariable("STUB_HOSTS", "api.game-profiles.example" + nobody + ",script.googleusercontent.com" + nobody);
             var social = Loading();
-            StepUntil(() => Time.time > 10f, 60f);
+            Until(() => Time.time > 10f, 60f);
             Assert.Empty(LoadedScenes);
             Assert.False(AppTime.connectDone);
             Assert.True(social.Panel("ConnectionPanel").activeSelf);
@@ -176,10 +165,10 @@ namespace Game.Tests
             // The servers are back but the device's network is off: the requests fail until it is on.
             StubServers.Start();
             Application.SetInternetReachability(NetworkReachability.NotReachable);
-            StepUntil(() => Time.time > 20f, 60f);
+            Until(() => Time.time > 20f, 60f);
             Assert.Empty(LoadedScenes);
             Application.SetInternetReachability(NetworkReachability.ReachableViaLocalAreaNetwork);
-            StepUntil(() => LoadedScenes.Count > 0, 60f);
+            Until(() => LoadedScenes.Count > 0, 60f);
             Assert.Equal(new[] { "menu" }, LoadedScenes);
             Assert.True(StubServers.Profiles.ContainsKey(Social.localUser.id));
         }
@@ -193,7 +182,7 @@ namespace Game.Tests
             Assert.True(login.LoadingPannel.activeSelf);
             Assert.False(login.MenuCanvas.enabled);
 
-            StepUntil(() => StubServers.StatsRequests.Count >= 2);
+            Until(() => StubServers.StatsRequests.Count >= 2);
             Assert.Equal(LoginToServer.GameModes.Online, LoginToServer.GameMode);
             Assert.True(login.MenuCanvas.enabled);
             Assert.False(login.LoadingPannel.activeSelf);
@@ -208,7 +197,7 @@ namespace Game.Tests
 
             UnityEngine.Object.Destroy(login.gameObject);
             Build<LoginToServer>();
-            StepUntil(() => StubServers.StatsRequests.Count >= 4);
+            Until(() => StubServers.StatsRequests.Count >= 4);
             Assert.StartsWith("POST /userID/?userID=1001&appName=", StubServers.StatsRequests[2]);
             Assert.DoesNotContain("&version=", StubServers.StatsRequests[2]);
             Assert.Equal("1001", PlayerPrefs.GetString("LoginId"));
@@ -238,7 +227,7 @@ namespace Game.Tests
         {
             string me = SystemInfo.deviceUniqueIdentifier;
             var manager = Build<ProfileServicesManager>();
-            StepUntil(() => StubServers.Profiles.ContainsKey(me));
+            Until(() => StubServers.Profiles.ContainsKey(me));
             string Server() => StubServers.Profiles[me];
 
             // One key: PlayerPrefs at once, the profile server by a PATCH of that key only.
@@ -246,7 +235,7 @@ namespace Game.Tests
             ProfileServicesDataHandler.SetInt("selectedBot", 3);
             ProfileServicesDataHandler.SetString("player_friends", "Ünï 1");
             Assert.Equal(3, PlayerPrefs.GetInt("selectedBot"));
-            StepUntil(() => Logs.Count(l => l.StartsWith("Data sended")) == 2);
+            Until(() => Logs.Count(l => l.StartsWith("Data sended")) == 2);
             Assert.All(new[] { "\"stale\":1", "\"selectedBot\":3", "\"player_friends\":\"w5xuw68gMQ==\"" }, part => Assert.Contains(part, Server()));
             Assert.Contains("Data sended\n{\"player_friends\":\"w5xuw68gMQ==\"}", Logs);
             Assert.False(ProfileServicesDataHandler.NeedToSend);
@@ -254,11 +243,11 @@ namespace Game.Tests
             // A value saved while the server cannot be reached goes with the whole profile at the next scene change.
             Environment.SetEnvironmentVariable("STUB_HOSTS", null);
             ProfileServicesDataHandler.SetBool("InCompetition", true);
-            StepUntil(() => Logs.Any(l => l.StartsWith("Data send failed")));
+            Until(() => Logs.Any(l => l.StartsWith("Data send failed")));
             Assert.True(ProfileServicesDataHandler.NeedToSend);
             StubServers.Start();
             UnityEngine.SceneManagement.SceneManager.LoadScene("menu");
-            StepUntil(() => !ProfileServicesDataHandler.NeedToSend);
+            Until(() => !ProfileServicesDataHandler.NeedToSend);
             Assert.Contains("\"InCompetition\":true", Server());
             Assert.DoesNotContain("stale", Server());
 
@@ -270,20 +259,20 @@ namespace Game.Tests
             Assert.True(ProfileServicesDataHandler.GetBool("InCompetition"));
 
             // A removed key leaves the server too (once the reads' sends above are done): a new start reads the default.
-            StepUntil(() => Logs.Count(l => l.StartsWith("Data sended")) == 6);
+            Until(() => Logs.Count(l => l.StartsWith("Data sended")) == 6);
             ProfileServicesDataHandler.DeleteKey("InCompetition");
-            StepUntil(() => !Server().Contains("InCompetition"));
+            Until(() => !Server().Contains("InCompetition"));
             PlayerPrefs.DeleteAll();
             ProfileServicesDataHandler.JSONData = new AMUtils.JSONObject();
             bool relogged = false;
             manager.StartCoroutine(ProfileServicesClient.Login(me, ok => relogged = ok));
-            StepUntil(() => relogged);
+            Until(() => relogged);
             Assert.False(ProfileServicesDataHandler.GetBool("InCompetition"));
 
             // Quitting ends the session on the server.
             Assert.Equal(200, ProbeSession());
             manager.gameObject.SendMessage("OnApplicationQuit");
-            StepUntil(() => ProbeSession() == 403, 5f);
+            Until(() => ProbeSession() == 403, 5f);
             Assert.Equal(403, ProbeSession());
         }
 
@@ -292,13 +281,13 @@ namespace Game.Tests
         {
             string me = SystemInfo.deviceUniqueIdentifier;
             Build<ProfileServicesManager>();
-            StepUntil(() => StubServers.Profiles.ContainsKey(me));
+            Until(() => StubServers.Profiles.ContainsKey(me));
             ProfileServicesDataHandler.SetInt("Tournament_index", 2);
-            StepUntil(() => StubServers.Profiles[me].Contains("Tournament_index"));
+            Until(() => StubServers.Profiles[me].Contains("Tournament_index"));
 
             ProfileServicesDataHandler.DeleteAll();
             Assert.False(PlayerPrefs.HasKey("Tournament_index"));
-            StepUntil(() => Logs.Contains("Profile removed"));
+            Until(() => Logs.Contains("Profile removed"));
             Assert.False(StubServers.Profiles.ContainsKey(me));
         }
 
