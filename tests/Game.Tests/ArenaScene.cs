@@ -24,14 +24,6 @@ namespace Game.Tests
                         f.SetValue(null, Delegate.Combine(d.GetInvocationList().Where(h => !(h.Target is Object o) || o).ToArray()));
         }
 
-        /// <summary>A prefab (parked object) with the given components.</summary>
-        protected static GameObject Prefab(string path, params Type[] components)
-        {
-            var go = Resources.Load<GameObject>(path);
-            foreach (var t in components) if (!go.GetComponent(t)) go.AddComponent(t);
-            return go;
-        }
-
         protected static GameObject Go(string name, Vector3 position = default, string tag = "Untagged")
         {
             var go = new GameObject(name) { tag = tag };

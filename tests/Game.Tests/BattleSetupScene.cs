@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using ProfileServises;
@@ -25,9 +24,7 @@ namespace Game.Tests
             Servers.StubServers.Start();
             ProfileServicesDataHandler.JSONData = new AMUtils.JSONObject();
             Spawn<ProfileServicesManager>(("CustomLogin", true));
-            var sound = Resources.Load<GameObject>("Prefabs/NewSound");
-            if (!sound.GetComponent<AudioSource>()) sound.AddComponent<AudioSource>();
-            Spawn<MySoundPlayer>(("NewSound", sound), ("sounds", new List<AudioClip>()));
+            SoundPlayer();
             TournamentController.isTournament = false;
             CompetitionController.IsCompetitionEnabled = false;
             PlayerCharacterSwitcher.TrialBattle = false;

@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -34,22 +33,6 @@ namespace Game.Tests
             foreach (var path in new[] { "Particles/Armor/Sparks_armor", "Particles/Armor/Small_armor_destroy", "Particles/Armor/Big_armor_destroy" })
                 Prefab(path, typeof(ParticleSystem));
             Engine.Step(0.02f);
-        }
-
-        /// <summary>A prefab (a parked object from Resources) with the given components.</summary>
-        protected static GameObject Prefab(string path, params Type[] components)
-        {
-            var prefab = Resources.Load<GameObject>(path);
-            foreach (var type in components)
-                if (!prefab.GetComponent(type)) prefab.AddComponent(type);
-            return prefab;
-        }
-
-        protected static AudioClip Clip(string name, float length = 1f)
-        {
-            var clip = Resources.Load<AudioClip>("Sounds/" + name);
-            clip.length = length;
-            return clip;
         }
 
         protected static int Count(string name) => UnityEngine.Object.FindObjectsOfType<GameObject>().Count(g => g.name == name);

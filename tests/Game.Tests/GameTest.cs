@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Threading;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -74,6 +75,26 @@ namespace Game.Tests
             go.SetActive(true);
             return c;
         }
+
+        /// <summary>A prefab (a parked object from Resources) with the given components.</summary>
+        protected static GameObject Prefab(string path, params Type[] components)
+        {
+            var prefab = Resources.Load<GameObject>(path);
+            foreach (var type in components)
+                if (!prefab.GetComponent(type)) prefab.AddComponent(type);
+            return prefab;
+        }
+
+        protected static AudioClip Clip(string name, float length = 1f)
+        {
+            var clip = Resources.Load<AudioClip>("Sounds/" + name);
+            clip.length = length;
+            return clip;
+        }
+
+        /// <summary>The sound player with the scene's loaded clips and its one-shot prefab (an AudioSource).</summary>
+        protected static MySoundPlayer SoundPlayer(params AudioClip[] clips) =>
+            Spawn<MySoundPlayer>(("NewSound", Prefab("Prefabs/NewSound", typeof(AudioSource))), ("sounds", clips.ToList()));
 
         public virtual void Dispose()
         {

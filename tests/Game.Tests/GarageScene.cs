@@ -143,8 +143,7 @@ namespace Game.Tests
         {
             var core = Inactive("core");
             Add<ProfileServicesManager>(core, ("CustomLogin", true), ("LogDebug", false));
-            var sound = Resources.Load<GameObject>("Prefabs/sound");
-            if (sound.GetComponent<AudioSource>() == null) sound.AddComponent<AudioSource>();
+            var sound = Prefab("Prefabs/sound", typeof(AudioSource));
             var click = Resources.Load<AudioClip>("click");
             click.length = 1f;
             Add<MySoundPlayer>(core, ("NewSound", sound), ("sounds", new List<AudioClip> { click }));

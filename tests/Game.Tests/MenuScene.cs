@@ -1,5 +1,4 @@
 using System;
-using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
@@ -42,22 +41,7 @@ namespace Game.Tests
             throw new ArgumentException(name);
         }
 
-        protected static AudioClip Clip(string name, float length)
-        {
-            var clip = Resources.Load<AudioClip>("Sounds/" + name);
-            clip.length = length;
-            return clip;
-        }
-
         protected static GlobalStats Stats() => Spawn<GlobalStats>(("AllAvatars", new[] { Resources.Load<Sprite>("Avatars/0") }));
-
-        /// <summary>The sound player with the scene's loaded clips and its one-shot prefab (an AudioSource).</summary>
-        protected static MySoundPlayer SoundPlayer(params AudioClip[] clips)
-        {
-            var prefab = Resources.Load<GameObject>("Prefabs/NewSound");
-            if (!prefab.GetComponent<AudioSource>()) prefab.AddComponent<AudioSource>();
-            return Spawn<MySoundPlayer>(("NewSound", prefab), ("sounds", clips.ToList()));
-        }
 
         /// <summary>The profile store with no data, its manager logged out (sends fail quietly).</summary>
         protected static void Profile()
