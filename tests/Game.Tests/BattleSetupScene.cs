@@ -46,17 +46,7 @@ namespace Game.Tests
         {
             var data = new GameObject("shop " + type).AddComponent<ItemsShopData>();
             data.ShopType = type;
-            var assetsType = typeof(ItemsShopData).GetNestedType("t_ItemsAsset", BindingFlags.NonPublic);
-            var assetType = typeof(ItemsShopData).GetNestedType("t_ItemAsset", BindingFlags.NonPublic);
-            var robots = BalanceJsonParser.RobotsStats.Where(r => r.Group != -1).ToArray();
-            var assets = Array.CreateInstance(assetsType, robots.Length);
-            for (int i = 0; i < robots.Length; i++)
-            {
-                object a = Activator.CreateInstance(assetsType);
-                assetsType.GetField("asset").SetValue(a, Array.CreateInstance(assetType, type == enShopType.Armor ? robots[i].Armors.Length : robots[i].Weapons.Length));
-                assets.SetValue(a, i);
-            }
-            data.Set("ItemsAssets", assets);
+            data.Set("ItemsAssets", ItemsAssets(type));
             Call(data, "InitShop");
             data.selectedItem = Array.FindIndex(data.Items[bot], item => item.id == id);
             Call(data, "EquipSelectedItem");

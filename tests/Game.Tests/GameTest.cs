@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -95,6 +96,19 @@ namespace Game.Tests
         /// <summary>The sound player with the scene's loaded clips and its one-shot prefab (an AudioSource).</summary>
         protected static MySoundPlayer SoundPlayer(params AudioClip[] clips) =>
             Spawn<MySoundPlayer>(("NewSound", Prefab("Prefabs/NewSound", typeof(AudioSource))), ("sounds", clips.ToList()));
+
+        /// <summary>A shop's ItemsAssets as the scene holds them: per robot in the shop (league not -1), an empty slot per armour or weapon.</summary>
+        protected static object[] ItemsAssets(enShopType type)
+        {
+            var assetsType = typeof(ItemsShopData).GetNestedType("t_ItemsAsset", BindingFlags.NonPublic);
+            var assetType = typeof(ItemsShopData).GetNestedType("t_ItemAsset", BindingFlags.NonPublic);
+            return BalanceJsonParser.RobotsStats.Where(r => r.Group != -1).Select(r =>
+            {
+                var a = Activator.CreateInstance(assetsType);
+                assetsType.GetField("asset").SetValue(a, Array.CreateInstance(assetType, type == enShopType.Armor ? r.Armors.Length : r.Weapons.Length));
+                return a;
+            }).ToArray();
+        }
 
         public virtual void Dispose()
         {

@@ -274,15 +274,7 @@ namespace Game.Tests
         {
             var go = Inactive(type + "Shop");
             go.AddComponent<ItemsShopController>();
-            var assetsType = typeof(ItemsShopData).GetNestedType("t_ItemsAsset", BindingFlags.NonPublic);
-            var assetType = typeof(ItemsShopData).GetNestedType("t_ItemAsset", BindingFlags.NonPublic);
-            var assets = BalanceJsonParser.RobotsStats.Select(r =>
-            {
-                var a = Activator.CreateInstance(assetsType);
-                assetsType.GetField("asset").SetValue(a, Array.CreateInstance(assetType, type == enShopType.Armor ? r.Armors.Length : r.Weapons.Length));
-                return a;
-            }).ToArray();
-            var data = Add<ItemsShopData>(go, ("ShopType", type), ("ItemsAssets", assets));
+            var data = Add<ItemsShopData>(go, ("ShopType", type), ("ItemsAssets", ItemsAssets(type)));
             Part(typeof(ScrollRect), "scroll", go.transform);
             var viewer = Add<ItemsShopViewer>(go, ("Data", data), ("CurrencyExchanger", exchange));
             // The item slots are the select buttons, and the buy button is the one the view paints.
