@@ -8,13 +8,12 @@ namespace Game.Tests
     /// <summary>Builders for the main menu's objects, as the menu scene holds them.</summary>
     public abstract class MenuSceneTest : GameTest
     {
-        /// <summary>Leaves sound and music on, banners on and the phone's screen, as later tests find them at start-up.</summary>
+        /// <summary>Leaves sound and music on and the phone's screen as later tests find them at start-up.</summary>
         public override void Dispose()
         {
             base.Dispose();
             RFSettings.IsSoundEnabled = RFSettings.IsMusicEnabled = true;
             Screen.SetResolution(1280, 720, true);
-            AdsDisabled(false);
         }
 
         /// <summary>"Ads removed" is kept in PlayerPrefs (cleared before each test); a test sets it as a purchase left it.</summary>

@@ -582,7 +582,6 @@ namespace Game.Tests
         [Fact]
         public void VipWidgetMovesWhenAdsAreRemoved()
         {
-            AdsDisabled(false);
             var anchor = Ui<RectTransform>("VipAnchor");
             var widget = Ui<RectTransform>("Widget");
             widget.anchoredPosition = new Vector2(40, 40);
