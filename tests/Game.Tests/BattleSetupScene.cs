@@ -132,13 +132,6 @@ namespace Game.Tests
 
         private static GameObject[] BodyParticles() => Enumerable.Range(0, 3).Select(i => Resources.Load<ParticleSystem>("Particles/Body" + i).gameObject).ToArray();
 
-        protected static GameObject Go(string name, bool active = true)
-        {
-            var go = new GameObject(name);
-            go.SetActive(active);
-            return go;
-        }
-
         protected static T Ui<T>(string name, bool active = true) where T : Component => Go(name, active).AddComponent<T>();
 
         /// <summary>A child built without running (as a prefab part), then placed under the parent.</summary>

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Text;
 using System.Threading;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -76,6 +77,25 @@ namespace Game.Tests
             go.SetActive(true);
             return c;
         }
+
+        protected static GameObject Go(string name, bool active = true)
+        {
+            var go = new GameObject(name);
+            go.SetActive(active);
+            return go;
+        }
+
+        /// <summary>A private field's value (what the scene wired, or what the code keeps).</summary>
+        protected static T Field<T>(object target, string name)
+        {
+            for (var t = target.GetType(); t != null; t = t.BaseType)
+                if (t.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly) is FieldInfo f)
+                    return (T)f.GetValue(target);
+            throw new ArgumentException(name);
+        }
+
+        /// <summary>Base64 of the UTF-8 bytes, as the cloud profile keeps strings.</summary>
+        protected static string B64(string s) => Convert.ToBase64String(Encoding.UTF8.GetBytes(s));
 
         /// <summary>A prefab (a parked object from Resources) with the given components.</summary>
         protected static GameObject Prefab(string path, params Type[] components)

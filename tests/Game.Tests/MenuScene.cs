@@ -1,5 +1,3 @@
-using System;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -22,23 +20,7 @@ namespace Game.Tests
             if (disabled) AlraTec.Ad.Banner.DisableAd();
         }
 
-        protected static GameObject Go(string name, bool active = true)
-        {
-            var go = new GameObject(name);
-            go.SetActive(active);
-            return go;
-        }
-
         protected static T Ui<T>(string name = null) where T : Component => new GameObject(name ?? typeof(T).Name).AddComponent<T>();
-
-        /// <summary>A private field's value (what the scene wired, or what the code keeps).</summary>
-        protected static T Field<T>(object target, string name)
-        {
-            for (var t = target.GetType(); t != null; t = t.BaseType)
-                if (t.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly) is FieldInfo f)
-                    return (T)f.GetValue(target);
-            throw new ArgumentException(name);
-        }
 
         protected static GlobalStats Stats() => Spawn<GlobalStats>(("AllAvatars", new[] { Resources.Load<Sprite>("Avatars/0") }));
 

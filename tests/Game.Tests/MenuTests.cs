@@ -159,7 +159,7 @@ namespace Game.Tests
         [Fact]
         public void PlayerCardShowsGlobalStatsAndFollowsChanges()
         {
-            PlayerPrefs.SetString("PlayerName", System.Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes("Rex"))); // kept as the cloud profile keeps strings
+            PlayerPrefs.SetString("PlayerName", B64("Rex")); // kept as the cloud profile keeps strings
             PlayerPrefs.SetInt("GoldMoney", 7);
             PlayerPrefs.SetInt("SilverMoney", 120);
             PlayerPrefs.SetInt("CurXp", 100);

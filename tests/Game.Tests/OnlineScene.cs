@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
-using System.Text;
 using ProfileServises;
 using RfLeaderBoard;
 using Servers;
@@ -16,17 +15,9 @@ namespace Game.Tests
     {
         protected static string Me => SystemInfo.deviceUniqueIdentifier;
 
-        protected static string B64(string s) => Convert.ToBase64String(Encoding.UTF8.GetBytes(s));
-
         /// <summary>A profile as the service stores it (names Base64, as ProfileServicesDataHandler writes strings).</summary>
         protected static string Profile(string name, int rate, string more = "") =>
             "{\"PlayerName\":\"" + B64(name) + "\",\"PlayerRateMobile\":" + rate + ",\"avatarNumber\":1" + more + "}";
-
-        protected static object Get(object target, string field) =>
-            Field(target.GetType(), field).GetValue(target);
-
-        private static FieldInfo Field(Type type, string field) =>
-            type.GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public) ?? Field(type.BaseType, field);
 
         /// <summary>The start-up scene's profile manager logs this device in; the service already holds its profile.</summary>
         protected static void LogIn(string playerProfile)
@@ -68,7 +59,7 @@ namespace Game.Tests
             FirstPlayerSettings.Instance.AvatarsData.AllAvatars = Avatars();
         }
 
-        protected static Sprite[] Avatars() => Enumerable.Range(0, 3).Select(i => Resources.Load<Sprite>("Avatars/" + i)).ToArray();
+        protected static Sprite[] Avatars() => StartupScene.Sprites("Avatars/", 3);
 
         protected static GameObject UserBarPrefab()
         {
@@ -105,13 +96,13 @@ namespace Game.Tests
         protected static UserBar[] Rows(ListCreator board, Transform panel = null)
         {
             panel = panel ?? board.MainPanel;
-            Until(() => (bool)Get(board, "readyForCreate") && panel.GetComponentsInChildren<UserBar>(true).All(r => !((GameObject)Get(r, "InfoLoadingIndicator")).activeSelf));
+            Until(() => Field<bool>(board, "readyForCreate") && panel.GetComponentsInChildren<UserBar>(true).All(r => !Field<GameObject>(r, "InfoLoadingIndicator").activeSelf));
             return panel.GetComponentsInChildren<UserBar>(true);
         }
 
-        protected static string Text(Component row, string field) => ((Text)Get(row, field)).text;
+        protected static string Text(Component row, string field) => Field<Text>(row, field).text;
 
-        protected static Button Button(Component row, string field) => (Button)Get(row, field);
+        protected static Button Button(Component row, string field) => Field<Button>(row, field);
 
         /// <summary>The survival screen: the track with reward marks, player/rival bars, panels and the leaders window.</summary>
         protected static CompetitionController Competition()
@@ -224,7 +215,7 @@ namespace Game.Tests
             return bot;
         }
 
-        protected static GameObject Field(Component c, string field) => (GameObject)Get(c, field);
+        protected static GameObject Field(Component c, string field) => Field<GameObject>(c, field);
 
         protected static UserGarageView GarageView() =>
             Spawn<UserGarageView>(("UserNameText", Ui<Text>("Name")), ("Rate", Ui<Text>("Rate")), ("WinStreak", Ui<Text>("Wins")),

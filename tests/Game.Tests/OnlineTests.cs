@@ -141,7 +141,7 @@ namespace Game.Tests
             AppTime.serverTime = new DateTime(2026, 5, 10, 22, 0, 0);
             Menu(gold: 120);
             var survival = Competition();
-            var track = (Transform)Get(survival, "PanelForSpawn");
+            var track = Field<Transform>(survival, "PanelForSpawn");
 
             survival.OnCompetitionButtonClick();
             Assert.True(Field(survival, "InvitePanel").activeSelf);
@@ -156,7 +156,7 @@ namespace Game.Tests
             Assert.Equal("#4", bars[0].GetChild(3).GetComponent<Text>().text);
 
             survival.OnAllProfileButtonClick();
-            var leaders = ((Transform)Get(survival, "MainPanel")).GetComponentsInChildren<UserLeaderBar>();
+            var leaders = Field<Transform>(survival, "MainPanel").GetComponentsInChildren<UserLeaderBar>();
             Engine.Step(0.02f);
             Assert.Equal(new[] { "1 Bob 12", "2 Ann 5", "3 Me 0" }, leaders.Select(l =>
                 string.Join(" ", new[] { 0, 1 }.Select(i => l.transform.GetChild(i).GetComponent<Text>().text)) + " " + l.transform.GetChild(4).GetComponentInChildren<Text>().text));
@@ -197,10 +197,10 @@ namespace Game.Tests
             var survival = Competition();
             survival.StartCompetition();
             Until(() => !Field(survival, "LoadingIndicator").activeSelf);
-            var track = (Transform)Get(survival, "PanelForSpawn");
+            var track = Field<Transform>(survival, "PanelForSpawn");
             Assert.Equal(2, Enumerable.Range(0, track.childCount).Count(i => track.GetChild(i).gameObject.activeSelf));
             survival.OnAllProfileButtonClick();
-            Assert.Equal(2, ((Transform)Get(survival, "MainPanel")).childCount);
+            Assert.Equal(2, Field<Transform>(survival, "MainPanel").childCount);
         }
 
         [Theory]
@@ -474,8 +474,8 @@ namespace Game.Tests
             ((Text)texts[5].Item2).enabled = false;
             var test = Spawn<TestStatistic>(texts.Concat(new[] { ("MainBotPosition", (object)Ui("Main").transform),
                 ("OpponentBotPosition", Ui("Opponent").transform), ("MenuButton", Ui<Button>("Menu")) }).ToArray());
-            string Shown(string field) => ((Text)Get(test, field)).text;
-            BotFrontController Fighter(string field) => ((GameObject)Get(test, field)).GetComponent<BotFrontController>();
+            string Shown(string field) => Field<Text>(test, field).text;
+            BotFrontController Fighter(string field) => Field<GameObject>(test, field).GetComponent<BotFrontController>();
 
             Assert.Equal(10f, Time.timeScale);
             Assert.Equal((5, 940f, 9.5f), (Fighter("MainBot").BotId, Fighter("MainBot").GetComponent<Rigidbody>().mass,
@@ -493,11 +493,11 @@ namespace Game.Tests
             Assert.Equal("Battles over timer 0", Shown("BattlesOverTimer"));
             Engine.Run(0.06f);
             Assert.Equal(("Battle № 3", "Battles over timer 1", "Average battle time 2.00"), (Shown("BattlesNum"), Shown("BattlesOverTimer"), Shown("AvgTime")));
-            Assert.True(((Text)Get(test, "Done")).enabled);
+            Assert.True(Field<Text>(test, "Done").enabled);
             Engine.Run(1f);
             Assert.Equal("Battle № 3", Shown("BattlesNum"));
 
-            ((Button)Get(test, "MenuButton")).onClick.Invoke();
+            Field<Button>(test, "MenuButton").onClick.Invoke();
             Engine.Step(0.02f);
             Assert.Equal("menu", LoadedScenes.Last());
             Assert.Empty(Exceptions);

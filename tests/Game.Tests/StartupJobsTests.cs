@@ -295,7 +295,7 @@ namespace Game.Tests
 
         private static FirstPlayerSettings FirstRun(string savedName)
         {
-            if (savedName != null) PlayerPrefs.SetString("PlayerName", System.Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(savedName))); // as the profile keeps strings
+            if (savedName != null) PlayerPrefs.SetString("PlayerName", B64(savedName)); // as the profile keeps strings
             Build<GlobalStats>(("AllAvatars", Sprites("Avatars/", 3)));
             Build<PlayerStats>();
             Build<MainMenuController>();
