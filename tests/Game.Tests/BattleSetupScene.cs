@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using ProfileServises;
@@ -25,9 +24,7 @@ namespace Game.Tests
             Servers.StubServers.Start();
             ProfileServicesDataHandler.JSONData = new AMUtils.JSONObject();
             Spawn<ProfileServicesManager>(("CustomLogin", true));
-            var sound = Resources.Load<GameObject>("Prefabs/NewSound");
-            if (!sound.GetComponent<AudioSource>()) sound.AddComponent<AudioSource>();
-            Spawn<MySoundPlayer>(("NewSound", sound), ("sounds", new List<AudioClip>()));
+            SoundPlayer();
             TournamentController.isTournament = false;
             CompetitionController.IsCompetitionEnabled = false;
             PlayerCharacterSwitcher.TrialBattle = false;
@@ -49,17 +46,7 @@ namespace Game.Tests
         {
             var data = new GameObject("shop " + type).AddComponent<ItemsShopData>();
             data.ShopType = type;
-            var assetsType = typeof(ItemsShopData).GetNestedType("t_ItemsAsset", BindingFlags.NonPublic);
-            var assetType = typeof(ItemsShopData).GetNestedType("t_ItemAsset", BindingFlags.NonPublic);
-            var robots = BalanceJsonParser.RobotsStats.Where(r => r.Group != -1).ToArray();
-            var assets = Array.CreateInstance(assetsType, robots.Length);
-            for (int i = 0; i < robots.Length; i++)
-            {
-                object a = Activator.CreateInstance(assetsType);
-                assetsType.GetField("asset").SetValue(a, Array.CreateInstance(assetType, type == enShopType.Armor ? robots[i].Armors.Length : robots[i].Weapons.Length));
-                assets.SetValue(a, i);
-            }
-            data.Set("ItemsAssets", assets);
+            data.Set("ItemsAssets", ItemsAssets(type));
             Call(data, "InitShop");
             data.selectedItem = Array.FindIndex(data.Items[bot], item => item.id == id);
             Call(data, "EquipSelectedItem");
@@ -144,13 +131,6 @@ namespace Game.Tests
         }
 
         private static GameObject[] BodyParticles() => Enumerable.Range(0, 3).Select(i => Resources.Load<ParticleSystem>("Particles/Body" + i).gameObject).ToArray();
-
-        protected static GameObject Go(string name, bool active = true)
-        {
-            var go = new GameObject(name);
-            go.SetActive(active);
-            return go;
-        }
 
         protected static T Ui<T>(string name, bool active = true) where T : Component => Go(name, active).AddComponent<T>();
 

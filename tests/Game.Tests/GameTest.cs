@@ -1,6 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using System.Threading;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -16,6 +20,9 @@ namespace Game.Tests
 
         /// <summary>Exceptions the game's code threw (the engine logs them and goes on, as Unity does).</summary>
         protected readonly List<string> Exceptions = new List<string>();
+
+        /// <summary>Every line the game logged (analytics events, opened URLs, notifications, server replies).</summary>
+        protected readonly List<string> Logs = new List<string>();
 
         /// <summary>
         /// The achievement table saves its entries through the cloud profile when first touched, which
@@ -42,10 +49,23 @@ namespace Game.Tests
 
         private void OnLog(string condition, string stackTrace, LogType type)
         {
+            Logs.Add(condition);
             if (type == LogType.Exception) Exceptions.Add(condition + "\n" + stackTrace);
         }
 
         private void OnSceneLoaded(Scene scene, LoadSceneMode mode) => LoadedScenes.Add(scene.name);
+
+        /// <summary>Steps the engine until the condition holds (replies come from the stand-in servers' threads).</summary>
+        protected static void Until(Func<bool> done, float seconds = 20)
+        {
+            var end = DateTime.UtcNow.AddSeconds(seconds);
+            while (!done())
+            {
+                if (DateTime.UtcNow > end) throw new TimeoutException("condition not reached");
+                Engine.Step(0.02f);
+                Thread.Sleep(1);
+            }
+        }
 
         /// <summary>Builds an inactive object with one component, sets its fields as a scene would, then activates it.</summary>
         protected static T Spawn<T>(params (string field, object value)[] fields) where T : Component
@@ -56,6 +76,58 @@ namespace Game.Tests
             foreach (var (field, value) in fields) c.Set(field, value);
             go.SetActive(true);
             return c;
+        }
+
+        protected static GameObject Go(string name, bool active = true)
+        {
+            var go = new GameObject(name);
+            go.SetActive(active);
+            return go;
+        }
+
+        /// <summary>A private field's value (what the scene wired, or what the code keeps).</summary>
+        protected static T Field<T>(object target, string name)
+        {
+            for (var t = target.GetType(); t != null; t = t.BaseType)
+                if (t.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly) is FieldInfo f)
+                    return (T)f.GetValue(target);
+            throw new ArgumentException(name);
+        }
+
+        /// <summary>Base64 of the UTF-8 bytes, as the cloud profile keeps strings.</summary>
+        protected static string B64(string s) => Convert.ToBase64String(Encoding.UTF8.GetBytes(s));
+
+        /// <summary>A prefab (a parked object from Resources) with the given components.</summary>
+        protected static GameObject Prefab(string path, params Type[] components)
+        {
+            var prefab = Resources.Load<GameObject>(path);
+            foreach (var type in components)
+                if (!prefab.GetComponent(type)) prefab.AddComponent(type);
+            return prefab;
+        }
+
+        protected static AudioClip Clip(string name, float length = 1f)
+        {
+            var clip = Resources.Load<AudioClip>("Sounds/" + name);
+            clip.length = length;
+            return clip;
+        }
+
+        /// <summary>The sound player with the scene's loaded clips and its one-shot prefab (an AudioSource).</summary>
+        protected static MySoundPlayer SoundPlayer(params AudioClip[] clips) =>
+            Spawn<MySoundPlayer>(("NewSound", Prefab("Prefabs/NewSound", typeof(AudioSource))), ("sounds", clips.ToList()));
+
+        /// <summary>A shop's ItemsAssets as the scene holds them: per robot in the shop (league not -1), an empty slot per armour or weapon.</summary>
+        protected static object[] ItemsAssets(enShopType type)
+        {
+            var assetsType = typeof(ItemsShopData).GetNestedType("t_ItemsAsset", BindingFlags.NonPublic);
+            var assetType = typeof(ItemsShopData).GetNestedType("t_ItemAsset", BindingFlags.NonPublic);
+            return BalanceJsonParser.RobotsStats.Where(r => r.Group != -1).Select(r =>
+            {
+                var a = Activator.CreateInstance(assetsType);
+                assetsType.GetField("asset").SetValue(a, Array.CreateInstance(assetType, type == enShopType.Armor ? r.Armors.Length : r.Weapons.Length));
+                return a;
+            }).ToArray();
         }
 
         public virtual void Dispose()

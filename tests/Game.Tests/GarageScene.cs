@@ -12,18 +12,6 @@ namespace Game.Tests
     /// <summary>The garage scenes' objects, wired as the menu scene holds them.</summary>
     public partial class GarageTests
     {
-        readonly List<string> Logs = new List<string>();
-
-        public GarageTests() => Application.logMessageReceived += OnLog;
-
-        void OnLog(string condition, string stackTrace, LogType type) => Logs.Add(condition);
-
-        public override void Dispose()
-        {
-            Application.logMessageReceived -= OnLog;
-            base.Dispose();
-        }
-
         void NoErrors() => Xunit.Assert.True(Exceptions.Count == 0, string.Join("\n\n", Exceptions));
 
         const BindingFlags All = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
@@ -155,8 +143,7 @@ namespace Game.Tests
         {
             var core = Inactive("core");
             Add<ProfileServicesManager>(core, ("CustomLogin", true), ("LogDebug", false));
-            var sound = Resources.Load<GameObject>("Prefabs/sound");
-            if (sound.GetComponent<AudioSource>() == null) sound.AddComponent<AudioSource>();
+            var sound = Prefab("Prefabs/sound", typeof(AudioSource));
             var click = Resources.Load<AudioClip>("click");
             click.length = 1f;
             Add<MySoundPlayer>(core, ("NewSound", sound), ("sounds", new List<AudioClip> { click }));
@@ -287,15 +274,7 @@ namespace Game.Tests
         {
             var go = Inactive(type + "Shop");
             go.AddComponent<ItemsShopController>();
-            var assetsType = typeof(ItemsShopData).GetNestedType("t_ItemsAsset", BindingFlags.NonPublic);
-            var assetType = typeof(ItemsShopData).GetNestedType("t_ItemAsset", BindingFlags.NonPublic);
-            var assets = BalanceJsonParser.RobotsStats.Select(r =>
-            {
-                var a = Activator.CreateInstance(assetsType);
-                assetsType.GetField("asset").SetValue(a, Array.CreateInstance(assetType, type == enShopType.Armor ? r.Armors.Length : r.Weapons.Length));
-                return a;
-            }).ToArray();
-            var data = Add<ItemsShopData>(go, ("ShopType", type), ("ItemsAssets", assets));
+            var data = Add<ItemsShopData>(go, ("ShopType", type), ("ItemsAssets", ItemsAssets(type)));
             Part(typeof(ScrollRect), "scroll", go.transform);
             var viewer = Add<ItemsShopViewer>(go, ("Data", data), ("CurrencyExchanger", exchange));
             // The item slots are the select buttons, and the buy button is the one the view paints.

@@ -1,7 +1,3 @@
-using System;
-using System.Collections.Generic;
-using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -10,21 +6,12 @@ namespace Game.Tests
     /// <summary>Builders for the main menu's objects, as the menu scene holds them.</summary>
     public abstract class MenuSceneTest : GameTest
     {
-        /// <summary>Every line the game logged (analytics events, opened URLs, notifications).</summary>
-        protected readonly List<string> Logged = new List<string>();
-
-        protected MenuSceneTest() => Application.logMessageReceived += OnLogged;
-
-        private void OnLogged(string text, string stackTrace, LogType type) => Logged.Add(text);
-
-        /// <summary>Leaves sound and music on, banners on and the phone's screen, as later tests find them at start-up.</summary>
+        /// <summary>Leaves sound and music on and the phone's screen as later tests find them at start-up.</summary>
         public override void Dispose()
         {
-            Application.logMessageReceived -= OnLogged;
             base.Dispose();
             RFSettings.IsSoundEnabled = RFSettings.IsMusicEnabled = true;
             Screen.SetResolution(1280, 720, true);
-            AdsDisabled(false);
         }
 
         /// <summary>"Ads removed" is kept in PlayerPrefs (cleared before each test); a test sets it as a purchase left it.</summary>
@@ -33,40 +20,9 @@ namespace Game.Tests
             if (disabled) AlraTec.Ad.Banner.DisableAd();
         }
 
-        protected static GameObject Go(string name, bool active = true)
-        {
-            var go = new GameObject(name);
-            go.SetActive(active);
-            return go;
-        }
-
         protected static T Ui<T>(string name = null) where T : Component => new GameObject(name ?? typeof(T).Name).AddComponent<T>();
 
-        /// <summary>A private field's value (what the scene wired, or what the code keeps).</summary>
-        protected static T Field<T>(object target, string name)
-        {
-            for (var t = target.GetType(); t != null; t = t.BaseType)
-                if (t.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly) is FieldInfo f)
-                    return (T)f.GetValue(target);
-            throw new ArgumentException(name);
-        }
-
-        protected static AudioClip Clip(string name, float length)
-        {
-            var clip = Resources.Load<AudioClip>("Sounds/" + name);
-            clip.length = length;
-            return clip;
-        }
-
         protected static GlobalStats Stats() => Spawn<GlobalStats>(("AllAvatars", new[] { Resources.Load<Sprite>("Avatars/0") }));
-
-        /// <summary>The sound player with the scene's loaded clips and its one-shot prefab (an AudioSource).</summary>
-        protected static MySoundPlayer SoundPlayer(params AudioClip[] clips)
-        {
-            var prefab = Resources.Load<GameObject>("Prefabs/NewSound");
-            if (!prefab.GetComponent<AudioSource>()) prefab.AddComponent<AudioSource>();
-            return Spawn<MySoundPlayer>(("NewSound", prefab), ("sounds", clips.ToList()));
-        }
 
         /// <summary>The profile store with no data, its manager logged out (sends fail quietly).</summary>
         protected static void Profile()

@@ -159,7 +159,7 @@ namespace Game.Tests
         [Fact]
         public void PlayerCardShowsGlobalStatsAndFollowsChanges()
         {
-            PlayerPrefs.SetString("PlayerName", System.Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes("Rex"))); // kept as the cloud profile keeps strings
+            PlayerPrefs.SetString("PlayerName", B64("Rex")); // kept as the cloud profile keeps strings
             PlayerPrefs.SetInt("GoldMoney", 7);
             PlayerPrefs.SetInt("SilverMoney", 120);
             PlayerPrefs.SetInt("CurXp", 100);
@@ -283,7 +283,7 @@ namespace Game.Tests
             Engine.Run(0.8f);
             Assert.Equal((true, false), (rate.LastButtonPanel.activeSelf, rate.StarsPanel.activeSelf));
             rate.LastOkButton();
-            Assert.Equal(opensStore ? 1 : 0, Logged.Count(l => l.StartsWith("Application.OpenURL: https://play.google.com/store/apps/details")));
+            Assert.Equal(opensStore ? 1 : 0, Logs.Count(l => l.StartsWith("Application.OpenURL: https://play.google.com/store/apps/details")));
             Assert.False(rate.RateUsPanel.activeSelf);
             Assert.False(RateUs(5).RateUsPanel.activeSelf);
         }
@@ -322,7 +322,7 @@ namespace Game.Tests
             Assert.Equal("+" + gold, chest.RewardFromCase.GetComponent<Text>().text);
             Assert.Equal(now.AddSeconds(14400), DateTime.Parse(ProfileServises.ProfileServicesDataHandler.GetString("next_case_timer")));
             var local = DateTime.Now.AddHours(4).Hour;
-            Assert.Contains(local > 9 && local < 22 ? " in 04:00:00:" : " in 1.00:00:00:", Assert.Single(Logged, l => l.StartsWith("[LocalNotification]")));
+            Assert.Contains(local > 9 && local < 22 ? " in 04:00:00:" : " in 1.00:00:00:", Assert.Single(Logs, l => l.StartsWith("[LocalNotification]")));
 
             // Locked: nothing more is paid and the window stays shut.
             chest.OpenCase(0);
@@ -385,7 +385,7 @@ namespace Game.Tests
             screen.OnMusicButtonClick();
             screen.OnNotifyButtonClick();
             Assert.Equal((false, false, false), (ambient.isPlaying, UserSettings.MusicEnabled, Settings.Notifications.Value));
-            Assert.EndsWith("{setting=notification_change, value=False}", Logged.Last(l => l.Contains("notification_change")));
+            Assert.EndsWith("{setting=notification_change, value=False}", Logs.Last(l => l.Contains("notification_change")));
             screen.OnGraphicButtonClick(false);
             Assert.Equal((3, ShadowQuality.Disable), (QualitySettings.GetQualityLevel(), QualitySettings.shadows));
             screen.OnGraphicButtonClick(false);
@@ -582,7 +582,6 @@ namespace Game.Tests
         [Fact]
         public void VipWidgetMovesWhenAdsAreRemoved()
         {
-            AdsDisabled(false);
             var anchor = Ui<RectTransform>("VipAnchor");
             var widget = Ui<RectTransform>("Widget");
             widget.anchoredPosition = new Vector2(40, 40);
