@@ -55,15 +55,16 @@ namespace Game.Tests
 
         private void OnSceneLoaded(Scene scene, LoadSceneMode mode) => LoadedScenes.Add(scene.name);
 
-        /// <summary>Steps the engine until the condition holds (replies come from the stand-in servers' threads).</summary>
-        protected static void Until(Func<bool> done, float seconds = 20)
+        /// <summary>Steps the engine until the condition holds (replies come from the stand-in servers' threads);
+        /// sleepMs 20 keeps game time no faster than real time, for waits that game timers must not outrun.</summary>
+        protected static void Until(Func<bool> done, float seconds = 20, int sleepMs = 1)
         {
             var end = DateTime.UtcNow.AddSeconds(seconds);
             while (!done())
             {
                 if (DateTime.UtcNow > end) throw new TimeoutException("condition not reached");
                 Engine.Step(0.02f);
-                Thread.Sleep(1);
+                Thread.Sleep(sleepMs);
             }
         }
 

@@ -125,7 +125,8 @@ namespace Game.Tests
                 var before = DateTime.UtcNow;
                 var social = Loading();
                 social.Panel("LoadingPanel").SetActive(false);
-                Until(() => connected > 0);
+                // In step with real time, so the loading screen's 10 s reconnect does not outrun the servers' replies.
+                Until(() => connected > 0, sleepMs: 20);
 
                 Assert.Contains("[Policy] policy shown and accepted", Logs);
                 Assert.Equal(200, ProbeSession());
