@@ -40,4 +40,10 @@ public class RewardButtonCooldown : MonoBehaviour
 
         m_Button.interactable = true;
     }
+
+    private void OnDestroy()
+    {
+        AlraTec.Ad.RewardedVideo.Impression -= EnableButton;
+        AlraTec.Ad.RewardedVideo.Ready -= EnableButton;
+    }
 }

@@ -503,6 +503,13 @@ namespace Game.Tests
             Assert.False(button.interactable);
             AlraTec.Ad.RewardedVideo.Show();
             Assert.True(button.interactable);
+
+            // Destroyed while waiting (a scene change): a later video no longer reaches it.
+            cooldown.DisableButton();
+            UnityEngine.Object.Destroy(go);
+            Engine.Step(0.02f);
+            AlraTec.Ad.RewardedVideo.Show();
+            Assert.False(button.interactable);
             Assert.Empty(Exceptions);
         }
     }
