@@ -86,8 +86,9 @@ public class CaseController : MonoSingleton<CaseController>
 
 	private void sendPush()
 	{
-		// Cooldown is in seconds, as OpenCase adds it to the stored date.
-		var _congig = new TimeSpan(0, 0, Cooldown);
+		// The reminder is due when the stored date is reached: Cooldown after opening, less after
+		// a speed-up.
+		var _congig = NextRewardDate.Subtract(AppTime.serverTime);
 		var _p = BalanceJsonParser.LocalNotification;
 		var _time = DateTime.Now;
 		if (Settings.Notifications.Value)

@@ -332,8 +332,12 @@ namespace Game.Tests
             chest.OpenCaseWindow();
             Assert.Equal((false, true), (chest.CaseWindow.activeSelf, chest.RewardVideoButton.activeSelf));
 
+            // Once the push delay has passed, the speed-up's reminder comes when the chest unlocks.
+            PlayerPrefsHelper.SetString("CHRISTMAS_NEXT_PUSH_DELAY", DateTime.Now.AddSeconds(-1).ToString());
             chest.ShowRewardVideo();
             Assert.Equal(now.AddSeconds(14400 - 3600), DateTime.Parse(ProfileServises.ProfileServicesDataHandler.GetString("next_case_timer")));
+            local = DateTime.Now.AddHours(3).Hour;
+            Assert.Contains(local > 9 && local < 22 ? " in 03:00:00:" : " in 1.00:00:00:", Logs.Last(l => l.StartsWith("[LocalNotification]")));
             AppTime.serverTime = now.AddHours(3);
             chest.OpenCaseWindow();
             Assert.True(chest.CaseWindow.activeSelf);
