@@ -41,8 +41,8 @@ public sealed class ProtectedInt
 
 	public override bool Equals(object obj) 
 	{
-		// Throws if obj is not a ProtectedInt.
-		return Value == ((ProtectedInt)obj).Value;
+		// Null is not equal; throws if obj is of another type.
+		return obj != null && Value == ((ProtectedInt)obj).Value;
 	}
 
 
@@ -106,12 +106,13 @@ public sealed class ProtectedInt
 	}
 	public static bool operator==(ProtectedInt x, ProtectedInt y)
 	{
-		// Dereferences both operands, so comparing with null throws.
+		// Null equals only null.
+		if (ReferenceEquals(x, null) || ReferenceEquals(y, null)) return ReferenceEquals(x, y);
 		return x.Value == y.Value;
 	}
 	public static bool operator!=(ProtectedInt x, ProtectedInt y)
 	{
-		return !(x.Value == y.Value);
+		return !(x == y);
 	}
 
 	// specific cast operators
