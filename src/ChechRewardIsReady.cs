@@ -56,10 +56,8 @@ public class ChechRewardIsReady : MonoBehaviour
         {
             if (RewardVideoTimerText != null && RewardVideoTimerText.enabled)
             {
-                // Hiding the timer text works as a once-only switch: the loading check and the
-                // "free" label run only on the first tick after expiry.
-                RewardVideoTimerText.enabled = false;
-
+                // A ready video shows the "free" label in the timer text. Otherwise the text is hidden,
+                // which works as a once-only switch: the loading check runs only on that first tick.
                 if (AlraTec.Ad.RewardedVideo.IsReady())
                 {
                     LoadingIndicator.SetActive(false);
@@ -67,6 +65,7 @@ public class ChechRewardIsReady : MonoBehaviour
                 }
                 else
                 {
+                    RewardVideoTimerText.enabled = false;
                     LoadingIndicator.SetActive(true);
                 }
                 

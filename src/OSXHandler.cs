@@ -16,6 +16,7 @@ public class OSXHandler : MonoBehaviour {
 	        if (Application.platform != RuntimePlatform.OSXPlayer) {
             Destroy(gameObject);
         } else if (Instance == null) {
+            Instance = this;
             DontDestroyOnLoad(gameObject);
             transform.parent = null;
 						style = new GUIStyle();

@@ -332,10 +332,10 @@ public class RFSettings : MonoBehaviour
         }
         else
         {
-            // For High, shadows are set before SetQualityLevel. Changing the level can overwrite
+            // For High, shadows are set after SetQualityLevel. Changing the level can overwrite
             // the shadow setting, so this order matters for whether HardOnly sticks.
-            QualitySettings.shadows = ShadowQuality.HardOnly;
             QualitySettings.SetQualityLevel(3);
+            QualitySettings.shadows = ShadowQuality.HardOnly;
         }
 
         Voronki.Settings_Graphic(m_GraphicsSwitcher.text);

@@ -89,8 +89,8 @@ public class SettingsGUI : MonoBehaviour
         switch ((RFQualityLevels)Settings.Quality.Value)
         {
             case RFQualityLevels.VeryLow:
-                QualitySettings.shadows = ShadowQuality.Disable;
                 QualitySettings.SetQualityLevel(1);
+                QualitySettings.shadows = ShadowQuality.Disable;
                 break;
             case RFQualityLevels.Low:
                 QualitySettings.SetQualityLevel(2);
