@@ -53,13 +53,14 @@ public class MouseOrbitImproved : MonoBehaviour {
 
 			distance = Mathf.Clamp(distance - Input.GetAxis("Mouse ScrollWheel")*5, distanceMin, distanceMax);
 			RaycastHit hit;
-			// Pulls the camera in by the distance to whatever blocks its line to the target; this
-			// shortening is kept, so distance keeps shrinking until the clamp stops it.
-			if (Physics.Linecast (target.position, transform.position, out hit)) 
+			// Pulls the camera in to whatever blocks its line to the target, for this frame only;
+			// distance keeps the zoom.
+			float shown = distance;
+			if (Physics.Linecast (target.position, rotation * new Vector3(0.0f, 0.0f, -distance) + target.position, out hit)) 
 			{
-				distance -=  hit.distance;
+				shown = hit.distance;
 			}
-			Vector3 negDistance = new Vector3(0.0f, 0.0f, -distance);
+			Vector3 negDistance = new Vector3(0.0f, 0.0f, -shown);
 			Vector3 position = rotation * negDistance + target.position;
 			
 			transform.rotation = rotation;

@@ -361,6 +361,42 @@ namespace Game.Tests
             Assert.Empty(Exceptions);
         }
 
+        // B4: the camera's wobble rolls one way past its angle, back past it the other way, then levels out and stops.
+        [Fact]
+        public void CameraWobbleRollsBothWaysThenStops()
+        {
+            var rotator = Spawn<CameraRotator>();
+            rotator.Rotate();
+            float least = 0, most = 0;
+            for (int i = 0; i < 1000; i++)
+            {
+                Engine.Step(0.02f);
+                float roll = Mathf.DeltaAngle(0, rotator.transform.eulerAngles.z);
+                least = Mathf.Min(least, roll);
+                most = Mathf.Max(most, roll);
+            }
+            Assert.InRange(least, -2.1f, -2f);
+            Assert.InRange(most, 2f, 2.1f);
+            Assert.InRange(Mathf.DeltaAngle(0, rotator.transform.eulerAngles.z), -0.1f, 0f);
+            Assert.False(Field<bool>(rotator, "enable"));
+        }
+
+        // B4: the orbit camera comes in front of what blocks its view of the target, and goes back to its zoom once it is gone.
+        [Fact]
+        public void OrbitCameraComesInFrontOfABlockerAndKeepsItsZoom()
+        {
+            var target = Go("target").transform;
+            var orbit = Spawn<MouseOrbitImproved>(("target", target));
+            var wall = Go("wall");
+            wall.transform.position = new Vector3(0, 0, -3);
+            wall.AddComponent<BoxCollider>();
+            Engine.Run(0.2f);
+            Assert.Equal(new Vector3(0, 0, -2.5f), orbit.transform.position);
+            wall.SetActive(false);
+            Engine.Step(0.02f);
+            Assert.Equal(new Vector3(0, 0, -5f), orbit.transform.position);
+        }
+
         private static Restart ParkedRobot(Vector3 at)
         {
             var robot = Go("robot", false);
