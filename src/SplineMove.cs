@@ -96,9 +96,9 @@ public class SplineMove : MonoBehaviour
             {
                 for (int i = 0; i < spheres.Length; i++)
                 {
-                    // Integer division in the divisor. With 40 spheres it is 4, so t steps by
-                    // 0.025 up to 0.975 and the last sphere stops short of the target.
-                    spheres[i].transform.position = curve.GetPoint(i * 0.1f / (spheres.Length / 10));
+                    // t steps by 1 / count. With 40 spheres it steps by 0.025 up to 0.975, so the
+                    // last sphere stops short of the target.
+                    spheres[i].transform.position = curve.GetPoint(i * 0.1f / (spheres.Length / 10f));
                 }
             }
             if (target != null)

@@ -188,6 +188,21 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheArcPreviewLaysItsSpheresFromTheStartTowardTheTarget()
+        {
+            var target = Go("target").transform;
+            var arc = Spawn<SplineMove>(("target", target), ("SpheresCount", 15), ("spherePrefab", Go("sphere")));
+            Engine.Step(0.02f);
+            arc.ShowPreview();
+            target.position = new Vector3(12, 0, 0);
+            Engine.Step(0.02f);
+            var spheres = Field<GameObject[]>(arc, "spheres");
+            for (int i = 0; i < 15; i++)
+                Assert.True(arc.curve.GetPoint(i / 15f) == spheres[i].transform.position);
+            Assert.Empty(Exceptions);
+        }
+
+        [Fact]
         public void DecorationsBlinkAndSpin()
         {
             Random.InitState(5);
