@@ -202,11 +202,6 @@ public class BotBeh : MonoBehaviour
 
     void Update()
     {
-        //Контроллер поведения игрока.
-        if(BehVariants == enBehVariants.attack_player)
-        {
-            return;
-        }
         if (!Judge) //если бот не судья
         {
             // lowHp latches, so the low-health reroll happens once per bot even if health keeps
@@ -316,19 +311,19 @@ public class BotBeh : MonoBehaviour
                                    
                 break;
             case enBehVariants.attack_random_enemy:
-                // ChangeTarget runs only once the timer reaches zero; nothing here resets the
-                // timer, so afterwards it runs every frame.
+                // A new target is drawn every 3 seconds; the bot follows its target every frame.
                 if (timerForRandomEnemy <= 0) //таймер для того, чтобы не менять конкретно каждый кадр цель. Накладно для процессора.
                 {
                     ChangeTarget();
-                    if (MainTarget != null)
-                    {
-                        FollowToSpot(MainTarget.position);
-                    }
+                    timerForRandomEnemy = 3;
                 }
                 else
                 {
                     timerForRandomEnemy -= Time.deltaTime;
+                }
+                if (MainTarget != null)
+                {
+                    FollowToSpot(MainTarget.position);
                 }
                 break;
             case enBehVariants.idle:

@@ -486,14 +486,17 @@ namespace Game.Tests
 
         // ---- B7 Enemy AI ----
 
-        [Fact]
-        public void BotChasesThePlayerThroughItsCarOnceTheBattleStarts()
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]     // a tournament's judge goes for the player
+        public void BotChasesThePlayerThroughItsCarOnceTheBattleStarts(bool judge)
         {
             Battle(0);
             OldBattleMenus();
             var player = ArenaWithPlayer(new Vector3(10, 0, 10));
             var bot = AiBot(Vector3.zero);
-            bot.BehVariants = BotBeh.enBehVariants.attack_target_close;    // with one enemy: the player
+            bot.BehVariants = judge ? BotBeh.enBehVariants.attack_player : BotBeh.enBehVariants.attack_target_close;    // with one enemy: the player
+            TournamentController.isTournament = bot.Judge = judge;
             var control = bot.GetComponent<BotControl>();
 
             Engine.Run(0.5f);
@@ -507,6 +510,7 @@ namespace Game.Tests
             Assert.True(bot.transform.position.z > 1f);
             Assert.True(bot.transform.eulerAngles.y > 10f);
             Assert.True(Vector3.Distance(bot.transform.position, player.transform.position) < 12f);
+            TournamentController.isTournament = false;
             Assert.Empty(Exceptions);
         }
 
@@ -525,8 +529,7 @@ namespace Game.Tests
 
             bot.BehVariants = BotBeh.enBehVariants.attack_random_enemy;
             var targets = Enumerable.Range(0, 20).Select(_ => { Engine.Step(0.02f); return bot.MainTarget; }).ToList();
-            Assert.Contains(targets, t => t == other.transform);   // Transform is IEnumerable: compare with ==
-            Assert.DoesNotContain(targets, t => t == bot.transform);
+            Assert.All(targets, t => Assert.True(t == other.transform));   // Transform is IEnumerable: compare with ==; kept for 3 s
 
             var box = new GameObject("box").transform;
             box.position = new Vector3(-10, 0, 5);                 // ahead on the left
