@@ -133,7 +133,8 @@ void Update () {
             if (!dieFlag)
             {
                 if (NormalBot) {
-                    if (WinLost.achivTimer > WinLost.achivTimer - 15) {
+                    // achivTimer counts down from 20, so above 5 the bot died within the first 15 s.
+                    if (WinLost.achivTimer > 5) {
                         if (!AchivEvents.Instance.complateAchiv[3])
                             AchivEvents.Instance.EnableAchivEvent(3, 2);
                     }
@@ -170,7 +171,8 @@ void Update () {
         Instantiate(BossDestroy, transform.position, Quaternion.identity);
         yield return new WaitForSeconds(0.5f);
         SwapTargetCamera.SetTarget(GameObject.FindGameObjectWithTag("Player").transform);
-        GlobalStats.Instance.Enemys--;
+        if (NormalBot && !rampa)
+            GlobalStats.Instance.Enemys--;
 
         Destroy(gameObject);
     }

@@ -453,6 +453,25 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void OlderBossExplodesAfterItsShowAndKeepsTheEnemyCount()
+        {
+            Battle(1);                                             // another enemy; a boss not flagged normal is not counted
+            OldBattleMenus();
+            new GameObject("player").tag = "Player";
+            var boss = OldBot(Vector3.zero, normal: false);
+            boss.Boss = true;
+            boss.BossDestroy = Prefab("Prefabs/BossBlast");
+            boss.SwapTargetCamera = new GameObject("rig").AddComponent<AutoCam>();
+            Engine.Step(0.02f);
+            boss.Die = true;
+            Engine.Run(4f);
+            Assert.Equal(1, Count("BossBlast(Clone)"));
+            Assert.False(boss);
+            Assert.Equal(1, Stats.Enemys);
+            Assert.Empty(Exceptions);
+        }
+
+        [Fact]
         public void OlderEnemyBarShowsOnlyFacingAndNearThePlayer()
         {
             Battle(1);
