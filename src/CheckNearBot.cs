@@ -34,10 +34,12 @@ public class CheckNearBot : MonoBehaviour
 
                 if (Physics.Raycast(ray, out hit, RayDistance))
                 {
-                    // Only colliders tagged "ArmorCollider" count as a nearby bot.
+                    // Only colliders tagged "ArmorCollider" count as a nearby bot; one ray that
+                    // hits one is enough.
                     if (hit.collider.tag == "ArmorCollider")
                     {
                         NearBot = true;
+                        break;
                     }
                     else
                     {

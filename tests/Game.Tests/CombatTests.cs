@@ -146,6 +146,9 @@ namespace Game.Tests
             var checker = spiker.gameObject.AddComponent<CheckNearBot>();
             checker.RaySpot = new GameObject("ray spot").transform;
             checker.RaySpot.SetParent(spiker.transform, false);
+            var back = new GameObject("back ray").transform;       // a second ray, looking behind, that misses
+            back.SetParent(checker.RaySpot, false);
+            back.localRotation = Quaternion.Euler(0, 180, 0);
             var pena = Arm<Pena>(spiker, Vector3.zero);
             pena.transform.localRotation = Quaternion.Euler(90, 0, 0);      // casting down at the floor
 
