@@ -31,11 +31,11 @@ public class DogController : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        // Attack is triggered every frame while near, and each call schedules its own damage 0.1 s
-        // later.
+        // While near, a new attack starts once the previous one's damage, 0.1 s after it, has landed.
         if (BotController.NearPlayer)
         {
-            Attack();
+            if (!IsInvoking("AttackDamage"))
+                Attack();
         }
         else
         {

@@ -692,8 +692,9 @@ namespace Game.Tests
             Assert.True(anim.GetBool("attack"));
             Assert.Equal(80f, body.CurHp);
             Engine.Run(0.1f);
-            Assert.True(body.CurHp <= 80f - 8f);                 // SmallBotEnemy Damage, 0.1 s after each bite
-            Assert.Equal(0f, body.CurHp % 8f);
+            Assert.Equal(80f - 8f, body.CurHp);                  // SmallBotEnemy Damage, once per bite, 0.1 s after it
+            Engine.Run(0.5f);
+            Assert.Equal(80f - 4 * 8f, body.CurHp);             // the next bite once the last one has landed, not one a frame
             Assert.Empty(Exceptions);
         }
 
