@@ -146,6 +146,9 @@ namespace Game.Tests
             var checker = spiker.gameObject.AddComponent<CheckNearBot>();
             checker.RaySpot = new GameObject("ray spot").transform;
             checker.RaySpot.SetParent(spiker.transform, false);
+            var back = new GameObject("back ray").transform;       // a second ray, looking behind, that misses
+            back.SetParent(checker.RaySpot, false);
+            back.localRotation = Quaternion.Euler(0, 180, 0);
             var pena = Arm<Pena>(spiker, Vector3.zero);
             pena.transform.localRotation = Quaternion.Euler(90, 0, 0);      // casting down at the floor
 
@@ -453,6 +456,25 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void OlderBossExplodesAfterItsShowAndKeepsTheEnemyCount()
+        {
+            Battle(1);                                             // another enemy; a boss not flagged normal is not counted
+            OldBattleMenus();
+            new GameObject("player").tag = "Player";
+            var boss = OldBot(Vector3.zero, normal: false);
+            boss.Boss = true;
+            boss.BossDestroy = Prefab("Prefabs/BossBlast");
+            boss.SwapTargetCamera = new GameObject("rig").AddComponent<AutoCam>();
+            Engine.Step(0.02f);
+            boss.Die = true;
+            Engine.Run(4f);
+            Assert.Equal(1, Count("BossBlast(Clone)"));
+            Assert.False(boss);
+            Assert.Equal(1, Stats.Enemys);
+            Assert.Empty(Exceptions);
+        }
+
+        [Fact]
         public void OlderEnemyBarShowsOnlyFacingAndNearThePlayer()
         {
             Battle(1);
@@ -486,14 +508,17 @@ namespace Game.Tests
 
         // ---- B7 Enemy AI ----
 
-        [Fact]
-        public void BotChasesThePlayerThroughItsCarOnceTheBattleStarts()
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]     // a tournament's judge goes for the player
+        public void BotChasesThePlayerThroughItsCarOnceTheBattleStarts(bool judge)
         {
             Battle(0);
             OldBattleMenus();
             var player = ArenaWithPlayer(new Vector3(10, 0, 10));
             var bot = AiBot(Vector3.zero);
-            bot.BehVariants = BotBeh.enBehVariants.attack_target_close;    // with one enemy: the player
+            bot.BehVariants = judge ? BotBeh.enBehVariants.attack_player : BotBeh.enBehVariants.attack_target_close;    // with one enemy: the player
+            TournamentController.isTournament = bot.Judge = judge;
             var control = bot.GetComponent<BotControl>();
 
             Engine.Run(0.5f);
@@ -507,6 +532,7 @@ namespace Game.Tests
             Assert.True(bot.transform.position.z > 1f);
             Assert.True(bot.transform.eulerAngles.y > 10f);
             Assert.True(Vector3.Distance(bot.transform.position, player.transform.position) < 12f);
+            TournamentController.isTournament = false;
             Assert.Empty(Exceptions);
         }
 
@@ -525,8 +551,7 @@ namespace Game.Tests
 
             bot.BehVariants = BotBeh.enBehVariants.attack_random_enemy;
             var targets = Enumerable.Range(0, 20).Select(_ => { Engine.Step(0.02f); return bot.MainTarget; }).ToList();
-            Assert.Contains(targets, t => t == other.transform);   // Transform is IEnumerable: compare with ==
-            Assert.DoesNotContain(targets, t => t == bot.transform);
+            Assert.All(targets, t => Assert.True(t == other.transform));   // Transform is IEnumerable: compare with ==; kept for 3 s
 
             var box = new GameObject("box").transform;
             box.position = new Vector3(-10, 0, 5);                 // ahead on the left
@@ -667,8 +692,9 @@ namespace Game.Tests
             Assert.True(anim.GetBool("attack"));
             Assert.Equal(80f, body.CurHp);
             Engine.Run(0.1f);
-            Assert.True(body.CurHp <= 80f - 8f);                 // SmallBotEnemy Damage, 0.1 s after each bite
-            Assert.Equal(0f, body.CurHp % 8f);
+            Assert.Equal(80f - 8f, body.CurHp);                  // SmallBotEnemy Damage, once per bite, 0.1 s after it
+            Engine.Run(0.5f);
+            Assert.Equal(80f - 4 * 8f, body.CurHp);             // the next bite once the last one has landed, not one a frame
             Assert.Empty(Exceptions);
         }
 
