@@ -33,6 +33,11 @@ public class KeySettingsDictionary
         return m_KeyCodes.Contains(keyCode);
     }
 
+    public bool Contains(KeyType keyType)
+    {
+        return m_KeyTypes.Contains(keyType);
+    }
+
     public KeyType IndexOf(KeyCode keyCode)
     {
         // Throws if the key code is absent; call Contains first.
@@ -71,14 +76,18 @@ public class KeyboardSettings
     private static KeyCodes m_KeyCodes;
 
     /// <summary>
-    /// Saved bindings replace all defaults, so key types added later are missing for players with
-    /// saved settings.
+    /// Saved bindings replace the defaults; a layout saved without the talk binding gets its
+    /// default keys.
     /// </summary>
     static KeyboardSettings()
     {
         if (PlayerPrefs.HasKey("KeyboardSettingsPrefsKey"))
         {
             m_KeyCodes = JsonUtility.FromJson<KeyCodes>(PlayerPrefs.GetString("KeyboardSettingsPrefsKey"));
+            if (!m_KeyCodes.KeyCodesDefault.Contains(KeyType.TalkButton))
+                m_KeyCodes.KeyCodesDefault.Add(KeyType.TalkButton, KeyCode.T);
+            if (!m_KeyCodes.KeyCodesAlternative.Contains(KeyType.TalkButton))
+                m_KeyCodes.KeyCodesAlternative.Add(KeyType.TalkButton, KeyCode.Y);
         }
         else
         {

@@ -510,7 +510,7 @@ namespace Game.Tests
                 KeyboardSettings.SetKeyCodes(KeyType.TurnLeftKey, KeyCode.D);
                 KeyboardSettings.SetKeyCodes(KeyType.AttackKey, KeyCode.Return, KeyboardSettingsType.Alternative);
                 KeyboardSettings.SetKeyCodes(KeyType.MoveUpKey, KeyCode.LeftArrow, KeyboardSettingsType.Alternative);
-                typeof(KeyboardSettings).TypeInitializer.Invoke(null, null);
+                LoadKeyboardSettings();
                 Assert.Equal(new[] { KeyCode.Q, KeyCode.A, KeyCode.Return, KeyCode.UpArrow }, new[] { KeyboardSettings.GetKey(KeyType.MoveUpKey),
                     KeyboardSettings.GetKey(KeyType.TurnLeftKey), KeyboardSettings.GetKey(KeyType.AttackKey, KeyboardSettingsType.Alternative),
                     KeyboardSettings.GetKey(KeyType.MoveUpKey, KeyboardSettingsType.Alternative) });
@@ -532,12 +532,28 @@ namespace Game.Tests
                 Assert.Equal((KeyCode.W, KeyCode.Mouse0), (KeyboardSettings.GetKey(KeyType.MoveUpKey), KeyboardSettings.GetKey(KeyType.AttackKey)));
                 Assert.Equal((1, 0, 0, "WASD"), (MouseSettings.Inverse, PlayerPrefs.GetInt("MouseInverse"), PlayerPrefs.GetInt("AlternativeControl"), presets.SelectedPreset.text));
                 Assert.Empty(Exceptions);
+
+                // A layout saved before the talk binding existed gets the default talk keys.
+                PlayerPrefs.SetString("KeyboardSettingsPrefsKey", "{\"KeyCodesDefault\":{\"m_KeyTypes\":[0],\"m_KeyCodes\":[119]},\"KeyCodesAlternative\":{\"m_KeyTypes\":[0],\"m_KeyCodes\":[273]}}");
+                LoadKeyboardSettings();
+                Assert.Equal((KeyCode.T, KeyCode.Y), (KeyboardSettings.GetKey(KeyType.TalkButton), KeyboardSettings.GetKey(KeyType.TalkButton, KeyboardSettingsType.Alternative)));
             }
             finally
             {
                 ControlPresets.ChangePreset -= counted;
-                KeyboardSettings.SetKeyCodes(KeyType.AttackKey, KeyCode.Space, KeyboardSettingsType.Alternative);
+                PlayerPrefs.DeleteKey("KeyboardSettingsPrefsKey");
+                LoadKeyboardSettings();
             }
+        }
+
+        /// <summary>Runs KeyboardSettings' static constructor again, as a new start would (reflection's Invoke runs it only once).</summary>
+        private static void LoadKeyboardSettings()
+        {
+            var load = new System.Reflection.Emit.DynamicMethod("load", null, Type.EmptyTypes, typeof(KeyboardSettings), true);
+            var il = load.GetILGenerator();
+            il.Emit(System.Reflection.Emit.OpCodes.Call, typeof(KeyboardSettings).TypeInitializer);
+            il.Emit(System.Reflection.Emit.OpCodes.Ret);
+            ((Action)load.CreateDelegate(typeof(Action)))();
         }
 
         [Fact]
