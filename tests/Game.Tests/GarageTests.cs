@@ -20,6 +20,8 @@ namespace Game.Tests
         {
             var player = Menu(gold: 310, silver: 7000);
             var g = Garage();
+            var showcase = Spawn<CameraScaleForMenu>(("RotatePivot", Go("pivot").transform), ("RobotsVariants", Go("robots").transform),
+                ("CameraPositions", new[] { Vector3.zero, Vector3.right, Vector3.up, Vector3.forward })); // by robot id
             Engine.Step(0.02f);
             var viewer = Get<BotsShopViewer>(g.bots, "Viewer");
             Assert.Equal(("MINIBOT [1/4]", "Rank 1", false), (Text(viewer, "BotName"), Text(viewer, "Leauge"), Get<GameObject>(viewer, "BuyButton").activeSelf));
@@ -49,6 +51,7 @@ namespace Game.Tests
             g.bots.OnSelectBotButtonClick(false);
             Assert.Equal(3, BotsShopData.SelectedItemId);
             Engine.Run(0.5f);
+            Assert.Equal(Vector3.forward, showcase.transform.localPosition); // the showcase camera moved to the Driller
             // Driller: 400 body points, its 200-point starting armour and a drill of 40 per second.
             Assert.Equal(("400", "200", "40"), (Text(g.stats, "HealthValue"), Text(g.stats, "ArmorValue"), Text(g.stats, "DamageValue")));
             Assert.Equal(400f / InitRobotStats.maxHealth, Get<RectTransform>(g.stats, "HealthSlider").localScale.x, 3);
