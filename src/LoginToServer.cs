@@ -133,10 +133,10 @@ public class LoginToServer : MonoBehaviour
 
             WWW w = new WWW(url2, form);
             yield return w;
-            if (w.isDone)
+            if (string.IsNullOrEmpty(w.error))
             {
-                // Whatever the server replies, even an error body, is stored as LoginId and
-                // decides which branch runs on later launches.
+                // Only a successful reply is stored as LoginId; it decides which branch runs on
+                // later launches, so a failed request leaves the user to be registered next time.
                 PlayerPrefsHelper.SetString("LoginId", w.text);
                 UserId.text = w.text;
                 w.Dispose();

@@ -178,6 +178,14 @@ namespace Game.Tests
         public void LoginToServerRegistersTheDeviceOnceThenReportsItsId()
         {
             string device = SystemInfo.deviceUniqueIdentifier;
+            // A first launch whose registration request fails stores no id, so the next launch registers.
+            Environment.SetEnvironmentVariable("STUB_HOSTS", null);
+            var failed = Build<LoginToServer>();
+            Engine.Run(3.5f);
+            Assert.False(PlayerPrefs.HasKey("LoginId"));
+            UnityEngine.Object.Destroy(failed.gameObject);
+            StubServers.Start();
+
             var login = Build<LoginToServer>();
             Engine.Run(1f);
             Assert.True(login.LoadingPannel.activeSelf);

@@ -14,6 +14,7 @@ namespace UnityEngine
     {
         private readonly CancellationTokenSource m_Abort = new CancellationTokenSource();
         private byte[] m_Bytes = Array.Empty<byte>();
+        private string m_Error;
         private volatile bool m_Done;
 
         public WWW(string url) : this(url, null, null) { }
@@ -26,12 +27,14 @@ namespace UnityEngine
                 .ContinueWith(t =>
                 {
                     m_Bytes = t.Result.Body;
+                    m_Error = t.Result.Error;
                     m_Done = true;
                 }, TaskContinuationOptions.ExecuteSynchronously);
         }
 
         public bool isDone => m_Done;
         public string text => m_Done ? Encoding.UTF8.GetString(m_Bytes) : "";
+        public string error => m_Done ? m_Error : null;
 
         // No image decoding here: every reply gives Unity's 8x8 placeholder texture.
         public Texture2D texture => new Texture2D(8, 8);
