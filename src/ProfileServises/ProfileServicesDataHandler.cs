@@ -124,14 +124,15 @@ namespace ProfileServises
                     // encodes again.
                     SetString(key, Encoding.UTF8.GetString(Convert.FromBase64String(Value)));
                 }
+                else
+                    return defaultValue;
             }
             else
             {
                 Value = RawString;
             }
 
-            // Both branches hold Base64 here; a default value is decoded too, so a non-Base64
-            // default throws FormatException.
+            // Both branches hold Base64 here; a missing key has returned its plain default above.
             byte[] bytes = Convert.FromBase64String(Value);
             Value = Encoding.UTF8.GetString(bytes);
             return Value;

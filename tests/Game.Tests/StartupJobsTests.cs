@@ -277,6 +277,7 @@ namespace Game.Tests
             manager.StartCoroutine(ProfileServicesClient.Login(me, ok => relogged = ok));
             Until(() => relogged);
             Assert.False(ProfileServicesDataHandler.GetBool("InCompetition"));
+            Assert.Equal("Player 1", ProfileServicesDataHandler.GetString("PlayerName", "Player 1"));
 
             // Quitting ends the session on the server.
             Assert.Equal(200, ProbeSession());
