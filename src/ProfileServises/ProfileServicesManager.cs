@@ -39,6 +39,12 @@ namespace ProfileServises
         #endregion
 
         #region private
+        /// <summary>
+        /// Set when a one-key patch fails; until a whole-profile send succeeds, a later patch's
+        /// success does not clear NeedToSend.
+        /// </summary>
+        private bool m_PatchFailed;
+
         private void Awake()
         {
             // Only the first instance survives scene loads; later copies destroy themselves.
@@ -153,14 +159,15 @@ namespace ProfileServises
                         if (LogDebug)
                             Debug.Log("Data sended\n" + ProfileServicesDataHandler.JSONData.ToString());
                         ProfileServicesDataHandler.NeedToSend = false;
+                        m_PatchFailed = false;
                     }
                 }));
         }
 
         private IEnumerator sendData(string body)
         {
-            // A successful one-key patch clears the flag for all keys, including earlier ones
-            // whose own patch failed.
+            // A successful one-key patch clears the flag only while no other key's patch has
+            // failed; a failed one keeps it raised for the whole-profile send.
             if (ProfileServicesDataHandler.NeedToSend)
                 yield return ProfileServicesClient.PatchProfile(body, (succsess =>
                 {
@@ -168,8 +175,11 @@ namespace ProfileServises
                     {
                         if (LogDebug)
                             Debug.Log("Data sended\n" + body);
-                        ProfileServicesDataHandler.NeedToSend = false;
+                        if (!m_PatchFailed)
+                            ProfileServicesDataHandler.NeedToSend = false;
                     }
+                    else
+                        ProfileServicesDataHandler.NeedToSend = m_PatchFailed = true;
                 }));
         }
 

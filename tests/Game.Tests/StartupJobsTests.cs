@@ -255,6 +255,9 @@ namespace Game.Tests
             Until(() => Logs.Any(l => l.StartsWith("Data send failed")));
             Assert.True(ProfileServicesDataHandler.NeedToSend);
             StubServers.Start();
+            // ... even when a later value's own patch has gone through.
+            ProfileServicesDataHandler.SetInt("Wins", 4);
+            Until(() => Logs.Contains("Data sended\n{\"Wins\":4}"));
             UnityEngine.SceneManagement.SceneManager.LoadScene("menu");
             Until(() => !ProfileServicesDataHandler.NeedToSend);
             Assert.Contains("\"InCompetition\":true", Server());
@@ -268,7 +271,7 @@ namespace Game.Tests
             Assert.True(ProfileServicesDataHandler.GetBool("InCompetition"));
 
             // A removed key leaves the server too (once the reads' sends above are done): a new start reads the default.
-            Until(() => Logs.Count(l => l.StartsWith("Data sended")) == 6);
+            Until(() => Logs.Count(l => l.StartsWith("Data sended")) == 7);
             ProfileServicesDataHandler.DeleteKey("InCompetition");
             Until(() => !Server().Contains("InCompetition"));
             PlayerPrefs.DeleteAll();
