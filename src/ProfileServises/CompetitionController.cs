@@ -165,9 +165,8 @@ namespace ProfileServises
 
         public static void AddToFriendList(string id)
         {
-            // Add and Remove work on allFriends directly. Unless GetFriendsId ran first, stored
-            // friends are not loaded and the next save overwrites them.
-            allFriends.FriendsId.Add(id);
+            // Add and Remove load the stored friends first, so the save keeps them.
+            GetFriendsId().Add(id);
             SaveFriendList();
         }
 
@@ -204,7 +203,7 @@ namespace ProfileServises
 
         public static void RemoveFromFriend(string friendId)
         {
-            allFriends.FriendsId.Remove(friendId);
+            GetFriendsId().Remove(friendId);
             SaveFriendList();
         }
     }

@@ -88,6 +88,15 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AFriendAddedBeforeTheListIsReadKeepsTheSavedFriends()
+        {
+            LogIn(Profile("Me", 1500, ",\"player_friends\":\"" + B64("{\"FriendsId\":[\"bob\"]}") + "\""));
+            PlayerFriends.AddToFriendList("ann");
+            Assert.Equal(new[] { "bob", "ann" }, PlayerFriends.GetFriendsId());
+            Until(() => StubServers.Profiles[Me].Contains(B64("{\"FriendsId\":[\"bob\",\"ann\"]}")));
+        }
+
+        [Fact]
         public void FightingAListedPlayerSetsTheOpponentAndLoadsABattle()
         {
             LogIn(Profile("Me", 1500));
