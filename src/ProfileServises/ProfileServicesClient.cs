@@ -115,14 +115,13 @@ namespace ProfileServises
         #if !UNITY_EDITOR
         public static void AppExit()
             {
-            using (UnityWebRequest _www = UnityWebRequest.Put(URL + AUTHORIZATION_API + LOGOUT, "{}"))
-                {
-                _www.SetRequestHeader("Content-Type",  "application/json");
-                _www.SetRequestHeader("application",   AMConfigsParser.AMBuildParamsInside.innerID);
-                _www.SetRequestHeader("deviceID",      SystemInfo.deviceUniqueIdentifier);
-                _www.SetRequestHeader("Authorization", "Token " + Token);
-                _www.SendWebRequest();
-                }
+            // Not disposed: disposing a request in flight aborts it, and nothing here waits for it.
+            UnityWebRequest _www = UnityWebRequest.Put(URL + AUTHORIZATION_API + LOGOUT, "{}");
+            _www.SetRequestHeader("Content-Type",  "application/json");
+            _www.SetRequestHeader("application",   AMConfigsParser.AMBuildParamsInside.innerID);
+            _www.SetRequestHeader("deviceID",      SystemInfo.deviceUniqueIdentifier);
+            _www.SetRequestHeader("Authorization", "Token " + Token);
+            _www.SendWebRequest();
             }
         #endif
 
