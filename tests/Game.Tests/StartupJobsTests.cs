@@ -178,6 +178,14 @@ namespace Game.Tests
         public void LoginToServerRegistersTheDeviceOnceThenReportsItsId()
         {
             string device = SystemInfo.deviceUniqueIdentifier;
+            // A first launch whose registration request fails stores no id, so the next launch registers.
+            Environment.SetEnvironmentVariable("STUB_HOSTS", null);
+            var failed = Build<LoginToServer>();
+            Engine.Run(3.5f);
+            Assert.False(PlayerPrefs.HasKey("LoginId"));
+            UnityEngine.Object.Destroy(failed.gameObject);
+            StubServers.Start();
+
             var login = Build<LoginToServer>();
             Engine.Run(1f);
             Assert.True(login.LoadingPannel.activeSelf);
@@ -247,6 +255,9 @@ namespace Game.Tests
             Until(() => Logs.Any(l => l.StartsWith("Data send failed")));
             Assert.True(ProfileServicesDataHandler.NeedToSend);
             StubServers.Start();
+            // ... even when a later value's own patch has gone through.
+            ProfileServicesDataHandler.SetInt("Wins", 4);
+            Until(() => Logs.Contains("Data sended\n{\"Wins\":4}"));
             UnityEngine.SceneManagement.SceneManager.LoadScene("menu");
             Until(() => !ProfileServicesDataHandler.NeedToSend);
             Assert.Contains("\"InCompetition\":true", Server());
@@ -260,7 +271,7 @@ namespace Game.Tests
             Assert.True(ProfileServicesDataHandler.GetBool("InCompetition"));
 
             // A removed key leaves the server too (once the reads' sends above are done): a new start reads the default.
-            Until(() => Logs.Count(l => l.StartsWith("Data sended")) == 6);
+            Until(() => Logs.Count(l => l.StartsWith("Data sended")) == 7);
             ProfileServicesDataHandler.DeleteKey("InCompetition");
             Until(() => !Server().Contains("InCompetition"));
             PlayerPrefs.DeleteAll();
@@ -269,6 +280,7 @@ namespace Game.Tests
             manager.StartCoroutine(ProfileServicesClient.Login(me, ok => relogged = ok));
             Until(() => relogged);
             Assert.False(ProfileServicesDataHandler.GetBool("InCompetition"));
+            Assert.Equal("Player 1", ProfileServicesDataHandler.GetString("PlayerName", "Player 1"));
 
             // Quitting ends the session on the server.
             Assert.Equal(200, ProbeSession());
