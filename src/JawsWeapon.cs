@@ -15,20 +15,21 @@ public class JawsWeapon : Weapon {
     public override void Damage (float damage, Vector3 hitPoint, Rigidbody MainRB)
     {
         base.Damage(damage, hitPoint, MainRB);
-        StartCoroutine(ThrowDelay(MainRB));
         BotController = MainRB.GetComponent<RigidbodyFirstPersonController>();
+        StartCoroutine(ThrowDelay(MainRB, BotController));
     }
 
     /// <summary>
     /// The bot controller is off and the rotation unfrozen for 2.6 s, so physics can tumble the
-    /// bot; afterwards rotation is frozen again and control comes back.
+    /// bot; afterwards rotation is frozen again and control comes back. Each throw keeps its own
+    /// target's controller, so overlapping throws on two targets give each its control back.
     /// </summary>
-    private IEnumerator ThrowDelay(Rigidbody targetRb)
+    private IEnumerator ThrowDelay(Rigidbody targetRb, RigidbodyFirstPersonController botController)
     {
         yield return new WaitForSeconds(0.1f);
-        if (BotController)
+        if (botController)
         {
-            BotController.enabled = false;
+            botController.enabled = false;
         }
         targetRb.constraints = RigidbodyConstraints.None;
         // The impulse scales with mass. For a 300 kg body it is 500 to 6500, and the upward part
@@ -39,9 +40,9 @@ public class JawsWeapon : Weapon {
         targetRb.AddTorque(Vector3.right * UnityEngine.Random.Range(-150000, 150000));
         yield return new WaitForSeconds(2.6f);
         targetRb.constraints = RigidbodyConstraints.FreezeRotation;
-        if (BotController)
+        if (botController)
         {
-            BotController.enabled = true;
+            botController.enabled = true;
         }
     }
 }

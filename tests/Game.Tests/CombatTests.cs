@@ -106,6 +106,18 @@ namespace Game.Tests
             }).ToList();
             Assert.Contains(spins, t => t > 20000f);
             Assert.Contains(spins, t => t < -20000f);
+
+            // A second target thrown while the first is still down: each gets its own control back.
+            var other = Robot(FC.enBotType.Enemy, new Vector3(50, 0, 0)).gameObject.AddComponent<RigidbodyFirstPersonController>();
+            Engine.Run(2.7f);
+            jaws.Damage(0f, body.transform.position, body);
+            Engine.Run(1f);
+            jaws.Damage(0f, other.transform.position, other.GetComponent<Rigidbody>());
+            Engine.Run(1.8f);
+            Assert.True(control.enabled);
+            Assert.False(other.enabled);
+            Engine.Run(1f);
+            Assert.True(other.enabled);
             Assert.Empty(Exceptions);
         }
 
