@@ -118,7 +118,7 @@ public class ShootShoker : MonoBehaviour
         // Needs an object tagged Player in the scene, or FindGameObjectWithTag returns null and
         // this throws.
         autoCamScript.SetTarget(GameObject.FindGameObjectWithTag("Player").transform);
-        if (targetBotControl != null)
+        if (targetBotControl != null && targetBotControl.NormalBot)
         {
             targetBotControl.enabled = true;
             targetBotUserControl.enabled = false;

@@ -250,8 +250,10 @@ namespace Game.Tests
             Assert.Empty(Exceptions);
         }
 
-        [Fact]
-        public void HypnoShockerHandsTheHitBotToThePlayerForTenSeconds()
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)]     // not a normal bot: it keeps its own control, its level script still comes back
+        public void HypnoShockerHandsTheHitBotToThePlayerForTenSeconds(bool normal)
         {
             Battle(1);
             OldBattleMenus();
@@ -259,7 +261,7 @@ namespace Game.Tests
             player.transform.position = new Vector3(0, 0, -20);
             var rig = new GameObject("rig").AddComponent<AutoCam>();
             rig.SetTarget(player.transform);
-            var bot = OldBot(new Vector3(0, 0, 1f));
+            var bot = OldBot(new Vector3(0, 0, 1f), normal: normal);
             var steering = bot.gameObject.AddComponent<CarUserControl>();
             steering.enabled = false;
             var level = bot.gameObject.AddComponent<BotsLevelRampa>();
@@ -272,11 +274,10 @@ namespace Game.Tests
 
             Engine.Run(1f);
             Assert.Equal(80f - 8f, body.CurHp);
-            Assert.False(bot.enabled);
-            Assert.True(steering.enabled);
+            Assert.Equal((!normal, normal), (bot.enabled, steering.enabled));
             Assert.False(level.enabled);
             Assert.Equal(body.transform.position, bullet.position);
-            Assert.True(Vector3.Distance(rig.transform.position, bot.transform.position) < 10f);   // the camera goes to the bot
+            Assert.Equal(normal, Vector3.Distance(rig.transform.position, bot.transform.position) < 10f);   // the camera goes to a normal bot
 
             Engine.Run(9.1f);
             Assert.True(bot.enabled);
