@@ -9,7 +9,6 @@ public class HexasawTower : MonoBehaviour {
     public BotFrontController BotController;
 
     void Start () {
-        Destroy(this);
     }
 
     private void Update()

@@ -9,7 +9,6 @@ public class ShredderAttackAnimation : MonoBehaviour {
     public BotFrontController BotController; 
 
 	void Start () {
-        Destroy(this);
 	}
 	
 	void Update () {

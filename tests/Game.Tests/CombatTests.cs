@@ -250,6 +250,22 @@ namespace Game.Tests
             Assert.Empty(Exceptions);
         }
 
+        [Fact]
+        public void HexasawAndShredderTurnOnlyWhileTheAttackKeyIsHeld()
+        {
+            var tower = Spawn<HexasawTower>(("RotationTower", new GameObject("tower").AddComponent<Animator>()));
+            var shredder = Spawn<ShredderAttackAnimation>(("ShredderAnimator", new GameObject("shredder").AddComponent<Animator>()));
+            var key = KeyboardSettings.GetKey(KeyType.AttackKey);
+            Input.SetKey(key, true);
+            Engine.Run(0.1f);
+            Assert.True(tower.RotationTower.enabled);
+            Assert.False(shredder.ShredderAnimator.GetBool("idle"));
+            Input.SetKey(key, false);
+            Engine.Step(0.02f);
+            Assert.False(tower.RotationTower.enabled);
+            Assert.True(shredder.ShredderAnimator.GetBool("idle"));
+        }
+
         [Theory]
         [InlineData(true)]
         [InlineData(false)]     // not a normal bot: it keeps its own control, its level script still comes back
