@@ -132,6 +132,7 @@ public class WeaponsDamage : MonoBehaviour
                         }
                     }
                     else { }
+                    float hpBefore = ABScript.CurHp;
                     if (sawScript != null)
                     {
                         sawScript.AttackEnemy(hit.point, hit.collider.gameObject, ABScript);
@@ -176,9 +177,9 @@ public class WeaponsDamage : MonoBehaviour
                     {
                         botPenaScript.AttackEnemy(hit.point, hit.collider.gameObject, ABScript);
                     }
-                    // killed counts physics steps spent hitting low-HP body armour, not distinct
-                    // kills, so over 2 can be reached on a single enemy.
-                    if(ABScript.ArmorType == ArmorBeh.enArmorType.body && ABScript.CurHp <= 10 && Player)
+                    // killed counts the hits that take a body to 10 HP or below, where it counts as
+                    // defeated, so each enemy counts once.
+                    if(ABScript.ArmorType == ArmorBeh.enArmorType.body && hpBefore > 10 && ABScript.CurHp <= 10 && Player)
                     {
                         killed++;
                         if(killed > 2 && !AchivEvents.Instance.complateAchiv[2])

@@ -209,6 +209,7 @@ namespace Game.Tests
 
             Engine.Run(seconds);
             Assert.Equal(hpLeft, target.CurHp, 3);          // SmallBotEnemy config: Hp 80, Damage 8
+            Assert.Equal(hpLeft <= 10 ? 1 : 0, Field<int>(w, "killed"));   // one kill, however long the weapon stays on it
             Assert.Empty(Exceptions);
         }
 
