@@ -32,10 +32,11 @@ public class ArmorSlider : MonoBehaviour
         // Both handlers are removed again in OnDisable; the static event would otherwise keep
         // calling this component after it is disabled.
         ArmorBonus.BonusTaked += CheckHp;
-        armors.damageTaken += CheckHp;
+        if (armors)
+            armors.damageTaken += CheckHp;
         // Armour maximum is fixed once here; later armour changes only move the slider value, not
-        // its range.
-        sumArmor = armors.MaxHp;
+        // its range. A bot with no ArmorBot has none.
+        sumArmor = armors ? armors.MaxHp : 0f;
         ArmorSliderDisable();
         CheckHp();
     }
@@ -131,7 +132,8 @@ public class ArmorSlider : MonoBehaviour
             }
         }
         // Removes exactly the handlers added in Start.
-        armors.damageTaken -= CheckHp;
+        if (armors)
+            armors.damageTaken -= CheckHp;
         ArmorBonus.BonusTaked -= CheckHp;
     }
 }

@@ -425,6 +425,15 @@ namespace Game.Tests
             enemy.Armor.TakeDamage(5000f, Vector3.zero, FC.enBotType.Player);
             Engine.Run(0.04f);
             Assert.False(bar);
+
+            var bare = Robot(FC.enBotType.Enemy, new Vector3(0, 0, -5), bars: bars);    // no ArmorBot: health only
+            UnityEngine.Object.DestroyImmediate(bare.Armor);
+            bare.gameObject.AddComponent<ArmorSlider>();
+            Engine.Step(0.02f);
+            var bareBars = bare.EnemiesArmorSlider.transform.GetChild(1).GetComponentsInChildren<UnityEngine.UI.Slider>(true);
+            Assert.Equal((false, 400f, 400f), (bareBars[0].gameObject.activeSelf, bareBars[1].maxValue, bareBars[1].value));
+            UnityEngine.Object.Destroy(bare.gameObject);
+            Engine.Step(0.02f);
             Assert.Empty(Exceptions);
         }
 
