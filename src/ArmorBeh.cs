@@ -124,11 +124,12 @@ public class ArmorBeh : MonoBehaviour {
     void Update()//for update armor bar
     {
 
-        // enemySlider is only set in the same branch that sets player, so player is assigned here.
+        // enemySlider is only set in the same branch that sets player, so player is assigned here;
+        // once the player's character is destroyed, the facing check is skipped.
         if (enemySlider != null && Camera.main!=null) {
 
             Vector3 forward = transform.forward;
-            Vector3 toOther = player.position - transform.position;
+            Vector3 toOther = player != null ? player.position - transform.position : Vector3.zero;
             // The bar is hidden while paused or lost, when the player is mostly behind the bot
             // (dot below -0.5), or beyond 25 units.
             if (NGameMenu.Instance.State == NGameMenu.NGameMenuState.Pause || Time.timeScale == 0 || Vector3.Dot(toOther, forward) < -0.5f || distanceToPlayer > 25 || NGameMenu.Instance.State == NGameMenu.NGameMenuState.Loss) {

@@ -53,7 +53,8 @@ public sealed class ArmorBox : MonoBehaviour, IArmor
 
 	public void TakeDamage(float damage, UnityEngine.Vector3 contactPos, BotFrontController.enBotType BotType = BotFrontController.enBotType.Trap, weaponEffect curEffect = weaponEffect.none)
 	{
-        if (!rigid.isKinematic)
+        // Once HP reaches zero further hits are ignored, so DestroyArmor runs only once.
+        if (!rigid.isKinematic && curHp > 0f)
         {
             curHp -= damage;
             AttackingBotType = BotType;
