@@ -297,9 +297,9 @@ public class ArmorBeh : MonoBehaviour {
             }
 
 
-            // A body counts as defeated at 10 HP or below, not at zero. This block runs again on
-            // every later hit.
-            if(CurHp<=10) {
+            // A body counts as defeated at 10 HP or below, not at zero. This block runs only on
+            // the hit that takes it there.
+            if(CurHp<=10 && CurHp + damage > 10) {
 
                 if (Player) {
                     WinLost.Instance.OnLose();

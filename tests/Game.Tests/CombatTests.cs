@@ -492,6 +492,26 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void OlderPlayerBodyLosesTheBattleOnce()
+        {
+            Battle(1);
+            OldBattleMenus();
+            Hud();
+            Spawn<WinLost>(("LoseSplash", new GameObject("lose splash").AddComponent<UTweenAlpha>()));
+            var body = OldArmor(Vector3.zero, ArmorBeh.enArmorType.body).Set("Player", true);
+            Spawn<PlayerCharacterSwitcher>(("AllCharacters", new[] { body.transform.parent.gameObject }), ("CameraFollower", new GameObject("rig").AddComponent<AutoCam>()));
+            Engine.Step(0.02f);
+            int losses = Stats.Lose;
+
+            body.TakeDamage(75f, Vector3.zero);                    // 5 of 80: defeated
+            body.TakeDamage(5f, Vector3.zero);                     // a second hit in the same step
+            Assert.Equal(losses + 1, Stats.Lose);
+            Engine.Step(0.02f);
+            Assert.False(body);
+            Assert.Empty(Exceptions);
+        }
+
+        [Fact]
         public void OlderEnemyBarShowsOnlyFacingAndNearThePlayer()
         {
             Battle(1);
