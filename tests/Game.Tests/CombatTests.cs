@@ -106,6 +106,18 @@ namespace Game.Tests
             }).ToList();
             Assert.Contains(spins, t => t > 20000f);
             Assert.Contains(spins, t => t < -20000f);
+
+            // A second target thrown while the first is still down: each gets its own control back.
+            var other = Robot(FC.enBotType.Enemy, new Vector3(50, 0, 0)).gameObject.AddComponent<RigidbodyFirstPersonController>();
+            Engine.Run(2.7f);
+            jaws.Damage(0f, body.transform.position, body);
+            Engine.Run(1f);
+            jaws.Damage(0f, other.transform.position, other.GetComponent<Rigidbody>());
+            Engine.Run(1.8f);
+            Assert.True(control.enabled);
+            Assert.False(other.enabled);
+            Engine.Run(1f);
+            Assert.True(other.enabled);
             Assert.Empty(Exceptions);
         }
 
@@ -200,6 +212,7 @@ namespace Game.Tests
 
             Engine.Run(seconds);
             Assert.Equal(hpLeft, target.CurHp, 3);          // SmallBotEnemy config: Hp 80, Damage 8
+            Assert.Equal(hpLeft <= 10 ? 1 : 0, Field<int>(w, "killed"));   // one kill, however long the weapon stays on it
             Assert.Empty(Exceptions);
         }
 
@@ -242,7 +255,25 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void HypnoShockerHandsTheHitBotToThePlayerForTenSeconds()
+        public void HexasawAndShredderTurnOnlyWhileTheAttackKeyIsHeld()
+        {
+            var tower = Spawn<HexasawTower>(("RotationTower", new GameObject("tower").AddComponent<Animator>()));
+            var shredder = Spawn<ShredderAttackAnimation>(("ShredderAnimator", new GameObject("shredder").AddComponent<Animator>()));
+            var key = KeyboardSettings.GetKey(KeyType.AttackKey);
+            Input.SetKey(key, true);
+            Engine.Run(0.1f);
+            Assert.True(tower.RotationTower.enabled);
+            Assert.False(shredder.ShredderAnimator.GetBool("idle"));
+            Input.SetKey(key, false);
+            Engine.Step(0.02f);
+            Assert.False(tower.RotationTower.enabled);
+            Assert.True(shredder.ShredderAnimator.GetBool("idle"));
+        }
+
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)]     // not a normal bot: it keeps its own control, its level script still comes back
+        public void HypnoShockerHandsTheHitBotToThePlayerForTenSeconds(bool normal)
         {
             Battle(1);
             OldBattleMenus();
@@ -250,7 +281,7 @@ namespace Game.Tests
             player.transform.position = new Vector3(0, 0, -20);
             var rig = new GameObject("rig").AddComponent<AutoCam>();
             rig.SetTarget(player.transform);
-            var bot = OldBot(new Vector3(0, 0, 1f));
+            var bot = OldBot(new Vector3(0, 0, 1f), normal: normal);
             var steering = bot.gameObject.AddComponent<CarUserControl>();
             steering.enabled = false;
             var level = bot.gameObject.AddComponent<BotsLevelRampa>();
@@ -263,11 +294,10 @@ namespace Game.Tests
 
             Engine.Run(1f);
             Assert.Equal(80f - 8f, body.CurHp);
-            Assert.False(bot.enabled);
-            Assert.True(steering.enabled);
+            Assert.Equal((!normal, normal), (bot.enabled, steering.enabled));
             Assert.False(level.enabled);
             Assert.Equal(body.transform.position, bullet.position);
-            Assert.True(Vector3.Distance(rig.transform.position, bot.transform.position) < 10f);   // the camera goes to the bot
+            Assert.Equal(normal, Vector3.Distance(rig.transform.position, bot.transform.position) < 10f);   // the camera goes to a normal bot
 
             Engine.Run(9.1f);
             Assert.True(bot.enabled);
@@ -398,6 +428,15 @@ namespace Game.Tests
             enemy.Armor.TakeDamage(5000f, Vector3.zero, FC.enBotType.Player);
             Engine.Run(0.04f);
             Assert.False(bar);
+
+            var bare = Robot(FC.enBotType.Enemy, new Vector3(0, 0, -5), bars: bars);    // no ArmorBot: health only
+            UnityEngine.Object.DestroyImmediate(bare.Armor);
+            bare.gameObject.AddComponent<ArmorSlider>();
+            Engine.Step(0.02f);
+            var bareBars = bare.EnemiesArmorSlider.transform.GetChild(1).GetComponentsInChildren<UnityEngine.UI.Slider>(true);
+            Assert.Equal((false, 400f, 400f), (bareBars[0].gameObject.activeSelf, bareBars[1].maxValue, bareBars[1].value));
+            UnityEngine.Object.Destroy(bare.gameObject);
+            Engine.Step(0.02f);
             Assert.Empty(Exceptions);
         }
 
@@ -471,6 +510,26 @@ namespace Game.Tests
             Assert.Equal(1, Count("BossBlast(Clone)"));
             Assert.False(boss);
             Assert.Equal(1, Stats.Enemys);
+            Assert.Empty(Exceptions);
+        }
+
+        [Fact]
+        public void OlderPlayerBodyLosesTheBattleOnce()
+        {
+            Battle(1);
+            OldBattleMenus();
+            Hud();
+            Spawn<WinLost>(("LoseSplash", new GameObject("lose splash").AddComponent<UTweenAlpha>()));
+            var body = OldArmor(Vector3.zero, ArmorBeh.enArmorType.body).Set("Player", true);
+            Spawn<PlayerCharacterSwitcher>(("AllCharacters", new[] { body.transform.parent.gameObject }), ("CameraFollower", new GameObject("rig").AddComponent<AutoCam>()));
+            Engine.Step(0.02f);
+            int losses = Stats.Lose;
+
+            body.TakeDamage(75f, Vector3.zero);                    // 5 of 80: defeated
+            body.TakeDamage(5f, Vector3.zero);                     // a second hit in the same step
+            Assert.Equal(losses + 1, Stats.Lose);
+            Engine.Step(0.02f);
+            Assert.False(body);
             Assert.Empty(Exceptions);
         }
 
