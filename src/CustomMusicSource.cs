@@ -58,8 +58,9 @@ public class CustomMusicSource : MonoBehaviour
 	void HandleMusicVolumeChanged ()
 	{
 			// Needs MusicPlayer.Instance, dereferenced unchecked. E.g. settings 0.8 times player
-			// 0.5 gives 0.4.
-			MaxVolume = s.volume = UserSettings.MusicVolume * MusicPlayer.Instance.Volume;
+			// 0.5 gives 0.4. A waiting track stays silent and gets the new volume when it resumes.
+			MaxVolume = UserSettings.MusicVolume * MusicPlayer.Instance.Volume;
+			if(!Wait) s.volume = MaxVolume;
 	}
 
 	void OnDestroy()
@@ -94,12 +95,12 @@ public class CustomMusicSource : MonoBehaviour
 	void HandleResumeEvent()
 	{
 		if(DebugMode) CDebug.Log( "CMS " + gameObject.name + ": ResumeEvent");
-		// Without a menu, every resume event resumes.
+		// Without a menu, every resume event resumes; Resume does nothing while music is off.
 		if(NGameMenu.Instance!=null)
 		{
 			if(NGameMenu.Instance.State == NGameMenu.NGameMenuState.Normal)
 			{ 			
-				s.volume = MaxVolume = UserSettings.MusicVolume * MusicPlayer.Instance.Volume;
+				HandleMusicVolumeChanged();
 				if(Wait)Resume();
 			}
 		}
@@ -231,7 +232,7 @@ public class CustomMusicSource : MonoBehaviour
 	
 	void Resume()
 	{   
-	     if(stop) return;
+	     if(stop || !UserSettings.MusicEnabled) return;
 	     if(DebugMode) CDebug.Log( "CMS " + gameObject.name + ": Resume " + gameObject.name);
 	     if(Fade)
 	     {

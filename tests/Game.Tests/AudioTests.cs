@@ -160,6 +160,19 @@ namespace Game.Tests
             Assert.True(source.volume < 0.25f);
             Engine.Run(2f);
             Assert.False(go);
+
+            // A track started with music off stays silent, also when the battle resumes.
+            RFSettings.IsMusicEnabled = false;
+            Spawn<NGameMenu>();
+            var off = Go("Off", false);
+            var quiet = off.AddComponent<AudioSource>();
+            off.AddComponent<CustomMusicSource>().Clip = Clip("battle", 10f);
+            off.SetActive(true);
+            Engine.Run(0.5f);
+            Assert.Equal(0f, quiet.volume);
+            off.SendMessage("HandleResumeEvent");
+            Engine.Run(2f);
+            Assert.Equal(0f, quiet.volume);
             Assert.Empty(Exceptions);
         }
 
