@@ -35,6 +35,7 @@ public class CustomAudioSource : MonoBehaviour
 			// The inspector volume is the base that the user setting scales, e.g. 0.8 × 0.5 plays
 			// at 0.4.
 			preferredVolume = source.volume;
+			HandleSoundVolumeChanged();
 
 			if (ForceSpartialBlend)
 			{

@@ -478,7 +478,7 @@ namespace Game.Tests
             Engine.Step(0.02f);
             panel.Sound.onValueChanged.AddListener(_ => panel.SetSoundVolume());
             panel.Music.onValueChanged.AddListener(_ => panel.SetMusicVolume());
-            Assert.Equal((0.6f, 0.3f), (panel.Sound.value, panel.Music.value));
+            Assert.Equal((0.6f, 0.3f, 0.6f), (panel.Sound.value, panel.Music.value, effect.volume));
 
             panel.Sound.value = 0f;
             Assert.Equal((false, true, 0f), (RFSettings.IsSoundEnabled, panel.SoundDisable.activeSelf, effect.volume));
