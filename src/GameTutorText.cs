@@ -43,6 +43,15 @@ public class GameTutorText : MonoBehaviour
 
     private void OnDestroy()
     {
+        GameGuiEventAggregator.Tutor.TutorStart                 -= OnTutorStart;
+        GameGuiEventAggregator.Tutor.ButtonPressed              -= OnButtonPressed;
+        GameGuiEventAggregator.Tutor.PedalPressed               -= OnPedalPressed;
+        GameGuiEventAggregator.Tutor.JoystickPressed            -= OnJoystickPressed;
+        GameGuiEventAggregator.Tutor.FinishJoystick             -= OnFinishJoystick;
+        GameGuiEventAggregator.Tutor.RoadUpToDoll               -= OnRoadUpToDoll;
+        GameGuiEventAggregator.Tutor.DollSmashed                -= OnDollSmashed;
+        GameGuiEventAggregator.Tutor.BoxSmashed                 -= OnBoxSmashed;
+        GameGuiEventAggregator.Tutor.BalloonSmashed             -= OnBalloonSmashed;
         GameGuiEventAggregator.Pause                            -= Disable;
         GameGuiEventAggregator.PlayBack                          -= Enable;
         GameGuiEventAggregator.Win                              -= OnTutorWin;

@@ -30,6 +30,7 @@ public class ReplayTutorPanel : MonoBehaviour{
         }
 
         private void OnDestroy() {
+            GameGuiEventAggregator.Tutor.FinalBotSmashed -= Enable;
             GameGuiEventAggregator.Win -= Disable;
         }
 

@@ -55,6 +55,14 @@ public class TutorButtonsFade : MonoBehaviour {
         GameGuiEventAggregator.Tutor.PedalPressed += DisablePedals;
     }
 
+    private void OnDestroy() {
+        ControlsSettings.ControlsInited -= Subscribe;
+        GameGuiEventAggregator.Tutor.TutorStart -= EnableButtons;
+        GameGuiEventAggregator.Tutor.ButtonPressed -= DisableButtons;
+        GameGuiEventAggregator.Tutor.ButtonPressed -= EnablePedals;
+        GameGuiEventAggregator.Tutor.PedalPressed -= DisablePedals;
+    }
+
     /// <summary>
     /// The animators are touched only for the button scheme; any other scheme leaves the hints
     /// unchanged.

@@ -33,6 +33,8 @@ public class TutorCamera : MonoBehaviour {
 
     private void OnDestroy() {
         GameGuiEventAggregator.Tutor.TutorBotSpawned -= MoveCameraToBot;
+        GameGuiEventAggregator.Tutor.DollSmashed -= MoveCameraToBox;
+        GameGuiEventAggregator.Tutor.BoxSmashed -= MoveCameraToBalloon;
     }
 
     /// <summary>

@@ -343,8 +343,10 @@ namespace Game.Tests
     /// <summary>B11: the battle tutorial.</summary>
     public class BattleTutorialTests : ArenaTest
     {
-        [Fact]
-        public void TheTutorialStepsFollowItsEventsToTheReplayPanel()
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void TheTutorialStepsFollowItsEventsToTheReplayPanel(bool leftEarly)
         {
             PlayerPrefsHelper.SetBool(GlobalStats.GAME_TUTOR_PREFS_KEY, true);
             Battle();
@@ -398,6 +400,17 @@ namespace Game.Tests
             Assert.True(fades[0].GetBool("fade") && fades[5].GetBool("fade") && !fades[2].GetBool("fade"));
             Assert.Equal(GlobalStats.AllControls.buttons, GlobalStats.SelectedControl);
             Assert.True(buttons.activeSelf);
+            if (leftEarly)
+            {
+                // Leaving the battle mid-tutorial releases the tutorial objects' handlers.
+                UnityEngine.SceneManagement.SceneManager.LoadScene("menu");
+                Engine.Step(0.02f);
+                var handlers = typeof(GameGuiEventAggregator.Tutor).GetFields().Concat(typeof(GameGuiEventAggregator).GetFields())
+                    .SelectMany(f => ((System.Delegate)f.GetValue(null))?.GetInvocationList() ?? new System.Delegate[0]);
+                Assert.DoesNotContain(handlers, h => h.Target is ReplayTutorPanel or TutorCamera or GameTutorText or TutorButtonsFade);
+                Assert.Empty(Exceptions);
+                return;
+            }
             // A steering button, then the pedal.
             gui.OnLeft();
             Engine.Run(0.5f);
