@@ -34,10 +34,9 @@ public class GameTutorText : MonoBehaviour
 
         GameGuiEventAggregator.Win                              += OnTutorWin;
         GameGuiEventAggregator.Pause                            += Disable;
-        GameGuiEventAggregator.PlayBack                          += Enable;
 
-        // Awake always leaves the object inactive; OnTutorStart, OnTutorWin and PlayBack are what
-        // show it.
+        // Awake always leaves the object inactive; OnTutorStart, OnTutorWin and PlayBack (once the
+        // tutorial has started) are what show it.
         gameObject.SetActive(false);
     }
 
@@ -88,6 +87,7 @@ public class GameTutorText : MonoBehaviour
 
         // Each step handler unsubscribes itself, so every hint is shown at most once.
         GameGuiEventAggregator.Tutor.TutorStart                 -= OnTutorStart;
+        GameGuiEventAggregator.PlayBack                          += Enable;
     }
 
     private void OnButtonPressed()
