@@ -52,6 +52,7 @@ public class GameMenuControl : MonoBehaviour{
     public CanvasGroup ManualTextCanvasGroup;
     public TweenScale PedalTweener;
     WaitForSeconds delay;
+    bool tutorial;
 
     /// <summary>
     /// Both events start with an empty handler, so invoking them never throws on a null delegate.
@@ -71,6 +72,8 @@ public class GameMenuControl : MonoBehaviour{
         if (GlobalStats.IncStatsBattlesLeft > 0)
             GlobalStats.IncStatsBattlesLeft--;
         delay = new WaitForSeconds(0.01f);
+        // OnDestroy reads this: winning or skipping the tutorial clears the flag before then.
+        tutorial = PlayerPrefsHelper.GetBool("GameTutorial");
 
         if (PlayerPrefsHelper.GetBool("GameTutorial"))
         {
@@ -116,7 +119,7 @@ public class GameMenuControl : MonoBehaviour{
 
     void OnDestroy()
     {
-        if (PlayerPrefsHelper.GetBool("GameTutorial"))
+        if (tutorial)
         {
             if (GlobalStats.Instance.JoystickState)
             {
