@@ -58,10 +58,10 @@ public class EffectControls {
         }
         ballonSifon = null;
 
-        for (int i = 0; i < LoadedResources.Count; i++) {
-            Resources.UnloadAsset(LoadedResources[i]);
-        }
+        // GameObjects cannot be unloaded one by one: once the list lets go of them, the unused-asset
+        // sweep releases them.
         LoadedResources.Clear();
+        Resources.UnloadUnusedAssets();
     }
 
     public GameObject SpawnBallonSifon(Vector3 spawnPosition, Quaternion spawnRotation) {

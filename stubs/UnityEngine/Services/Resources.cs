@@ -49,6 +49,14 @@ namespace UnityEngine
 
         public static void UnloadAsset(Object assetToUnload) { }
 
+        /// <summary>Nothing is held in memory here, so the sweep is done at once.</summary>
+        public static AsyncOperation UnloadUnusedAssets()
+        {
+            var operation = new AsyncOperation();
+            operation.Complete();
+            return operation;
+        }
+
         private static string FindFile(string path)
         {
             string dir = Path.GetDirectoryName(Path.Combine(Root, path));
