@@ -34,15 +34,23 @@ public class GameTutorText : MonoBehaviour
 
         GameGuiEventAggregator.Win                              += OnTutorWin;
         GameGuiEventAggregator.Pause                            += Disable;
-        GameGuiEventAggregator.PlayBack                          += Enable;
 
-        // Awake always leaves the object inactive; OnTutorStart, OnTutorWin and PlayBack are what
-        // show it.
+        // Awake always leaves the object inactive; OnTutorStart, OnTutorWin and PlayBack (once the
+        // tutorial has started) are what show it.
         gameObject.SetActive(false);
     }
 
     private void OnDestroy()
     {
+        GameGuiEventAggregator.Tutor.TutorStart                 -= OnTutorStart;
+        GameGuiEventAggregator.Tutor.ButtonPressed              -= OnButtonPressed;
+        GameGuiEventAggregator.Tutor.PedalPressed               -= OnPedalPressed;
+        GameGuiEventAggregator.Tutor.JoystickPressed            -= OnJoystickPressed;
+        GameGuiEventAggregator.Tutor.FinishJoystick             -= OnFinishJoystick;
+        GameGuiEventAggregator.Tutor.RoadUpToDoll               -= OnRoadUpToDoll;
+        GameGuiEventAggregator.Tutor.DollSmashed                -= OnDollSmashed;
+        GameGuiEventAggregator.Tutor.BoxSmashed                 -= OnBoxSmashed;
+        GameGuiEventAggregator.Tutor.BalloonSmashed             -= OnBalloonSmashed;
         GameGuiEventAggregator.Pause                            -= Disable;
         GameGuiEventAggregator.PlayBack                          -= Enable;
         GameGuiEventAggregator.Win                              -= OnTutorWin;
@@ -79,6 +87,7 @@ public class GameTutorText : MonoBehaviour
 
         // Each step handler unsubscribes itself, so every hint is shown at most once.
         GameGuiEventAggregator.Tutor.TutorStart                 -= OnTutorStart;
+        GameGuiEventAggregator.PlayBack                          += Enable;
     }
 
     private void OnButtonPressed()
