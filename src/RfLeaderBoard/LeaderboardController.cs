@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Collections;
 using System.Collections.Generic;
 using ProfileServises;
 using UnityEngine;
@@ -145,10 +146,16 @@ namespace RfLeaderBoard
                 }
                 else
                 {
-                    // A null result retries at once with the same page, with no delay or limit.
-                    GetAllUsers(userOnPage, offset);
+                    // A null result asks for the same page again a second later.
+                    StartCoroutine(RetryAllUsers(userOnPage, offset));
                 }
             }));
+        }
+
+        IEnumerator RetryAllUsers(int userOnPage, int offset)
+        {
+            yield return new WaitForSeconds(1);
+            GetAllUsers(userOnPage, offset);
         }
 
         public void OnScrollBarValueChange()

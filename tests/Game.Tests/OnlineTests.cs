@@ -21,7 +21,14 @@ namespace Game.Tests
             Menu();
             var board = Leaderboard();
 
+            // Out of reach, the page is asked again a second after it failed, not in every frame.
+            Application.SetInternetReachability(NetworkReachability.NotReachable);
             board.ShowMain();
+            Engine.Run(0.5f);
+            Application.SetInternetReachability(NetworkReachability.ReachableViaLocalAreaNetwork);
+            float back = Time.time;
+            Until(() => Field<bool>(board, "readyForCreate"), sleepMs: 20);
+            Assert.True(Time.time - back > 0.4f);
             var rows = Rows(board);
             // The player's own entry heads the list, then the first page of 50.
             Assert.Equal(51, rows.Length);
