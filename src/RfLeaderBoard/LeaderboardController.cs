@@ -108,7 +108,8 @@ namespace RfLeaderBoard
                     // The league board's name is "rank" followed by the player's league number.
                     StartCoroutine(ProfileServicesClient.GetRankPositions("rank" + GlobalStats.LeagueLeaderboardRank, userOnPage, offset, (List<UserInfo> result, int userCount) =>
                     {
-                        AllUsers = AllUsers.Concat(result).ToList();                      
+                        // A failed page (null) adds no rows, and the list is still built.
+                        AllUsers = AllUsers.Concat(result ?? new List<UserInfo>()).ToList();
                         CreateAllUsersList();
                     }));            
             }));

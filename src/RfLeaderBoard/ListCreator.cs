@@ -155,7 +155,7 @@ namespace RfLeaderBoard
                     mainPlayer.Id = ProfileServises.ProfileServicesClient.MyId;
 
                     mainPlayer.Position = pos;
-                    // If the move fails the callback never runs and the list is not built.
+                    // If the move fails the list is still built, the player's row keeping position 0.
                     if (pos == 0)
                     {
                         StartCoroutine(ProfileServises.ProfileServicesClient.MoveRankPosition(rankId, 0, (result, newPos) =>
@@ -164,6 +164,12 @@ namespace RfLeaderBoard
                             {
                                 AllUsers = new List<ProfileServises.UserInfo>();
                                 mainPlayer.Position = newPos;
+                                AllUsers.Add(mainPlayer);
+                                mainUserCallback();
+                            }
+                            else
+                            {
+                                AllUsers = new List<ProfileServises.UserInfo>();
                                 AllUsers.Add(mainPlayer);
                                 mainUserCallback();
                             }

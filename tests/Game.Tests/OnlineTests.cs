@@ -118,6 +118,13 @@ namespace Game.Tests
             Menu();
             ItemsShopViewer.SelectedArmorGroup = ItemsShopViewer.SelectedWeaponGroup = 0;
             var board = Leaderboard();
+            // Out of reach, the player is not entered, yet his row is pinned and the list ends loading.
+            Application.SetInternetReachability(NetworkReachability.NotReachable);
+            board.ShowLeague();
+            Assert.Equal("0", Text(Rows(board, board.PlayerBarPanel).Single(), "PositionText"));
+            Assert.False(board.LoadingIndicator.activeSelf);
+            Application.SetInternetReachability(NetworkReachability.ReachableViaLocalAreaNetwork);
+
             board.ShowLeague();
             Assert.Equal("Me", Text(Rows(board, board.PlayerBarPanel).Single(), "UserName"));
             Assert.Equal(new[] { Me }, StubServers.Listboards.Single(b => b.Key.EndsWith(":rank1")).Value);
