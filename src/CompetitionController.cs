@@ -352,6 +352,11 @@ public class CompetitionController : MonoBehaviour
     public void OnAllProfileButtonClick()
     {
         AllLeadersWindow.SetActive(true);
+        // Bars from an earlier opening are removed first, so each leader is listed once.
+        for (int i = 0; i < MainPanel.childCount; i++)
+        {
+            Destroy(MainPanel.GetChild(i).gameObject);
+        }
         for (int i = 0; i < AllLeaders.Count; i++)
         {
             // Position is set from the sorted order before the bar is created.

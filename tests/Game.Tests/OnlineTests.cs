@@ -215,6 +215,10 @@ namespace Game.Tests
             Assert.Equal(2, Enumerable.Range(0, track.childCount).Count(i => track.GetChild(i).gameObject.activeSelf));
             survival.OnAllProfileButtonClick();
             Assert.Equal(2, Field<Transform>(survival, "MainPanel").childCount);
+            // Opened again, the window still lists each of them once.
+            survival.OnAllProfileButtonClick();
+            Engine.Step(0.02f);
+            Assert.Equal(2, Field<Transform>(survival, "MainPanel").childCount);
         }
 
         [Theory]
