@@ -22,9 +22,9 @@ public class IosAchivs : IAchivContol
 		{
             Title = title;
             Id = id;
-			// The sprite always uses a fixed 200x200 rect from the origin, so the texture must be
-			// at least that size.
-			MainImage = Sprite.Create(mainImage, new Rect (0, 0, 200, 200), Vector2.zero);
+			// The sprite uses a 200x200 rect from the origin, cut to the texture when it is smaller;
+			// a missing texture gives no sprite.
+			MainImage = mainImage == null ? null : Sprite.Create(mainImage, new Rect (0, 0, Mathf.Min(200, mainImage.width), Mathf.Min(200, mainImage.height)), Vector2.zero);
 			Complate = complate;
 		}
 	}
@@ -70,9 +70,12 @@ public class IosAchivs : IAchivContol
 		{
 			if (!achiv.complate)
 			{
-				// Progress is summed locally. The platform is only told once the total reaches
-				// max_progress, so the call that crosses the limit reports nothing, and the next
-				// call sends the report.
+				// Progress is summed locally. The platform is told as soon as the total reaches
+				// max_progress, by the call that crosses the limit.
+				if (achiv.current_progress < achiv.max_progress)
+				{
+					achiv.current_progress = incremental_points; // the setter adds to the saved total
+				}
 				if (achiv.current_progress >= achiv.max_progress)
 				{
                     Social.ReportProgress(achiv.id, SetIosCurrentProgress(achiv), (bool success) =>
@@ -85,10 +88,6 @@ public class IosAchivs : IAchivContol
                         
 					});
 				}
-				else
-				{
-					achiv.current_progress = incremental_points; // the setter adds to the saved total
-				}
 			}
 		}
 	}
@@ -99,8 +98,7 @@ public class IosAchivs : IAchivContol
 	}
 
 	/// <summary>
-	/// Shows the popup only for cached entries that are already marked complete. The cache flag
-	/// comes from load time.
+	/// Marks the cached entry complete, now that the platform has confirmed it, and shows its popup.
 	/// </summary>
 	void CheckAchivs(AchievementData achiv)
 	{
@@ -110,6 +108,7 @@ public class IosAchivs : IAchivContol
             {
                 if (achiv.id == a.Id)
                 {
+                    a.Complate = true;
                     if (a.Complate && MainAchivController.AchieveComplete_Sprite != null)
                     {
                         MainAchivController.AchieveComplete_Sprite(a.Title, a.MainImage);
@@ -122,8 +121,8 @@ public class IosAchivs : IAchivContol
 
 	void LoadAllAchivments()
 	{
-		// Descriptions are paired with achievements by index, so both lists must come back in the
-		// same order and descriptions must not outnumber achievements.
+		// Each description is paired with the achievement of its id; achievements load only once
+		// progress was reported, so a description without one is not complete.
 		Social.LoadAchievements(achievements =>
 		                        {
 			if (achievements.Length > 0)
@@ -133,7 +132,8 @@ public class IosAchivs : IAchivContol
 					if (descriptions.Length > 0){
 						for (int i = 0; i < descriptions.Length; i++)
 						{
-                            AllAchivs.Add(new IosAchivsData(descriptions[i].title, achievements[i].id, descriptions[i].image, achievements[i].completed));
+                            IAchievement achievement = System.Array.Find(achievements, a => a.id == descriptions[i].id);
+                            AllAchivs.Add(new IosAchivsData(descriptions[i].title, descriptions[i].id, descriptions[i].image, achievement != null && achievement.completed));
 						}
 						// Set only after a non-empty load. An empty result leaves the flag false,
 						// so the next instance retries.

@@ -393,6 +393,40 @@ namespace Game.Tests
             Assert.Equal(7, PlayerPrefs.GetInt("Achiv_Progresssteps"));
         }
 
+        /// <summary>A platform that describes every achievement, in its own order, with 64x64 icons.</summary>
+        class AchievementList : UnityEngine.SocialPlatforms.Local, UnityEngine.SocialPlatforms.ISocialPlatform
+        {
+            class Description : UnityEngine.SocialPlatforms.IAchievementDescription
+            {
+                public string id { get; set; }
+                public string title => "Title of " + id;
+                public Texture2D image { get; } = new Texture2D(64, 64);
+            }
+
+            void UnityEngine.SocialPlatforms.ISocialPlatform.LoadAchievementDescriptions(Action<UnityEngine.SocialPlatforms.IAchievementDescription[]> callback) =>
+                callback(new[] { "c", "b", "a" }.Select(id => (UnityEngine.SocialPlatforms.IAchievementDescription)new Description { id = id }).ToArray());
+        }
+
+        [Fact]
+        public void IosAchievementReachedByItsStepsIsReportedAndShowsItsPopUp()
+        {
+            LogIn(Profile("Me", 1000));
+            Social.Active = new AchievementList();
+            // "a" was finished before; the back end loads the platform's achievements once per run.
+            Social.ReportProgress("a", 100, null);
+            typeof(IosAchivs).GetField("loaded", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, false);
+            var popUp = Spawn<AchivReward>(("AchivSprite", Ui<Image>("Icon")), ("AchivTitle", Ui<Text>("Title")), ("RewardText", Ui<Text>("Reward")), ("Anim", Ui("PopUp").AddComponent<Animator>()));
+            var ios = new IosAchivs();
+            var achiv = new AchievementData("b", 10, 0);
+
+            ios.GetAchiv(achiv, 4);
+            ios.GetAchiv(achiv, 6);
+            Assert.True(achiv.complate);
+            Assert.Equal("Title of b", popUp.AchivTitle.text);
+            Assert.Equal((64f, 64f), (popUp.AchivSprite.sprite.rect.width, popUp.AchivSprite.sprite.rect.height));
+            GooglePlayGames.PlayGamesPlatform.Activate();
+        }
+
         [Fact]
         public void AchievementAndLeaderboardButtonsOpenThePlatformWindows()
         {

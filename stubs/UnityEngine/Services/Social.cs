@@ -49,6 +49,7 @@ namespace UnityEngine.SocialPlatforms
 
     public interface IAchievementDescription
     {
+        string id { get; set; }
         string title { get; }
         Texture2D image { get; }
     }
