@@ -211,12 +211,13 @@ public class CompetitionController : MonoBehaviour
     {
         int usersNum = 0;
         int startUsersPosition = 0;
-        // Ten pages of 50; the counter grows only when the callback runs.
+        // Ten pages of 50; the counter grows only when the callback runs, and a failed page (null)
+        // adds no one.
         while (usersNum <10)
         {
             yield return (ProfileServicesClient.GetPositions("main", 50, startUsersPosition,  (List<UserInfo> allUsers_info, int userCount) =>
             {
-                AllUsersInfo = AllUsersInfo.Concat(allUsers_info).ToList();
+                AllUsersInfo = AllUsersInfo.Concat(allUsers_info ?? new List<UserInfo>()).ToList();
                 usersNum++;
                 startUsersPosition += 50;
             }));
@@ -248,10 +249,11 @@ public class CompetitionController : MonoBehaviour
         for (int i = 0; i < AllUsersInfo.Count; i++)
         {
             // All requests start at once; the wait loop below counts callbacks, so every request
-            // must call back, failures included, or this coroutine never finishes.
+            // must call back, failures included (a server error gives no info), or this coroutine
+            // never finishes.
             StartCoroutine(ProfileServicesClient.GetUserCompetitionInfo(AllUsersInfo[i].Id, (UserCompetitionInfo Users_competition, bool result) =>
             {
-                if (result && Users_competition.InCompetition && Users_competition.Battle <= MAX_BATTLES)
+                if (result && Users_competition != null && Users_competition.InCompetition && Users_competition.Battle <= MAX_BATTLES)
                 {
                     AllUsersCompetitions.Add(Users_competition);
                 }

@@ -221,6 +221,21 @@ namespace Game.Tests
             Assert.Equal(2, Field<Transform>(survival, "MainPanel").childCount);
         }
 
+        [Fact]
+        public void SurvivalOutOfReachEndsLoadingWithThePlayerAlone()
+        {
+            LogIn(Profile("Me", 1000));
+            Menu();
+            var survival = Competition();
+            Application.SetInternetReachability(NetworkReachability.NotReachable);
+            survival.StartCompetition();
+            Until(() => !Field(survival, "LoadingIndicator").activeSelf);
+            var track = Field<Transform>(survival, "PanelForSpawn");
+            Assert.Equal(1, Enumerable.Range(0, track.childCount).Count(i => track.GetChild(i).gameObject.activeSelf));
+            Assert.True(Field(survival, "AllLeadersButtons").activeSelf);
+            Assert.Empty(Exceptions);
+        }
+
         [Theory]
         [InlineData(20, false)]   // the maximum of battles reached: no more battles today
         [InlineData(21, true)]    // a stored count above the maximum reads as 0
