@@ -155,6 +155,8 @@ namespace Game.Tests
             AppTime.serverTime = new DateTime(2026, 5, 10, 22, 0, 0);
             Menu(gold: 120);
             var survival = Competition();
+            // The screen's daily reset saves "not joined"; joining before that save lands could be overwritten by it.
+            Until(() => StubServers.Profiles[Me].Contains("\"InCompetition\""));
             var track = Field<Transform>(survival, "PanelForSpawn");
 
             survival.OnCompetitionButtonClick();
@@ -209,6 +211,7 @@ namespace Game.Tests
             StubServers.SetProfile("zed", Rival("Zed", 2000, 7));
             Menu();
             var survival = Competition();
+            Until(() => StubServers.Profiles[Me].Contains("\"InCompetition\""));
             survival.StartCompetition();
             Until(() => !Field(survival, "LoadingIndicator").activeSelf);
             var track = Field<Transform>(survival, "PanelForSpawn");
