@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Collections;
 using System.Collections.Generic;
 using ProfileServises;
 using UnityEngine;
@@ -107,7 +108,8 @@ namespace RfLeaderBoard
                     // The league board's name is "rank" followed by the player's league number.
                     StartCoroutine(ProfileServicesClient.GetRankPositions("rank" + GlobalStats.LeagueLeaderboardRank, userOnPage, offset, (List<UserInfo> result, int userCount) =>
                     {
-                        AllUsers = AllUsers.Concat(result).ToList();                      
+                        // A failed page (null) adds no rows, and the list is still built.
+                        AllUsers = AllUsers.Concat(result ?? new List<UserInfo>()).ToList();
                         CreateAllUsersList();
                     }));            
             }));
@@ -145,10 +147,16 @@ namespace RfLeaderBoard
                 }
                 else
                 {
-                    // A null result retries at once with the same page, with no delay or limit.
-                    GetAllUsers(userOnPage, offset);
+                    // A null result asks for the same page again a second later.
+                    StartCoroutine(RetryAllUsers(userOnPage, offset));
                 }
             }));
+        }
+
+        IEnumerator RetryAllUsers(int userOnPage, int offset)
+        {
+            yield return new WaitForSeconds(1);
+            GetAllUsers(userOnPage, offset);
         }
 
         public void OnScrollBarValueChange()

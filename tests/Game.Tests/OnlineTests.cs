@@ -21,7 +21,14 @@ namespace Game.Tests
             Menu();
             var board = Leaderboard();
 
+            // Out of reach, the page is asked again a second after it failed, not in every frame.
+            Application.SetInternetReachability(NetworkReachability.NotReachable);
             board.ShowMain();
+            Engine.Run(0.5f);
+            Application.SetInternetReachability(NetworkReachability.ReachableViaLocalAreaNetwork);
+            float back = Time.time;
+            Until(() => Field<bool>(board, "readyForCreate"), sleepMs: 20);
+            Assert.True(Time.time - back > 0.4f);
             var rows = Rows(board);
             // The player's own entry heads the list, then the first page of 50.
             Assert.Equal(51, rows.Length);
@@ -120,6 +127,13 @@ namespace Game.Tests
             Menu();
             ItemsShopViewer.SelectedArmorGroup = ItemsShopViewer.SelectedWeaponGroup = 0;
             var board = Leaderboard();
+            // Out of reach, the player is not entered, yet his row is pinned and the list ends loading.
+            Application.SetInternetReachability(NetworkReachability.NotReachable);
+            board.ShowLeague();
+            Assert.Equal("0", Text(Rows(board, board.PlayerBarPanel).Single(), "PositionText"));
+            Assert.False(board.LoadingIndicator.activeSelf);
+            Application.SetInternetReachability(NetworkReachability.ReachableViaLocalAreaNetwork);
+
             board.ShowLeague();
             Assert.Equal("Me", Text(Rows(board, board.PlayerBarPanel).Single(), "UserName"));
             Assert.Equal(new[] { Me }, StubServers.Listboards.Single(b => b.Key.EndsWith(":rank1")).Value);
@@ -150,6 +164,8 @@ namespace Game.Tests
             AppTime.serverTime = new DateTime(2026, 5, 10, 22, 0, 0);
             Menu(gold: 120);
             var survival = Competition();
+            // The screen's daily reset saves "not joined"; joining before that save lands could be overwritten by it.
+            Until(() => StubServers.Profiles[Me].Contains("\"InCompetition\""));
             var track = Field<Transform>(survival, "PanelForSpawn");
 
             survival.OnCompetitionButtonClick();
@@ -204,12 +220,32 @@ namespace Game.Tests
             StubServers.SetProfile("zed", Rival("Zed", 2000, 7));
             Menu();
             var survival = Competition();
+            Until(() => StubServers.Profiles[Me].Contains("\"InCompetition\""));
             survival.StartCompetition();
             Until(() => !Field(survival, "LoadingIndicator").activeSelf);
             var track = Field<Transform>(survival, "PanelForSpawn");
             Assert.Equal(2, Enumerable.Range(0, track.childCount).Count(i => track.GetChild(i).gameObject.activeSelf));
             survival.OnAllProfileButtonClick();
             Assert.Equal(2, Field<Transform>(survival, "MainPanel").childCount);
+            // Opened again, the window still lists each of them once.
+            survival.OnAllProfileButtonClick();
+            Engine.Step(0.02f);
+            Assert.Equal(2, Field<Transform>(survival, "MainPanel").childCount);
+        }
+
+        [Fact]
+        public void SurvivalOutOfReachEndsLoadingWithThePlayerAlone()
+        {
+            LogIn(Profile("Me", 1000));
+            Menu();
+            var survival = Competition();
+            Application.SetInternetReachability(NetworkReachability.NotReachable);
+            survival.StartCompetition();
+            Until(() => !Field(survival, "LoadingIndicator").activeSelf);
+            var track = Field<Transform>(survival, "PanelForSpawn");
+            Assert.Equal(1, Enumerable.Range(0, track.childCount).Count(i => track.GetChild(i).gameObject.activeSelf));
+            Assert.True(Field(survival, "AllLeadersButtons").activeSelf);
+            Assert.Empty(Exceptions);
         }
 
         [Theory]
@@ -382,6 +418,40 @@ namespace Game.Tests
             platform.GetAchiv(achiv, 4);
             Assert.Equal(7, achiv.current_progress);
             Assert.Equal(7, PlayerPrefs.GetInt("Achiv_Progresssteps"));
+        }
+
+        /// <summary>A platform that describes every achievement, in its own order, with 64x64 icons.</summary>
+        class AchievementList : UnityEngine.SocialPlatforms.Local, UnityEngine.SocialPlatforms.ISocialPlatform
+        {
+            class Description : UnityEngine.SocialPlatforms.IAchievementDescription
+            {
+                public string id { get; set; }
+                public string title => "Title of " + id;
+                public Texture2D image { get; } = new Texture2D(64, 64);
+            }
+
+            void UnityEngine.SocialPlatforms.ISocialPlatform.LoadAchievementDescriptions(Action<UnityEngine.SocialPlatforms.IAchievementDescription[]> callback) =>
+                callback(new[] { "c", "b", "a" }.Select(id => (UnityEngine.SocialPlatforms.IAchievementDescription)new Description { id = id }).ToArray());
+        }
+
+        [Fact]
+        public void IosAchievementReachedByItsStepsIsReportedAndShowsItsPopUp()
+        {
+            LogIn(Profile("Me", 1000));
+            Social.Active = new AchievementList();
+            // "a" was finished before; the back end loads the platform's achievements once per run.
+            Social.ReportProgress("a", 100, null);
+            typeof(IosAchivs).GetField("loaded", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, false);
+            var popUp = Spawn<AchivReward>(("AchivSprite", Ui<Image>("Icon")), ("AchivTitle", Ui<Text>("Title")), ("RewardText", Ui<Text>("Reward")), ("Anim", Ui("PopUp").AddComponent<Animator>()));
+            var ios = new IosAchivs();
+            var achiv = new AchievementData("b", 10, 0);
+
+            ios.GetAchiv(achiv, 4);
+            ios.GetAchiv(achiv, 6);
+            Assert.True(achiv.complate);
+            Assert.Equal("Title of b", popUp.AchivTitle.text);
+            Assert.Equal((64f, 64f), (popUp.AchivSprite.sprite.rect.width, popUp.AchivSprite.sprite.rect.height));
+            GooglePlayGames.PlayGamesPlatform.Activate();
         }
 
         [Fact]
