@@ -160,19 +160,11 @@ namespace RfLeaderBoard
                     {
                         StartCoroutine(ProfileServises.ProfileServicesClient.MoveRankPosition(rankId, 0, (result, newPos) =>
                         {
+                            AllUsers = new List<ProfileServises.UserInfo>();
                             if (result)
-                            {
-                                AllUsers = new List<ProfileServises.UserInfo>();
                                 mainPlayer.Position = newPos;
-                                AllUsers.Add(mainPlayer);
-                                mainUserCallback();
-                            }
-                            else
-                            {
-                                AllUsers = new List<ProfileServises.UserInfo>();
-                                AllUsers.Add(mainPlayer);
-                                mainUserCallback();
-                            }
+                            AllUsers.Add(mainPlayer);
+                            mainUserCallback();
                         }));
                     }
                     else if (pos == 1)
