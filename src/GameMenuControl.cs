@@ -75,7 +75,7 @@ public class GameMenuControl : MonoBehaviour{
         // OnDestroy reads this: winning or skipping the tutorial clears the flag before then.
         tutorial = PlayerPrefsHelper.GetBool("GameTutorial");
 
-        if (PlayerPrefsHelper.GetBool("GameTutorial"))
+        if (tutorial)
         {
             // Completion is recorded per control scheme when the tutorial starts, so leaving it
             // partway still counts for that joystick setting.
