@@ -109,7 +109,7 @@ public class IosAchivs : IAchivContol
                 if (achiv.id == a.Id)
                 {
                     a.Complate = true;
-                    if (a.Complate && MainAchivController.AchieveComplete_Sprite != null)
+                    if (MainAchivController.AchieveComplete_Sprite != null)
                     {
                         MainAchivController.AchieveComplete_Sprite(a.Title, a.MainImage);
                     }
